@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Cell = Global.Cell;
 using TMPro;
 using Steamworks;
 using Random = UnityEngine.Random;

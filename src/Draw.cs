@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using MouseHover;
 using UnityEngine.UI;
 using UnityEngine;
 using TMPro;
@@ -384,7 +383,7 @@ public partial class Draw : MonoBehaviour {
             ac.RemoveAt(0);
         }
     }
-    public LineRenderer DrawLineRenderer(Vector2 start, Vector2 end, int color) {
+    public LineRenderer DrawLineRenderer(Vector2 start, Vector2 end, int color = 0) {
         LineRenderer line2 = new GameObject("line").AddComponent<LineRenderer>();
         line2.positionCount = 2;
         line2.SetPosition(0, start);
@@ -468,6 +467,19 @@ public partial class Draw : MonoBehaviour {
         QualitySettings.vSyncCount = 1;
         // The aliens list must exist before anything is drawn or destroyed through it.
         aliens = new List<AlienCharacter>();
+        // The slot grid is 24 x 9, and the right half starts at column 12.
+        screen_width = 24;
+        screen_height = 9;
+        center_line = 12;
+        time_modifier = 1;
+        maxd = double.MaxValue;
+        // One word per sequence card value 1 to 7, naming the move that card makes.
+        seqcards = new string[] { "left", "side", "rotateleft", "center", "rotateright", "mirror", "right" };
+        arena_career = new List<string> { "big size", "angry monster", "arena leader", "rock", "cat", "iceland assassin", "storm" };
+        // Indices matter: the fight rules and the enemy's weights use them.
+        arena_act = new List<string> { "enlarge", "defend", "parry", "small", "big", "most" };
+        arena_act2 = new List<string> { "enlarge", "defend", "parry", "small attack", "big attack", "most attack" };
+        arena_act_cost = new List<int> { 0, 0, 2, 1, 3, 5 };
         default_material = new Material(Shader.Find("Sprites/Default"));
         hyperlink.backgroundImage.gameObject.SetActive(false);
         // Logging is switched off, so the Debug.Log calls in this class print nothing in play.

@@ -91,3 +91,8 @@ public static class HardwareCursor
 		return GetSystemMetricsForDpi(Native.SM_CXCURSOR, dpi);
 	}
 }
+
+static class Native
+{
+	public const int SM_CXCURSOR = 13;
+}

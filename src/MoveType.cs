@@ -40,5 +40,6 @@ public enum PosRelation
     Out_Down,
     Out_Left,
     Out_Right,
-    Solid
+    Solid,
+    None
 }

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Adventure;
 #if UNITY_STANDALONE
 using Steamworks;
 #endif
