@@ -43,7 +43,7 @@ public static List<string> isParentpage = new List<string>();
 /// List position sets the achievement id (the first entry is G1), and every name here is treated as
 /// a parent page, so reordering this list renames achievements.
 /// </summary>
-public static List<string> gamename = new List<string>(){"1e1 de sequence","money enlarge", "understand rule", "7 planet card","2e1 detrap de variant","hero de arena","who be liar"};
+public static List<string> gamename = new List<string>(){"1e1 de sequence","money enlarge", "understand rule", "1e1 planet card","2e1 detrap de variant","hero de arena","who be liar"};
 public static Dictionary<string,Dictionary<string,string>> alien_message;
 
 public static Dictionary<string,string> quiz_supply = new Dictionary<string,string>();
