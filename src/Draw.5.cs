@@ -94,7 +94,7 @@ public partial class Draw : MonoBehaviour
             tutorial_max = 0;
         }
         if (s == "explorer by word") { adv = new AdvGameState();adv.manager = this; }
-        if (s == "language de book") hide_unknown_word_indict = (int) Global.GetFlag("hide_unknown_word");
+        if (s == "language de book") hide_unknown_word_indict = (int) Global.GetFlag("hide_unknown_word", 0);
         // A stored quizwin answer replaces quiz on entry.
         if (Global.GetSolution(s, "quizwin") != "")
         {
