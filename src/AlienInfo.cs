@@ -44,7 +44,7 @@ public class AlienInfo
 
             if(characterstruct == PosRelation.Exponent)
             {
-                return Global.StringToCharacter(word);
+                return Global.StringToCharacter(word, true);
             }
             else if(characterstruct == default(PosRelation) || characterstruct == PosRelation.Solid)
             {

@@ -146,6 +146,7 @@ public static class MV
         {
             newn = (prevn + 1) % board[current_variant].Count;
         }
+        prevn = newn;
         current_board = board[current_variant][newn];
         isMine = new int[25];
         isMine2 = new bool[25];
