@@ -1107,6 +1107,12 @@ public partial class Draw : MonoBehaviour
 								UpdateText("a");
 	
 							}
+							if(current_page == "explorer by word")
+							{
+								adv = new AdvGameState();
+								adv.manager = this;
+								UpdateText("a");
+							}
 						}
 					}
 					else if(!left || (current_page == "language de book" && a.sector == "righttextdown") || (CurrentPageIsMessage() && !CurrentPageIsRiddle() && a.sector == "righttextdown"))
@@ -1844,6 +1850,7 @@ public partial class Draw : MonoBehaviour
 									{
 										adv.ShowText(i.info);
 									}
+									UpdateText("a");
 								}
 							}
 						}
