@@ -817,7 +817,7 @@ public partial class Draw : MonoBehaviour
 					right_message_text_down=Global.GetInfo("alieninfo","modify game 0");
 				}
 			}
-			right_menu_text="tutorial leave";
+			right_menu_text="tutorial home leave";
 			if (current_page == "no pair") {
 				right_menu_text="tutorial most leave";
 			}
