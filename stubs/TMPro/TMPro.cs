@@ -1,6 +1,6 @@
 // Stand-in for TextMeshPro: text components that keep their text and style (their preferred size
 // measured from the text's length and font size), font assets, and TMP_InputField, which takes
-// typing from Input.inputString while it is selected (see notes/HOSTAPI.md).
+// typing from Input.inputString while it is selected.
 using System;
 using System.Text.RegularExpressions;
 using UnityEngine;

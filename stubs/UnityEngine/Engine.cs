@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the player loop, the scene's objects, the script messages and
-// Instantiate's copy. Engine itself is not Unity's: it is the host's handle on the loop
-// (see notes/HOSTAPI.md).
+// Instantiate's copy. Engine itself is not Unity's: it is the handle on the loop that
+// example/ and the tests drive.
 using System;
 using System.Collections;
 using System.Collections.Generic;

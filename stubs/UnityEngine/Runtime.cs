@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the player's statics (Time, Input, Screen, Display, Application,
 // QualitySettings, Cursor, Debug, GUIUtility, ColorUtility) and their enums. Input has setters
-// for the host (see notes/HOSTAPI.md).
+// for the host in example/.
 using System;
 using System.Collections.Generic;
 using System.IO;

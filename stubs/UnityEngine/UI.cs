@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's UI: Canvas, RectTransformUtility, UnityEngine.UI (Graphic,
 // Image), UnityEngine.EventSystems (selection and the UI raycast), UnityEngine.Events,
-// UnityEngine.SceneManagement (with the host's SetBuilder, see notes/HOSTAPI.md),
+// UnityEngine.SceneManagement (with SetBuilder, through which the host builds scenes),
 // UnityEngine.Rendering, UnityEngine.Assertions and UnityEngine.UIElements.
 using System;
 using System.Collections.Generic;
