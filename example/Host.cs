@@ -69,12 +69,7 @@ namespace Example
                 case "click":
                 case "rclick":
                     if (!Cell(w, out int c, out int r)) return false;
-                    int button = w[0] == "rclick" ? 1 : 0;
-                    Input.SetMousePosition(GlyphPoint(c, r, 0));
-                    Input.SetMouseButton(button, true);
-                    Engine.Frame();
-                    Input.SetMouseButton(button, false);
-                    Engine.Frame();
+                    Click(GlyphPoint(c, r, 0), w[0] == "rclick" ? 1 : 0);
                     return true;
                 case "hover":
                     if (!Cell(w, out c, out r)) return false;
@@ -86,24 +81,14 @@ namespace Example
                     // The text is the rest of the line after "type C R ".
                     string text = Regex.Match(command, @"^\s*type\s+\S+\s+\S+ ?(.*)$").Groups[1].Value;
                     // The field under the glyph: its centre is 0.75 below the glyph's centre.
-                    Input.SetMousePosition(GlyphPoint(c, r, -0.75f));
-                    Input.SetMouseButton(0, true);
-                    Engine.Frame();
-                    Input.SetMouseButton(0, false);
-                    Engine.Frame();
+                    Click(GlyphPoint(c, r, -0.75f), 0);
                     Input.SetInputString(text);
                     Engine.Frame();
-                    Input.SetKey(KeyCode.Return, true);
-                    Engine.Frame();
-                    Input.SetKey(KeyCode.Return, false);
-                    Engine.Frame();
+                    Press(KeyCode.Return);
                     return true;
                 case "key":
                     if (w.Length < 2 || !Enum.TryParse(w[1], true, out KeyCode key)) return false;
-                    Input.SetKey(key, true);
-                    Engine.Frame();
-                    Input.SetKey(key, false);
-                    Engine.Frame();
+                    Press(key);
                     return true;
                 case "down":
                     if (!Point(w, out Vector3 world)) return false;
@@ -282,6 +267,25 @@ namespace Example
             foreach (string s in buffer.ToString().Split('\n'))
                 if (s.TrimEnd('\r') != "")
                     printed.Add(s.TrimEnd('\r'));
+        }
+
+        // A press and a release of a mouse button at a screen point, a frame each.
+        static void Click(Vector3 screen, int button)
+        {
+            Input.SetMousePosition(screen);
+            Input.SetMouseButton(button, true);
+            Engine.Frame();
+            Input.SetMouseButton(button, false);
+            Engine.Frame();
+        }
+
+        // A press and a release of a key, a frame each.
+        static void Press(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            Engine.Frame();
+            Input.SetKey(key, false);
+            Engine.Frame();
         }
 
         // The screen point of glyph slot (c, r), dy world units below or above its centre.
