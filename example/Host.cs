@@ -81,8 +81,10 @@ namespace Example
                     // The text is the rest of the line after "type C R ".
                     string text = Regex.Match(command, @"^\s*type\s+\S+\s+\S+ ?(.*)$").Groups[1].Value;
                     // The field under the glyph: its centre is 0.75 below the glyph's centre.
+                    // No text types a Backspace, which deletes the text that selecting the
+                    // field selected all of, so the edit ends with an empty field.
                     Click(GlyphPoint(c, r, -0.75f), 0);
-                    Input.SetInputString(text);
+                    Input.SetInputString(text == "" ? "\b" : text);
                     Engine.Frame();
                     Press(KeyCode.Return);
                     return true;
@@ -203,7 +205,7 @@ namespace Example
                     AlienCharacter a = draw.alien_slots[c, r];
                     if (a == null || !a.gameObject.activeInHierarchy)
                         continue;
-                    sb.Append(' ').Append(c).Append(':').Append(Slot(a, boxes));
+                    sb.Append(' ').Append(c).Append(':').Append(Slot(draw, a, boxes));
                 }
                 sb.Append('\n');
             }
@@ -212,9 +214,12 @@ namespace Example
                 sb.Append("link: ").Append(link.text).Append('\n');
         }
 
-        static string Slot(AlienCharacter a, List<Rect> boxes)
+        static string Slot(Draw draw, AlienCharacter a, List<Rect> boxes)
         {
             string word = string.IsNullOrEmpty(a.alien_txt) ? "?" : a.alien_txt;
+            // The grey the game draws what is won in (Draw.3.cs, after "(win)").
+            if (a.sp != null && a.sp.color == draw.DefaultColor(3))
+                word = "~" + word;
             Vector3 p = a.sp != null ? a.sp.transform.position : a.transform.position;
             foreach (Rect box in boxes)
             {

@@ -1832,8 +1832,8 @@ public partial class Draw : MonoBehaviour
 							{
 								bool exist = false;
 								// Every option whose text equals the word runs, not just the
-								// first. If none matched while the tag is "property", each
-								// inventory item's info is shown.
+								// first. If none matched while the tag is "property", the info
+								// of the inventory item named by the word is shown.
 								foreach(Option o in adv.CurrentScene.GetOptions(adv))
 								{
 									Debug.Log(o.text);
@@ -1848,7 +1848,10 @@ public partial class Draw : MonoBehaviour
 								{
 									foreach(Item i in adv.Inventory)
 									{
-										adv.ShowText(i.info);
+										if(i.name == a.alien_txt)
+										{
+											adv.ShowText(i.info);
+										}
 									}
 									UpdateText("a");
 								}

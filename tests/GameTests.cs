@@ -599,8 +599,8 @@ namespace Tests
         // ---- job 23: explorer by word ----
 
         // Start enters the village; the warehouse is locked and moving is refused without a
-        // weapon; the warrior gives the key, the warehouse the weapon, the sailor the sea graph,
-        // which property shows; then hotdir moves to the capital.
+        // weapon; the warrior gives the key, the sailor the sea graph, the warehouse the weapon;
+        // property shows the clicked item's info; then hotdir moves to the capital.
         [Fact]
         public void ExplorerKeyWeaponGraphAndCapital()
         {
@@ -626,13 +626,12 @@ namespace Tests
             Tap(g, "talk");
             Tap(g, "warrior");
             Assert.StartsWith("warrior talk . you cannot leave village without weapon", Left());
-            Tap(g, "warehouse");
-            Assert.EndsWith("newline you gain weapon", Left());
-            Tap(g, "talk");
             Tap(g, "sailor");
             Assert.EndsWith("newline you gain graph", Left());
+            Tap(g, "warehouse");
+            Assert.EndsWith("newline you gain weapon", Left());
             Tap(g, "property");
-            Assert.Equal("key weapon graph", g.Row(0));
+            Assert.Equal("key graph weapon", g.Row(0));
             Tap(g, "graph");
             Assert.StartsWith("capital de hotdir be village newline capital de colddir be dark tower", Left());
             Tap(g, "move");

@@ -114,6 +114,9 @@ namespace Tests
             Assert.DoesNotContain("achievement W1", g.Screen);
             g.Tap(At(g, "lefttext", "message"), "type", "gmessage");
             Assert.Contains("achievement W1", g.Screen);
+            g.Tap(At(g, "lefttext", "word"), "type", "");
+            Assert.All(copies, a => Assert.Equal("?", a.txt.text));
+            Assert.DoesNotContain("=mot", g.Screen);
         }
 
         // Job 5: dictionary categories and words, remembered know/unknow/all filter, mark and unmark.
@@ -153,8 +156,8 @@ namespace Tests
             g.Menu("nextword");
             Assert.Contains("number-de-message", Global.savedata.win);
             g.Menu("leave");
-            Assert.Equal(g.Draw.DefaultColor(3), g.Glyph(a => a.sector == "righttextdown" && a.line_str == "number de message").sp.color);
-            Assert.Equal(g.Draw.DefaultColor(0), g.Glyph(a => a.sector == "righttextdown" && a.line_str == "arithmetic riddle 1").sp.color);
+            Assert.Matches(@"\d+:~number \d+:~de \d+:~message", g.Screen);
+            Assert.Matches(@"\d+:arithmetic \d+:riddle \d+:1\b", g.Screen);
             g.Menu("leave").Menu("leave").Open("optional science").Open("advanced arithmetic").Open("advanced arithmetic de message");
             Assert.DoesNotContain("mark", g.Words("rightmenu").Split(' '));
             g.Menu("leave");

@@ -44,13 +44,16 @@ namespace Tests
             Assert.Equal(words, Tokens(text));
         }
 
-        // Without markers only the words remain; marked-up text is only split.
+        // Without markers only the words remain; marked-up text is only split; every word that
+        // can be guessed (W4 counts all but tokens) comes back as itself, so it can be shown.
         [Fact]
         public void PageTextWithoutMarkers()
         {
             Init();
             Assert.Equal("2e2 2 plus 1e1 1", Tokens("100 plus 8", false));
             Assert.Equal("(100)number 2e2", Tokens("(100)number 2e2"));
+            foreach (var word in Global.alien_text.Keys.Where(w => !Global.alien_text[w].category.Contains("token")))
+                Assert.Equal(word, Tokens(word, false));
         }
 
         // ReverseParse gives runs of number words back as decimals; ParseInt sums a line's numbers.
