@@ -73,9 +73,9 @@ namespace Tests
         }
 
         /// <summary>
-        /// The first shown glyph, top row first, that satisfies p; fails when there is none.
+        /// The first shown glyph, top row first, that satisfies p; null when there is none.
         /// </summary>
-        public AlienCharacter Glyph(Func<AlienCharacter, bool> p)
+        public AlienCharacter FirstShown(Func<AlienCharacter, bool> p)
         {
             for (int r = 8; r >= 0; r--)
                 for (int c = 0; c < 24; c++)
@@ -84,9 +84,23 @@ namespace Tests
                     if (a.gameObject.activeInHierarchy && p(a))
                         return a;
                 }
-            Assert.Fail("no such glyph on screen:\n" + Screen);
             return null;
         }
+
+        /// <summary>
+        /// The first shown glyph, top row first, that satisfies p; fails when there is none.
+        /// </summary>
+        public AlienCharacter Glyph(Func<AlienCharacter, bool> p)
+        {
+            AlienCharacter a = FirstShown(p);
+            Assert.True(a != null, "no such glyph on screen:\n" + Screen);
+            return a;
+        }
+
+        /// <summary>
+        /// The first shown glyph of word in the given sector ("lefttext", "righttextup" ...).
+        /// </summary>
+        public AlienCharacter At(string sector, string word) => Glyph(a => a.sector == sector && a.alien_txt == word);
 
         /// <summary>
         /// Runs a host command ("click", "rclick", "hover", "type" with text) on a shown glyph.

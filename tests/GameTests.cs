@@ -27,7 +27,7 @@ namespace Tests
             g.Click("small");
             for (int page = 0; page < 3; page++)
             {
-                AlienCharacter line = Glyph(g, a => a.sector == "righttextdown" && a.line_str == name);
+                AlienCharacter line = g.FirstShown(a => a.sector == "righttextdown" && a.line_str == name);
                 if (line != null)
                 {
                     Tap(g, line);
@@ -39,38 +39,17 @@ namespace Tests
             throw new Exception(name + " is not on the small game page");
         }
 
-        static bool Shown(AlienCharacter a) => a.gameObject.activeInHierarchy;
-
-        // The first shown glyph, top row first, that satisfies p; null when none.
-        static AlienCharacter Glyph(Game g, Func<AlienCharacter, bool> p)
-        {
-            for (int r = 8; r >= 0; r--)
-                for (int c = 0; c < 24; c++)
-                {
-                    AlienCharacter a = g.Draw.alien_slots[c, r];
-                    if (Shown(a) && p(a))
-                        return a;
-                }
-            return null;
-        }
-
         // Clicks (or right-clicks) a glyph of the scene.
         static void Tap(Game g, AlienCharacter a, string command = "click")
         {
             Assert.NotNull(a);
-            for (int r = 0; r < 9; r++)
-                for (int c = 0; c < 24; c++)
-                    if (g.Draw.alien_slots[c, r] == a)
-                    {
-                        g.Do(command + " " + c + " " + r);
-                        return;
-                    }
+            g.Tap(a, command);
         }
 
         // Clicks the first glyph showing word in the given sector.
         static void Tap(Game g, string word, string sector = "righttextdown")
         {
-            AlienCharacter a = Glyph(g, x => x.alien_txt == word && x.sector == sector);
+            AlienCharacter a = g.FirstShown(x => x.alien_txt == word && x.sector == sector);
             Assert.True(a != null, word + " is not shown in " + sector + ":\n" + g.Screen);
             Tap(g, a);
         }
@@ -120,7 +99,7 @@ namespace Tests
 
         static int[] SeqCards(Game g)
         {
-            return Enumerable.Range(0, 7).Select(i => Num(Glyph(g, a => a.sector == "righttextup" && a.button == i.ToString()).alien_txt)).ToArray();
+            return Enumerable.Range(0, 7).Select(i => Num(g.FirstShown(a => a.sector == "righttextup" && a.button == i.ToString()).alien_txt)).ToArray();
         }
 
         // Each card moves the row as the skill graph says; clicks found by a search over those
@@ -135,7 +114,7 @@ namespace Tests
             void Touch(int slot)
             {
                 int[] expected = SeqMove(cards, slot);
-                Tap(g, Glyph(g, a => a.sector == "righttextup" && a.button == slot.ToString()));
+                Tap(g, g.FirstShown(a => a.sector == "righttextup" && a.button == slot.ToString()));
                 cards = SeqCards(g);
                 Assert.Equal(expected, cards);
             }
@@ -161,7 +140,7 @@ namespace Tests
             Assert.Equal("1e1 de sequence . win", Title(g));
             Assert.True(Global.GetWin("1e1 de sequence"));
             // A sorted row takes no more card clicks.
-            Tap(g, Glyph(g, a => a.sector == "righttextup" && a.button == "0"));
+            Tap(g, g.FirstShown(a => a.sector == "righttextup" && a.button == "0"));
             Assert.Equal(goal, SeqCards(g));
             Tap(g, "again");
             Assert.NotEqual(goal, SeqCards(g));
@@ -238,7 +217,7 @@ namespace Tests
             var g = Open("understand rule");
             for (int lv = 1; lv <= 7; lv++)
             {
-                AlienCharacter stage = Glyph(g, a => a.sector == "righttextdown" && a.line_str == "stage " + Word(lv));
+                AlienCharacter stage = g.FirstShown(a => a.sector == "righttextdown" && a.line_str == "stage " + Word(lv));
                 Tap(g, stage);
                 Assert.Equal("understand rule . stage " + Word(lv), Title(g));
                 // The two examples: one that keeps the rule, one that breaks it.
@@ -256,7 +235,7 @@ namespace Tests
                     int[] t = LastTriple(g);
                     Tap(g, Rule[lv](t[0], t[1], t[2]) ? "no" : "yes", "righttextup");
                     Assert.Equal("fail test", Lines(g.Draw.right_message_text_down).Last());
-                    Assert.NotNull(Glyph(g, a => a.sector == "righttextup" && a.alien_txt == "understand"));
+                    Assert.NotNull(g.FirstShown(a => a.sector == "righttextup" && a.alien_txt == "understand"));
                 }
                 Tap(g, "understand", "righttextup");
                 for (int i = 0; i < 7; i++)
@@ -280,14 +259,14 @@ namespace Tests
         static bool Says(Game g, string start) => Lines(g.Draw.right_message_text_down).Any(l => l.StartsWith(start));
 
         // The glyph of the player's hand card at position i (0 to 9: line 6, from column 2).
-        static AlienCharacter HandCard(Game g, int i) => Glyph(g, a => a.sector == "righttextdown" && a.line == 6 && a.line_x == i + 2);
+        static AlienCharacter HandCard(Game g, int i) => g.FirstShown(a => a.sector == "righttextdown" && a.line == 6 && a.line_x == i + 2);
 
         // The player's hand as shown, "shape line" a card.
         static List<string> Hand(Game g)
         {
             var hand = new List<string>();
             for (AlienCharacter a; (a = HandCard(g, hand.Count)) != null && a.alien_txt != "join";)
-                hand.Add(a.alien_txt + " " + Glyph(g, b => b.sector == "righttextdown" && b.line == 7 && b.line_x == a.line_x).alien_txt);
+                hand.Add(a.alien_txt + " " + g.FirstShown(b => b.sector == "righttextdown" && b.line == 7 && b.line_x == a.line_x).alien_txt);
             return hand;
         }
 
@@ -300,7 +279,7 @@ namespace Tests
             Draw d = g.Draw;
             Assert.Contains("deck have 4e1 2 card", string.Join("\n", Lines(d.right_message_text_down)));
             string taken = d.DisplayFullSevenCard(d.sevendiscard);
-            Tap(g, Glyph(g, a => a.extra_info == "(discard)"));
+            Tap(g, g.FirstShown(a => a.extra_info == "(discard)"));
             Assert.True(Says(g, "you take " + taken + " . locate this in hand card"));
             Tap(g, "join");
             Assert.Equal(10, Hand(g).Count);
@@ -312,11 +291,11 @@ namespace Tests
             Assert.Equal(9, Hand(g).Count);
             g.Do("wait 1");
             Assert.True(Says(g, "opponent take "), d.right_message_text_down);
-            Assert.NotNull(Glyph(g, a => a.alien_txt == "give" && a.line == 0));
+            Assert.NotNull(g.FirstShown(a => a.alien_txt == "give" && a.line == 0));
             Assert.Equal("player1", d.sevengamestate);
             // From the deck: the new card is shown beside it and the deck shrinks.
             int left = d.sevendeck.Count;
-            Tap(g, Glyph(g, a => a.extra_info == "(deck)"));
+            Tap(g, g.FirstShown(a => a.extra_info == "(deck)"));
             Assert.Equal(left - 1, d.sevendeck.Count);
             Assert.True(Says(g, "you take " + d.DisplayFullSevenCard(d.sevennewcard)));
             Assert.Contains("(deck) " + d.DisplaySevenCard(d.sevennewcard, true), d.right_message_text_down);
@@ -326,7 +305,7 @@ namespace Tests
             d.sevenp2 = new List<int> { 0, 7, 14, 21, 28, 35, 42, 43, 3 };
             d.sevendiscard = 44;
             Redraw(g);
-            Tap(g, Glyph(g, a => a.extra_info == "(discard)"));
+            Tap(g, g.FirstShown(a => a.extra_info == "(discard)"));
             Tap(g, HandCard(g, 8));
             Tap(g, HandCard(g, 9));
             Assert.Equal("1e1 planet card . win", Title(g));
@@ -364,7 +343,7 @@ namespace Tests
             Assert.Equal("no", Board(g)[hidden]);
             Tap(g, "erase", "rightmenu");
             Assert.Equal(".", Board(g)[hidden]);
-            Assert.Null(Glyph(g, a => a.alien_txt == "anti"));
+            Assert.Null(g.FirstShown(a => a.alien_txt == "anti"));
             Tap(g, "answer", "rightmenu");
             Assert.Equal("vanilla detrap . fail", Title(g));
             Assert.Equal("correct answer", g.Draw.left_title);
@@ -377,7 +356,7 @@ namespace Tests
             {
                 string name = MV.variants[key];
                 AlienCharacter line;
-                while ((line = Glyph(g, a => a.sector == "righttextdown" && a.alien_txt == name)) == null)
+                while ((line = g.FirstShown(a => a.sector == "righttextdown" && a.alien_txt == name)) == null)
                     Tap(g, "nextword", "rightmenu");
                 Tap(g, line);
                 for (int i = 0; i < 25; i++)
@@ -399,7 +378,7 @@ namespace Tests
         // Chooses a career on the career page; the fight page opens beside the skill graph.
         static void Career(Game g, string career)
         {
-            Tap(g, Glyph(g, a => a.sector == "righttextdown" && a.line_str.StartsWith(career + " .")));
+            Tap(g, g.FirstShown(a => a.sector == "righttextdown" && a.line_str.StartsWith(career + " .")));
             Assert.Equal("hero de arena game", g.Draw.current_page);
             Assert.StartsWith(career, Up(g)[0]);
         }
@@ -491,7 +470,7 @@ namespace Tests
         static void Mark(Game g, IEnumerable<int> rows)
         {
             foreach (int i in rows)
-                Tap(g, Glyph(g, a => a.sector == "righttextdown" && a.line == i));
+                Tap(g, g.FirstShown(a => a.sector == "righttextdown" && a.line == i));
         }
 
         // Simple has 5 persons and 2 liars; marks stop at the liar count and answer shows only
@@ -518,7 +497,7 @@ namespace Tests
             Assert.False(Global.GetWin("who be liar"));
             Tap(g, "difficult", "rightmenu");
             Assert.Equal("3 person be liar", Title(g));
-            Assert.Null(Glyph(g, a => a.alien_txt == "answer"));
+            Assert.Null(g.FirstShown(a => a.alien_txt == "answer"));
             truth = Solutions(Lines(g.Draw.right_message_text_down).Take(7).ToList(), 3).Single();
             Mark(g, Enumerable.Range(0, 7).Where(i => !truth[i]));
             Tap(g, "answer", "rightmenu");
@@ -560,7 +539,7 @@ namespace Tests
         public void NoPairTakesStopsScoresAndAgain()
         {
             var g = Open("no pair");
-            Tap(g, Glyph(g, a => a.sector == "righttextdown" && a.line_str.StartsWith("vanilla .")));
+            Tap(g, g.FirstShown(a => a.sector == "righttextdown" && a.line_str.StartsWith("vanilla .")));
             Assert.Equal("no pair game", g.Draw.current_page);
             Assert.Equal(new[] { "vanilla . score be round de plusness", "0 score" }, Up(g));
             Assert.Equal("take", g.Row(0));
@@ -780,7 +759,7 @@ namespace Tests
             d.sevenp2 = new List<int> { 44, 1, 9, 17, 26, 33, 40, 12, 6 };
             d.sevendiscard = 5;
             Redraw(g);
-            Tap(g, Glyph(g, a => a.extra_info == "(discard)"));
+            Tap(g, g.FirstShown(a => a.extra_info == "(discard)"));
             Tap(g, HandCard(g, 0));
             Tap(g, HandCard(g, 1));
             Assert.True(Says(g, "you give metal 1e1"));
@@ -791,7 +770,7 @@ namespace Tests
             Tap(g, "again", "rightmenu");
             d.sevendeck.RemoveRange(1, d.sevendeck.Count - 1);
             Redraw(g);
-            Tap(g, Glyph(g, a => a.extra_info == "(deck)"));
+            Tap(g, g.FirstShown(a => a.extra_info == "(deck)"));
             Tap(g, HandCard(g, 0));
             Tap(g, HandCard(g, 0));
             Assert.Equal("1e1 planet card . tie", Title(g));
@@ -956,7 +935,7 @@ namespace Tests
         public void NoPairScoring()
         {
             var g = Open("no pair");
-            Tap(g, Glyph(g, a => a.sector == "righttextdown" && a.line_str.StartsWith("vanilla .")));
+            Tap(g, g.FirstShown(a => a.sector == "righttextdown" && a.line_str.StartsWith("vanilla .")));
             Draw d = g.Draw;
             string Score(int n) => Lines(Global.ParseString(n + " score")).Single();
             foreach (var (career, score) in new[] { ("vanilla", 24), ("trader", 30), ("warrior", 26), ("farmer", 33), ("artist", 42) })

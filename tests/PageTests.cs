@@ -16,9 +16,6 @@ namespace Tests
 
         static bool Shown(AlienCharacter a) => a.gameObject.activeInHierarchy;
 
-        // The glyph showing word in a sector.
-        static AlienCharacter At(Game g, string sector, string word) => g.Glyph(a => a.sector == sector && a.alien_txt == word);
-
         // The lines of the right text, sorted.
         static string[] Lines(Game g) => g.Draw.alien_slots.Cast<AlienCharacter>().Where(a => Shown(a) && a.sector == "righttextdown")
             .Select(a => a.line_str).Distinct().OrderBy(l => l).ToArray();
@@ -79,19 +76,19 @@ namespace Tests
         {
             var g = new Game();
             g.Open("plural science de book").Open("arithmetic").Open("number de message");
-            g.Tap(At(g, "righttextdown", "plus"));
+            g.Tap(g.At("righttextdown", "plus"));
             AlienInfo plus = Global.alien_text["plus"];
             Assert.Equal("plus", g.Words("lefttitle"));
             Assert.StartsWith("plus be " + plus.wordtype[0], g.Words("lefttext"));
             Assert.Contains(" radicial be " + Global.alien_text[plus.component[0]].rename, g.Words("lefttext"));
             Assert.EndsWith(string.Join(" ", plus.meaning.Where(w => w != ".")), g.Words("lefttext"));
-            g.Tap(At(g, "rightmenu", "leave"), "rclick");
+            g.Tap(g.At("rightmenu", "leave"), "rclick");
             Assert.Equal("leave", g.Words("lefttitle"));
             Assert.Equal("number de message", g.Draw.current_page);
             // A token no row defines, brought in through the clipboard as a note's name.
             GUIUtility.systemCopyBuffer = CryptoHelper.Encrypt("zqx");
             g.Menu("leave").Menu("leave").Menu("leave").Open("page for write").Menu("new").Open("new message 1").Menu("clone").Menu("leave");
-            g.Tap(At(g, "righttextdown", "zqx"), "rclick");
+            g.Tap(g.At("righttextdown", "zqx"), "rclick");
             Assert.Equal("zqx", g.Words("lefttitle"));
             Assert.StartsWith("notaword benot word", g.Words("lefttext"));
         }
@@ -102,7 +99,7 @@ namespace Tests
         {
             Game.ForgetAchievements();
             var g = new Game();
-            g.Tap(At(g, "lefttext", "word"), "type", "mot");
+            g.Tap(g.At("lefttext", "word"), "type", "mot");
             Assert.Equal("mot", Global.savedata.dict["word"]);
             var copies = g.Draw.alien_slots.Cast<AlienCharacter>().Where(a => Shown(a) && a.alien_txt == "word").ToList();
             Assert.True(copies.Count > 2);
@@ -110,11 +107,11 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(SaveDir(g), "alienmessage1.sav")));
             string[] more = { "welcome", "you", "read", "alien", "de" };
             foreach (string w in more)
-                g.Tap(At(g, "lefttext", w), "type", "g" + w);
+                g.Tap(g.At("lefttext", w), "type", "g" + w);
             Assert.DoesNotContain("achievement W1", g.Screen);
-            g.Tap(At(g, "lefttext", "message"), "type", "gmessage");
+            g.Tap(g.At("lefttext", "message"), "type", "gmessage");
             Assert.Contains("achievement W1", g.Screen);
-            g.Tap(At(g, "lefttext", "word"), "type", "");
+            g.Tap(g.At("lefttext", "word"), "type", "");
             Assert.All(copies, a => Assert.Equal("?", a.txt.text));
             Assert.DoesNotContain("=mot", g.Screen);
         }
@@ -126,20 +123,20 @@ namespace Tests
             var g = new Game();
             g.Open("language de book");
             Assert.StartsWith("big positive amount", g.Words("righttextup"));
-            g.Tap(At(g, "righttextup", "big"));
+            g.Tap(g.At("righttextup", "big"));
             Assert.Equal(string.Join(" ", Global.category_dict["big"].Select(a => a.word).Take(48)), g.Words("righttextdown"));
             Assert.Equal("big", g.Words("lefttitle"));
-            g.Tap(At(g, "righttextup", "big"), "type", "grand");
+            g.Tap(g.At("righttextup", "big"), "type", "grand");
             g.Menu("know");
             Assert.Equal("big", g.Words("righttextup"));
             g.Menu("leave").Open("language de book");
             Assert.Equal("big", g.Words("righttextup"));
             Assert.Contains("[know]", g.Screen);
             g.Menu("unknow");
-            g.Tap(At(g, "righttextup", "big"));
+            g.Tap(g.At("righttextup", "big"));
             Assert.DoesNotContain("big", g.Words("righttextdown").Split(' '));
             g.Menu("all");
-            g.Tap(At(g, "righttextup", "big")).Menu("mark", false);
+            g.Tap(g.At("righttextup", "big")).Menu("mark", false);
             Assert.Equal("big", g.Draw.marked_word);
             Assert.True(g.Draw.alien_slots.Cast<AlienCharacter>().Count(a => Shown(a) && a.background.gameObject.activeSelf) > 1);
             g.Menu("unmark", false);
@@ -180,11 +177,11 @@ namespace Tests
             g.Win("arithmetic-riddle-1", "arithmetic-riddle-2");
             g.Open("plural science de book").Open("arithmetic").Open("arithmetic riddle 3");
             Assert.Equal("5 6 1e1", g.Words("righttextup"));
-            g.Tap(At(g, "righttextup", "5")).Tap(At(g, "righttextdown", ""));
+            g.Tap(g.At("righttextup", "5")).Tap(g.At("righttextdown", ""));
             Assert.Equal("3 plus 3 eq 5", g.Words("righttextdown"));
             g.Menu("erase");
             Assert.Equal("3 plus 3 eq ?", g.Words("righttextdown"));
-            g.Tap(At(g, "righttextup", "6")).Tap(At(g, "righttextdown", ""));
+            g.Tap(g.At("righttextup", "6")).Tap(g.At("righttextdown", ""));
             Assert.Equal("arithmetic riddle 3 win", g.Words("righttitle"));
             Assert.Contains("arithmetic-riddle-3", Global.savedata.win);
             Assert.Equal("new unlock", g.Words("lefttitle"));
@@ -194,8 +191,8 @@ namespace Tests
             Assert.Equal("3 plus 3 eq 6", g.Words("righttextdown"));
             g.Win("bonus-de-message");
             g.Menu("leave").Menu("leave").Menu("leave").Open("optional science").Open("bonus arithmetic riddle").Open("bonus riddle");
-            g.Tap(At(g, "righttextup", "2")).Tap(At(g, "righttextdown", ""));
-            g.Tap(At(g, "righttextup", "2")).Tap(At(g, "righttextdown", ""));
+            g.Tap(g.At("righttextup", "2")).Tap(g.At("righttextdown", ""));
+            g.Tap(g.At("righttextup", "2")).Tap(g.At("righttextdown", ""));
             Assert.Contains("bonus-riddle", Global.savedata.win);
             Assert.Contains("bonus-arithmetic-riddle", Global.savedata.win);
         }
@@ -207,7 +204,7 @@ namespace Tests
             var g = new Game();
             g.Win("plural-science-de-book");
             g.Open("small game").Menu("leave").Open("last riddle");
-            AlienCharacter home = At(g, "righttextdown", "homeplanet");
+            AlienCharacter home = g.At("righttextdown", "homeplanet");
             g.Tap(home, "type", "earth");
             Assert.DoesNotContain("win", g.Words("righttitle"));
             g.Tap(home, "type", "Trappist-1e");
@@ -223,11 +220,11 @@ namespace Tests
             g.Open("page for write").Menu("new").Menu("new");
             Assert.Equal("new message 1 new message 2", g.Words("righttextdown"));
             g.Open("new message 1");
-            g.Tap(At(g, "righttextup", "big")).Tap(At(g, "righttextdown", "big"));
+            g.Tap(g.At("righttextup", "big")).Tap(g.At("righttextdown", "big"));
             g.Menu("empty").Menu("wordline").Menu("erase");
             Assert.Equal("new message 1 big .", Global.savedata.notebook2["new message 1"]);
-            g.Tap(At(g, "lefttext", "new"));
-            g.Tap(At(g, "righttextdown", "small"));
+            g.Tap(g.At("lefttext", "new"));
+            g.Tap(g.At("righttextdown", "small"));
             Assert.Equal("new small message 1 big .", Global.savedata.notebook2["new message 1"]);
             g.Menu("clonefrom").Menu("destroy");
             Assert.Equal("", g.Words("lefttext"));
@@ -245,7 +242,7 @@ namespace Tests
         {
             var g = new Game();
             g.Win(Enumerable.Range(1, 11).Select(i => "arithmetic-riddle-" + i).ToArray());
-            g.Tap(At(g, "lefttext", "word"), "type", "mot");
+            g.Tap(g.At("lefttext", "word"), "type", "mot");
             g.Open("small game").Menu("leave").Open("modify game");
             string setting = Path.Combine(SaveDir(g), "setting.sav");
             File.Delete(setting);
@@ -253,20 +250,20 @@ namespace Tests
             Assert.Equal(FullScreenMode.Windowed, UnityEngine.Screen.fullScreenMode);
             Assert.Contains("[halfscreen]", g.Screen);
             Assert.True(File.Exists(setting));
-            g.Tap(At(g, "righttextdown", "shrink"));
+            g.Tap(g.At("righttextdown", "shrink"));
             Assert.Equal((1, 1280), (Global.globalData.screensize, UnityEngine.Screen.width));
-            g.Tap(At(g, "righttextdown", "enlarge")).Tap(At(g, "righttextdown", "enlarge"));
+            g.Tap(g.At("righttextdown", "enlarge")).Tap(g.At("righttextdown", "enlarge"));
             Assert.Equal((2, 1600), (Global.globalData.screensize, UnityEngine.Screen.width));
             g.Tap(g.Glyph(a => a.line_str == "window full halfscreen" && a.alien_txt == "full"));
             Assert.Equal(FullScreenMode.FullScreenWindow, UnityEngine.Screen.fullScreenMode);
-            g.Tap(At(g, "righttextdown", "red"));
+            g.Tap(g.At("righttextdown", "red"));
             Assert.Equal(Global.BackColor(), Camera.main.backgroundColor);
             Assert.Contains("[red]", g.Screen);
             g.Tap(g.Glyph(a => a.line_str == "tohide yes no" && a.alien_txt == "yes"));
             Assert.DoesNotContain("word=mot", g.Screen);
             g.Tap(g.Glyph(a => a.line_str == "translate yes no" && a.alien_txt == "no"));
             Assert.False(Global.globalData.convert);
-            g.Tap(At(g, "righttextdown", "anti"));
+            g.Tap(g.At("righttextdown", "anti"));
             Assert.Equal(("full", "white", 2, true), (Global.globalData.screen, Global.globalData.color, Global.globalData.screensize, Global.globalData.convert));
             g.Tap(g.Glyph(a => a.line_str.StartsWith("data warehouse") && a.alien_txt == "2"));
             Assert.Equal(2, Global.globalData.slot);
@@ -281,7 +278,7 @@ namespace Tests
         public void SaveIsEncryptedAndReloaded()
         {
             var g = new Game();
-            g.Tap(At(g, "lefttext", "homeplanet"), "type", "earth");
+            g.Tap(g.At("lefttext", "homeplanet"), "type", "earth");
             string slot = File.ReadAllText(Path.Combine(SaveDir(g), "alienmessage1.sav"));
             Assert.DoesNotContain("homeplanet", slot);
             var again = new Game(g.SavePath);
@@ -294,7 +291,7 @@ namespace Tests
         {
             var g = new Game();
             g.Win("arithmetic-riddle-1", "1e1-de-sequence");
-            g.Tap(At(g, "lefttext", "word"), "type", "mot");
+            g.Tap(g.At("lefttext", "word"), "type", "mot");
             g.Open("complete de amount");
             int words = Global.alien_text.Values.Count(a => !a.category.Contains("token"));
             string expected = "riddle . 1 in " + (Global.quiz_supply.Count + 1) + " newline word . 1F0 in " + words + "F0 newline small game . 1 in 7 newline";
@@ -344,9 +341,9 @@ namespace Tests
         public void PointerAndLinks()
         {
             var g = new Game();
-            g.Tap(At(g, "lefttext", "welcome"), "hover");
+            g.Tap(g.At("lefttext", "welcome"), "hover");
             Texture2D plain = UnityEngine.Cursor.texture;
-            g.Tap(At(g, "righttextdown", "language"), "hover");
+            g.Tap(g.At("righttextdown", "language"), "hover");
             Assert.NotSame(plain, UnityEngine.Cursor.texture);
             Assert.Equal(1f, MaxAlpha(UnityEngine.Cursor.texture), 2);
             Assert.Equal(0.5f, MaxAlpha(plain), 2);

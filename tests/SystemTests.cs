@@ -15,21 +15,19 @@ namespace Tests
     [Collection("game")]
     public class SystemTests
     {
-        static AlienCharacter At(Game g, string sector, string word) => g.Glyph(a => a.sector == sector && a.alien_txt == word);
-
         // Job 24: QUIT, a chapter, JOKE, then the other C/S/G, END and ALL print as they are won.
         [Fact]
         public void AchievementsAsTheyAreWon()
         {
             Game.ForgetAchievements();
             var g = new Game();
-            g.Tap(At(g, "rightmenu", "end"), "type", "stop");
+            g.Tap(g.At("rightmenu", "end"), "type", "stop");
             Assert.Contains("achievement QUIT", g.Screen);
             g.Open("plural science de book").Open("history").Open("history de message").Menu("leave");
             Assert.Contains("achievement C7", g.Screen);
-            g.Open("history de message").Tap(At(g, "righttextdown", "emperor"), "type", "king");
+            g.Open("history de message").Tap(g.At("righttextdown", "emperor"), "type", "king");
             Assert.DoesNotContain("achievement JOKE", g.Screen);
-            g.Tap(At(g, "righttextdown", "artist"), "type", "king");
+            g.Tap(g.At("righttextdown", "artist"), "type", "king");
             Assert.Contains("achievement JOKE", g.Screen);
             var all = Global.chapters.Concat(Global.chapters2).Concat(Global.gamename).Where(c => c != "history");
             g.Win(all.Select(c => c.Replace(" ", "-")).ToArray());
@@ -38,7 +36,7 @@ namespace Tests
                 got.AddRange(Achieved(g.Menu(word)));
             var expected = new[] { "C", "S", "G" }.SelectMany(k => Enumerable.Range(1, 7).Select(i => k + i)).Where(a => a != "C7");
             Assert.Equal(expected.OrderBy(a => a), got.OrderBy(a => a));
-            g.Open("last riddle").Tap(At(g, "righttextdown", "homeplanet"), "type", "trappist-1e");
+            g.Open("last riddle").Tap(g.At("righttextdown", "homeplanet"), "type", "trappist-1e");
             Assert.Equal(new[] { "END", "ALL" }, Achieved(g));
         }
 
