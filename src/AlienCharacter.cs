@@ -169,8 +169,9 @@ public class AlienCharacter : MonoBehaviour
         if (start_edit_in_this_frame)
         {
             // This needs a dict entry for alien_txt; UpdateEarthText creates one as "?" when it is
-            // missing.
-            txt.text = Global.savedata.dict[alien_txt];
+            // missing. As in StartEdit, a blank or "?" guess leaves the field empty.
+            string saved = Global.savedata.dict[alien_txt];
+            txt.text = saved.Trim() == "" || saved == "?" ? "" : saved;
             start_edit_in_this_frame = false;
         }
 

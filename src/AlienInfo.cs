@@ -117,6 +117,7 @@ public class AlienInfo
                 catch (System.Exception e)
                 {
                     Debug.Log(word+" "+e);
+                    character = Global.string_to_pos("-1 -1 -1 1 1 -1 1 1");
                 }
             }
             else    

@@ -237,7 +237,8 @@ public partial class Draw : MonoBehaviour {
         AlienCharacter ans = Instantiate(alien_prefab).GetComponent<AlienCharacter>();
         var a = DrawPath1(pos, center, color, linewidth, resize_to, avoid_full, collider);
         ans.shape = a;
-        a.transform.SetParent(ans.transform);
+        if (a != null)
+            a.transform.SetParent(ans.transform);
         return ans;
     }
 
@@ -343,7 +344,7 @@ public partial class Draw : MonoBehaviour {
                             // Base-7 split: i climbs to the largest power of 7 not above k, and j
                             // counts that power. For 100 = 2*49 + 0*7 + 2 the tokens are "2e2" and
                             // "2". Zero digits are skipped, so only k == 0 itself yields "0".
-                            while (k >= i * 7) {
+                            while (k / 7 >= i) {
                                 i *= 7;
                                 j++;
                             }

@@ -117,12 +117,12 @@ public static List<Vector2Int> screenOption = new List<Vector2Int>(){new Vector2
 /// marker letter with an integer exponent (e.g. "2e3", "5D2", "4E1", "1x3", "2A3"). It also accepts
 /// "NdivM" fractions and "12N" forced integers.
 /// </summary>
-private static string pattern = @"^(?:-?\d+(?:\.\d+)?(?:(A|e|x|E|D|F|(ee)|(DS)|(es)/)[+-]?\d+)?|-?\d+\s*div\s*-?\d+|(?:\d+N))$";
+private static string pattern = @"^(?:-?\d+(?:\.\d+)?(?:(A|e|x|E|D|F|(ee)|(DS)|(es)|/)[+-]?\d+)?|-?\d+\s*div\s*-?\d+|(?:\d+N))$";
 /// <summary>
 /// Same grammar without the end anchor. It is used when pattern_unit has found a unit suffix, so
 /// only the leading number matches, e.g. "3.5" from "3.5Hm".
 /// </summary>
-private static string pattern2 = @"^(?:-?\d+(?:\.\d+)?(?:(A|e|x|E|D|F|(ee)|(DS)|(es)/)[+-]?\d+)?|-?\d+\s*div\s*-?\d+|(?:\d+N))";
+private static string pattern2 = @"^(?:-?\d+(?:\.\d+)?(?:(A|e|x|E|D|F|(ee)|(DS)|(es)|/)[+-]?\d+)?|-?\d+\s*div\s*-?\d+|(?:\d+N))";
 /// <summary>
 /// Trailing unit suffix. H means the number is in human units and gets converted; A means it is
 /// already in alien units and is kept. Group 2 is the unit code used by HumanUnitToAlienUnit and by
@@ -1014,7 +1014,7 @@ public static List<string> ReverseParse(string s)
         savedata.dflags[s] = v;
     }
     public static void AddDFlag(string s, double v){
-        if(v<0){Debug.Log(savedata.dflags[s]+" "+v+" "+savedata.dflags[s]+v);}
+        if(v<0){Debug.Log(GetDFlag(s)+" "+v+" "+GetDFlag(s)+v);}
         if(!savedata.dflags.ContainsKey(s)){
             savedata.dflags[s] = v;
         }else{
@@ -1283,6 +1283,9 @@ public static List<string> ReverseParse(string s)
         try{
         InitData(savepath+"alienmessage"+globalData.slot+".sav");
         }catch{
+        // A slot file that is there but can't be read is copied aside, as the next SaveGame
+        // writes over it.
+        if(File.Exists(savepath+"alienmessage"+globalData.slot+".sav")){File.Copy(savepath+"alienmessage"+globalData.slot+".sav",savepath+"alienmessage"+globalData.slot+".sav.backup",true);}
         try{
         InitData(exesavepath+"alienmessage"+globalData.slot+".sav");
         }catch{
@@ -1566,13 +1569,14 @@ bool ALL = true;
                 else if(temp.Contains("e")||temp.Contains("es")||temp.Contains("x")){
                 string[] n = temp.Split("e");
                 if(temp.Contains("es")){n = temp.Split("es");}
+                if(temp.Contains("ee")){n = temp.Split("ee");}
                 if(temp.Contains("x")){n = temp.Split("x");}
                 double n2 = double.Parse(n[0]);
                 int n1 = int.Parse(n[1]);
                 v = System.Math.Pow(7,int.Parse(n[1]))*double.Parse(n[0]);
                 // Exponents of magnitude 4 or more switch to mantissa-exponent form. Smaller ones
-                // keep the literal token, with "es" and "x" rewritten to 'e'. "x" numbers never
-                // get a marker.
+                // keep the literal token, with "es", "ee" and "x" rewritten to 'e'. "x" numbers
+                // never get a marker.
                 if(n1 >= 4 || n1<= -4){
                     if(temp.Contains("es")){
                 list.AddRange(ToBase7Exp3Digit(System.Math.Pow(7,int.Parse(n[1]))*double.Parse(n[0])));}else{
@@ -1588,7 +1592,7 @@ bool ALL = true;
                     }else if(n1 == 0){
                         list.Add(n[0]);
                     }else{
-                        list.Add(temp.Replace("es","e").Replace("x","e"));
+                        list.Add(temp.Replace("es","e").Replace("ee","e").Replace("x","e"));
                     }
                     if(modify && !temp.Contains("x")){
                     if(n1 == 0){
@@ -1751,7 +1755,7 @@ bool ALL = true;
                     case "kgpm3":list.Add("kg");list.Add("meter-3");unitstr2 = "kg/m³";break;
                     case "hpm":list.Add("henry");list.Add("meter-1");unitstr2 = "H/m";break;
                     //Jkg-1C-1
-                    case "jpkgc":list.Add("joul");list.Add("kg-1");list.Add("cel-1");unitstr2 = "Jkg⁻¹°C⁻¹";break;
+                    case "jpkgcel":list.Add("joul");list.Add("kg-1");list.Add("cel-1");unitstr2 = "Jkg⁻¹°C⁻¹";break;
                     //N m2 c-2
                     case "nm2pc2":list.Add("newton");list.Add("meter2");list.Add("c-2"); unitstr2 = "Nm²c⁻²";break;
                     //J C-1
@@ -1766,7 +1770,7 @@ bool ALL = true;
             // The tag selects how the marker is shown: electricity, heat or general unit.
             if(unitstr == "c"||unitstr == "a"||unitstr == "v"||unitstr == "o"||unitstr == "t"||unitstr == "wb"||unitstr == "f"||unitstr == "t"||unitstr == "h"||unitstr == "nm2pc2"||unitstr == "hpm"){
                 list.Insert(list.Count-1,"("+FloatToString(v/HumanUnitToAlienUnit(unitstr))+"^"+unitstr2+")electricity");}
-            else if(unitstr == "cel"||unitstr == "k"||unitstr == "jpkgc"||unitstr == "jpmolcel"||unitstr == "mol"||unitstr == "wpm2k4"){
+            else if(unitstr == "cel"||unitstr == "k"||unitstr == "jpkgcel"||unitstr == "jpmolcel"||unitstr == "mol"||unitstr == "wpm2k4"){
                 list.Insert(list.Count-1,"("+FloatToString(v/HumanUnitToAlienUnit(unitstr))+"^"+unitstr2+ ")heat");}
             else{
                 list.Insert(list.Count-1,"("+FloatToString(v/HumanUnitToAlienUnit(unitstr))+"^"+unitstr2+ ")unit");
@@ -1807,7 +1811,7 @@ bool ALL = true;
     /// <summary>
     /// Writes all integer digits and two fractional base-7 digits, rounding on the third; each
     /// digit is a "&lt;d&gt;e&lt;exp&gt;" word, "e0" included. max caps the non-zero fractional
-    /// digits kept. E.g. 10.5 gives ["1e1","3e0","3e-1","4e-2"].
+    /// digits kept. E.g. 10.5 gives ["1e1","3e0","3e-1","3e-2"].
     /// </summary>
     public static List<string> ToBase7Float(double d, int max = 1000){
         List<string> list = new List<string>();
@@ -1830,8 +1834,8 @@ bool ALL = true;
         if(i < 0 && temp != 0){max -= 1;}
         if(max < 0){break;}
                 d = (d - temp*m)*7;
-                // Rounds up when the next digit would be 4 or more, i.e. d ≥ 4·7.
-                if(i == -2 && d >= 4*7){temp +=1;}
+                // Rounds up when the next digit would be 4 or more, i.e. d ≥ 4·m.
+                if(i == -2 && d >= 4*m){temp +=1;}
             values.Add(temp);
         }
         int exp = exponent-1;
@@ -1985,7 +1989,7 @@ bool ALL = true;
         Dictionary<int,int> remainder = new Dictionary<int,int>();
         Dictionary<int,int> digits = new Dictionary<int,int>();
         // The integer part is written first, via ToBase7(int).
-        if(d1 > d2){
+        if(d1 >= d2){
             
                     list.AddRange(ToBase7(d1/d2));     
             
@@ -2311,7 +2315,7 @@ public static bool LineOverlap(Vector2 start1, Vector2 end1, Vector2 start2, Vec
                             if(log){
                             Debug.Log(subList[i]+" "+subList[i+1]+" "+subList2[j]+" "+subList2[j+1]+" overlap");
                             }
-                            return false;
+                            return true;
                         }
                     }
                 }

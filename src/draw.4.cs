@@ -552,7 +552,8 @@ public partial class Draw : MonoBehaviour
 							// extra_info holds the token index as "(n)".
 							int click_pos1 = Int32.Parse(str_pos.Trim(new char[] {'(',')'}));
 							Debug.Log(str_pos+" "+click_pos1);
-							if(!left_half)
+							// The virtual anchor of an empty note has nothing to be after.
+							if(!left_half && click_pos1 < notebook.Count)
 							{
 								click_pos1++;
 							}
@@ -2013,7 +2014,7 @@ public partial class Draw : MonoBehaviour
 							{
 								// Removes the last number only from an unfinished number group,
 								// and drops the group once it is empty.
-								if(understand_history[understand_history.Count-1][0] > 0 && understand_history[understand_history.Count-1].Count != 3)
+								if(understand_history[understand_history.Count-1][0] >= 0 && understand_history[understand_history.Count-1].Count != 3)
 								{
 									understand_history[understand_history.Count-1].RemoveAt(understand_history[understand_history.Count-1].Count-1);
 									if(understand_history[understand_history.Count-1].Count == 0)
@@ -2027,7 +2028,7 @@ public partial class Draw : MonoBehaviour
 								// Starting a test drops an unfinished group, adds the -1 marker
 								// and shows the first case. understand_test is the 1-based number
 								// of the case on screen, and 0 means free input.
-								if(understand_history[understand_history.Count-1][0] > 0 && understand_history[understand_history.Count-1].Count != 3)
+								if(understand_history[understand_history.Count-1][0] >= 0 && understand_history[understand_history.Count-1].Count != 3)
 								{
 									understand_history.RemoveAt(understand_history.Count-1);
 								}

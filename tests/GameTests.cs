@@ -186,6 +186,8 @@ namespace Tests
             Assert.Equal("money enlarge", Title(g));
             Assert.StartsWith("1 money", StationRow(g, "money"));
             Assert.StartsWith("0 farm", StationRow(g, "farm"));
+            Global.AddDFlag("idlenew", -2);
+            Assert.Equal(-2, Global.GetDFlag("idlenew"));
         }
 
         // ---- job 17: understand rule ----

@@ -114,6 +114,11 @@ namespace Tests
             g.Tap(g.At("lefttext", "word"), "type", "");
             Assert.All(copies, a => Assert.Equal("?", a.txt.text));
             Assert.DoesNotContain("=mot", g.Screen);
+            // Selecting the field of a word with no guess opens it empty, not on "?".
+            Vector3 field = copies[0].transform.position + 0.75f * Vector3.down;
+            g.Do(System.FormattableString.Invariant($"down {field.x} {field.y}")).Do("up");
+            Assert.True(copies[0].txt.isFocused);
+            Assert.Equal("", copies[0].txt.text);
         }
 
         // Job 5: dictionary categories and words, remembered know/unknow/all filter, mark and unmark.
@@ -232,7 +237,11 @@ namespace Tests
             Assert.Equal("new small message 1 big", g.Words("lefttext"));
             g.Menu("leave");
             Assert.Equal(new[] { "new message 2", "new small message 1 big ." }, Lines(g));
-            g.Open("new message 2").Menu("destroy").Menu("leave");
+            g.Open("new message 2").Menu("destroy");
+            // A click on a lower line of the empty note, right of its start, puts the caret there.
+            g.Do("click 3 6").Tap(g.At("righttextdown", "big"));
+            Assert.Equal("big", Global.savedata.notebook2["new message 2"]);
+            g.Menu("erase").Menu("leave");
             Assert.Equal(new[] { "new small message 1 big ." }, Global.savedata.notebook2.Keys);
         }
 

@@ -35,6 +35,12 @@ namespace Tests
         [InlineData("5D2", "1 3e-1 exp7 (500)number 3")]
         [InlineData("1div2", "0 loop (1/2)number 3")]
         [InlineData("2.5", "2e0 3e-1 (2.5)number 3e-2")]
+        [InlineData("10.5", "1e1 3e0 3e-1 (10.5)number 3e-2")]
+        [InlineData("3div3", "(3/3)number 1")]
+        [InlineData("2es2", "(98)number 2e2")]
+        [InlineData("2ee2", "(98)number 2e2")]
+        [InlineData("1/2", "3 3e-1 exp7 negative (0.50)number 1")]
+        [InlineData("1Hjpkgcel", "2e-1 (0.33)number 2e-2 joul kg-1 (1^Jkg⁻¹°C⁻¹)heat cel-1")]
         [InlineData("1Hm", "4e-1 (0.63)number 3e-2 (1^m)unit meter")]
         [InlineData("1e5", "1 exp7 (1.7E+004)number 5")]
         [InlineData("WIN a;b", "(win) a newline b")]
@@ -182,6 +188,18 @@ namespace Tests
             new Game(root);
             Assert.Equal((1, "ciel"), (Global.globalData.slot, Global.savedata.dict["sky"]));
             Assert.Equal(slot == 0, File.Exists(Path.Combine(Dir(root), "alienmessage1.sav")) && file != "alienmessage1.sav");
+        }
+
+        // A slot file that can't be read is copied aside before the next save writes over it.
+        [Fact]
+        public void UnreadableSlotFileIsKept()
+        {
+            string root = NewRoot(), slot = Path.Combine(Dir(root), "alienmessage1.sav");
+            Directory.CreateDirectory(Dir(root));
+            File.WriteAllText(slot, "not a save");
+            new Game(root);
+            Global.SaveGame();
+            Assert.Equal("not a save", File.ReadAllText(slot + ".backup"));
         }
 
         // Older saves migrate (bookmarks before 0.97, translation before 0.94) and leave a backup.

@@ -71,6 +71,7 @@ namespace Tests
             Assert.Equal(2, path.shape.settings.pathSegments.Length);
             Near(new Vector2(0.4f, 0), path.shape.settings.pathSegments[1].p2);
             Assert.Same(path.transform, path.shape.transform.parent);
+            Assert.Null(d.DrawPath(new List<List<Vector2>>(), Vector3.zero).shape);
             AlienCharacter sprite = d.DrawACSprite(new Vector3(2, 1, 0));
             Assert.Equal((new Vector3(2, 1, 0), d.DefaultColor(0)), (sprite.transform.position, sprite.sp.color));
             sprite.txt = d.txt_slots[0, 0]; // as Awake gives each slot glyph its field
@@ -117,6 +118,10 @@ namespace Tests
             Assert.Equal(three.Count + 2, power.Count);
             Near(three[0][0] + 0.5f * Vector2.down, power[0][0]);
             Near(new Vector2(-3, 3.5f), power[three.Count + 1][0]);
+            var cross = new List<List<Vector2>> { new List<Vector2> { new Vector2(-1, 0), new Vector2(1, 0) } };
+            Assert.True(Global.OverLap(big, big));
+            Assert.False(Global.OverLap(cross, new List<List<Vector2>> { new List<Vector2> { new Vector2(-1, 1), new Vector2(1, 1) } }));
+            Assert.True(Global.OverLap(cross, new List<List<Vector2>> { new List<Vector2> { new Vector2(0, -1), new Vector2(0, 1) } }));
         }
 
         // Job 27: Restart rebuilds the scene on home; Save and SaveSetting write files the next start reads.
