@@ -1285,7 +1285,8 @@ public static List<string> ReverseParse(string s)
         }catch{
         // A slot file that is there but can't be read is copied aside, as the next SaveGame
         // writes over it.
-        if(File.Exists(savepath+"alienmessage"+globalData.slot+".sav")){File.Copy(savepath+"alienmessage"+globalData.slot+".sav",savepath+"alienmessage"+globalData.slot+".sav.backup",true);}
+        string slotfile = savepath+"alienmessage"+globalData.slot+".sav";
+        if(File.Exists(slotfile)){File.Copy(slotfile,slotfile+".backup",true);}
         try{
         InitData(exesavepath+"alienmessage"+globalData.slot+".sav");
         }catch{
