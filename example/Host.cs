@@ -217,7 +217,7 @@ namespace Example
         static string Slot(Draw draw, AlienCharacter a, List<Rect> boxes)
         {
             string word = string.IsNullOrEmpty(a.alien_txt) ? "?" : a.alien_txt;
-            // The grey the game draws what is won in (Draw.3.cs, after "(win)").
+            // The grey the game draws what is won in (Draw.WriteAndCards.cs, after "(win)").
             if (a.sp != null && a.sp.color == draw.DefaultColor(3))
                 word = "~" + word;
             Vector3 p = a.sp != null ? a.sp.transform.position : a.transform.position;

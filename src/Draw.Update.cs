@@ -2257,7 +2257,7 @@ public partial class Draw : MonoBehaviour
 		// layout up to date before UpdatePos runs on every character.
 		if(text_to_update)
 		{
-			UpdateText1();
+			RebuildText();
 			text_to_update = false;
 			Canvas.ForceUpdateCanvases();
 			AlienCharacter[] allOfThem = FindObjectsOfType<AlienCharacter>();

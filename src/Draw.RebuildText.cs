@@ -9,7 +9,7 @@ using Steamworks;
 #endif
 public partial class Draw : MonoBehaviour
 {
-	public void UpdateText1(){
+	public void RebuildText(){
 		ClearSelected();
 
 		if (text_tag.Contains("a")){
