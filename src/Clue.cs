@@ -192,24 +192,24 @@ public class Most1 : Clue
 
 public class Liar 
 {
-    public int player;
-    public int liar;
+    public int playerCount;
+    public int liarCount;
     public Clue[] clues;
     public bool[] honest;
     public bool[] guess;
     public bool[] solution;
-    public int cnt;
+    public int solutionCount;
     public string state = "";
     public Liar(int p, int l){
-        player = p;
-        liar = l;
+        playerCount = p;
+        liarCount = l;
         clues = new Clue[p];
         honest = new bool[p];
         solution = new bool[p];
         guess = new bool[p];
-        cnt = 2;
+        solutionCount = 2;
         for(int i = 0; i < p; i++){
-            clues[i] = new SelfIsHonest(player, i);
+            clues[i] = new SelfIsHonest(playerCount, i);
             guess[i] = true;
         }
         do{
@@ -233,16 +233,16 @@ public class Liar
                     clues[i] = new Most1(p, i);
             }
             for(int j1 =0; j1 < p; j1++)honest[j1] = true;
-            cnt = 0;
-            Check(-1, liar);
-            if(cnt == 1){
+            solutionCount = 0;
+            Check(-1, liarCount);
+            if(solutionCount == 1){
                 RemoveClue();
                 Print();
-                cnt = 0;
-                Check(-1, liar, true);
+                solutionCount = 0;
+                Check(-1, liarCount, true);
                 break;
             }
-        }while(cnt != 1);
+        }while(solutionCount != 1);
     }
 
     public void RemoveClue()
@@ -250,10 +250,10 @@ public class Liar
          for(int i = 0; i < clues.Length; i++ ){
             if(clues[i].useless) continue;
             Clue tem = clues[i];
-            clues[i] = new SelfIsHonest(player, i);
-            cnt = 0;
-            Check(-1, liar);
-            if(cnt == 1){
+            clues[i] = new SelfIsHonest(playerCount, i);
+            solutionCount = 0;
+            Check(-1, liarCount);
+            if(solutionCount == 1){
                 RemoveClue();
                 break;
             }
@@ -262,39 +262,39 @@ public class Liar
         }
     }
 
-    public void Check(int n, int liar, bool full = false){
-        if(n+liar+1 > player)return;
-        if(liar == 0){
+    public void Check(int n, int liarsLeft, bool full = false){
+        if(n+liarsLeft+1 > playerCount)return;
+        if(liarsLeft == 0){
             string txt = "";
-            for(int i = 0; i < player; i++){
+            for(int i = 0; i < playerCount; i++){
                 txt = txt+i.ToString()+":"+honest[i]+" ";
             }
-            for(int i = 0; i < player; i++){
+            for(int i = 0; i < playerCount; i++){
                 if(clues[i].Check(honest) != honest[i])
                     {
                         return;
                     }
             }
-            cnt ++;
+            solutionCount ++;
             if(full)
             Debug.Log(txt+" valid");
-            for(int i = 0; i < player;i++){
+            for(int i = 0; i < playerCount;i++){
                 solution[i] = honest[i];
             }
         }
         else
         {
-            for(int i = n+1 ; i < player; i++){
+            for(int i = n+1 ; i < playerCount; i++){
                 honest[i] = false;
-                Check(i, liar -1, full);
+                Check(i, liarsLeft -1, full);
                 honest[i] = true;
             }
         }
     }
 
     public void Print(){
-        Debug.Log(player.ToString()+ " player "+liar.ToString()+" liar");
-        for(int i = 0; i < player; i++){
+        Debug.Log(playerCount.ToString()+ " player "+liarCount.ToString()+" liar");
+        for(int i = 0; i < playerCount; i++){
             Debug.Log(clues[i].Print());
         }
 

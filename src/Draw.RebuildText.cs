@@ -197,7 +197,7 @@ public partial class Draw : MonoBehaviour
 		else if (current_page=="money enlarge"){
 			right_title="money enlarge";
 			right_menu_text="tutorial graph leave";
-			if (Global.GetDFlag("idlemoney",-1)>=maxd){
+			if (Global.GetDFlag("idlemoney",-1)>=max_idle_money){
 				right_title="money enlarge . win";
 				right_menu_text="again tutorial graph leave";
 				Global.SetWin("money enlarge");
@@ -231,12 +231,12 @@ public partial class Draw : MonoBehaviour
 			}
 		}
 		else if (current_page=="who be liar"){
-			right_title=liar.liar.ToString()+" person be liar";
+			right_title=liar.liarCount.ToString()+" person be liar";
 			if (liar.state!="") {
 				right_title += " . "+liar.state;
 			}
 			right_menu_text="simple difficult answer tutorial leave";
-			if (liar.Count() != liar.liar){
+			if (liar.Count() != liar.liarCount){
 				right_menu_text="simple difficult . tutorial leave";
 			}
 			string input_text="";

@@ -805,11 +805,11 @@ public partial class Draw : MonoBehaviour
 							}
 							if(a.alien_txt == "answer" && liar.state == "")
 							{
-								liar.cnt = 0;
-								liar.Check(-1,liar.liar,false);
+								liar.solutionCount = 0;
+								liar.Check(-1,liar.liarCount,false);
 								bool right = true;
 								// The guess wins only if every row matches the solution. A win is
-								// recorded only when liar.player is 7, the "difficult" setup.
+								// recorded only when liar.playerCount is 7, the "difficult" setup.
 								for(int i=0;i<liar.guess.Length;i++)
 								{
 									if(liar.guess[i] != liar.solution[i])
@@ -820,7 +820,7 @@ public partial class Draw : MonoBehaviour
 								if(right)
 								{
 									liar.state = "win";
-									if(liar.player == 7)
+									if(liar.playerCount == 7)
 									{
 										Global.SetWin("who be liar");
 									}
@@ -1959,10 +1959,10 @@ public partial class Draw : MonoBehaviour
 							if(a.line < liar.guess.Length)
 							{
 								int c = liar.Count();
-								Debug.Log($""+c+" "+liar.player);
+								Debug.Log($""+c+" "+liar.playerCount);
 								// A marked row can always be cleared. A new mark is allowed only
-								// while Count() is below liar.liar.
-								if(liar.Count() < liar.liar || !liar.guess[a.line])
+								// while Count() is below liar.liarCount.
+								if(liar.Count() < liar.liarCount || !liar.guess[a.line])
 								{
 									liar.guess[a.line] = !liar.guess[a.line];
 									UpdateText("a");
@@ -2234,9 +2234,9 @@ public partial class Draw : MonoBehaviour
 				}
 			}
 		}
-		// Idle time runs only while idlemoney is below maxd and no input field has focus. The
+		// Idle time runs only while idlemoney is below max_idle_money and no input field has focus. The
 		// null-conditionals cover a missing event system or selection.
-		if(current_page == "money enlarge" && Global.GetDFlag("idlemoney",-1) < maxd)
+		if(current_page == "money enlarge" && Global.GetDFlag("idlemoney",-1) < max_idle_money)
 		{
 			if(EventSystem.current?.currentSelectedGameObject?.GetComponent<TMP_InputField>() == null)
 			{

@@ -661,7 +661,7 @@ public partial class Draw : MonoBehaviour
     /// Tries all 81 ways to drop card i and insert the new card at j in a 9-card hand. Because of
     /// &gt;=, a tie goes to the later pair.
     /// </summary>
-    private (float, int, int) BestRes(List<int> hand, int newcard)
+    private (float, int, int) BestMove(List<int> hand, int newcard)
     {
         int besti = -1;
         int bestj = -1;
@@ -687,7 +687,7 @@ public partial class Draw : MonoBehaviour
     public void SevenEnemyMove()
     {
         float firstres = HandValue(sevenp1);
-        (float bestres, int besti, int bestj) = BestRes(sevenp1, sevendiscard);
+        (float bestres, int besti, int bestj) = BestMove(sevenp1, sevendiscard);
         known_card = -1;
         Debug.Log("max is" + bestres.ToString() + " current is" + firstres.ToString());
         // The discard is taken only if it beats the current hand by at least 3. Otherwise the
@@ -720,7 +720,7 @@ public partial class Draw : MonoBehaviour
         else
         {
             int newcard = SevenDealCard();
-            (bestres, besti, bestj) = BestRes(sevenp1, newcard);
+            (bestres, besti, bestj) = BestMove(sevenp1, newcard);
             seveninfo1 = "opponent take deck de card and give " + DisplayFullSevenCard(sevenp1[besti]);
             Debug.Log("new score is" + bestres.ToString());
             int swap = sevenp1[besti];
@@ -959,10 +959,10 @@ public partial class Draw : MonoBehaviour
             ninc = Mathf.Pow((float)ninc, Idle("dimension") / 7f + 1);
 
             Global.AddDFlag("idlemoney", ninc * n);
-            // Money is kept within 0 to maxd.
-            if (Global.GetDFlag("idlemoney") > maxd || Global.GetDFlag("idlemoney") == double.PositiveInfinity)
+            // Money is kept within 0 to max_idle_money.
+            if (Global.GetDFlag("idlemoney") > max_idle_money || Global.GetDFlag("idlemoney") == double.PositiveInfinity)
             {
-                Global.SetDFlag("idlemoney", maxd);
+                Global.SetDFlag("idlemoney", max_idle_money);
             }
             if (Global.GetDFlag("idlemoney") < 0)
             {

@@ -155,7 +155,7 @@ public partial class Draw : MonoBehaviour {
         }
         return result;
     }
-    public Shapes2D.Shape DrawPath1(List<List<Vector2>> pos, Vector3 center, int color = 0, float linewidth = -1, Vector2 resize_to = new Vector2(), bool avoid_full = true, bool collider = true) {
+    public Shapes2D.Shape DrawPathShape(List<List<Vector2>> pos, Vector3 center, int color = 0, float linewidth = -1, Vector2 resize_to = new Vector2(), bool avoid_full = true, bool collider = true) {
         // Only the first stroke is checked for being empty.
         if (pos.Count == 0 || pos[0].Count == 0)
             return null;
@@ -235,7 +235,7 @@ public partial class Draw : MonoBehaviour {
     }
     public AlienCharacter DrawPath(List<List<Vector2>> pos, Vector3 center, int color = 0, float linewidth = -1, Vector2 resize_to = new Vector2(), bool avoid_full = true, bool collider = true) {
         AlienCharacter ans = Instantiate(alien_prefab).GetComponent<AlienCharacter>();
-        var a = DrawPath1(pos, center, color, linewidth, resize_to, avoid_full, collider);
+        var a = DrawPathShape(pos, center, color, linewidth, resize_to, avoid_full, collider);
         ans.shape = a;
         if (a != null)
             a.transform.SetParent(ans.transform);
@@ -473,7 +473,7 @@ public partial class Draw : MonoBehaviour {
         screen_height = 9;
         center_line = 12;
         time_modifier = 1;
-        maxd = double.MaxValue;
+        max_idle_money = double.MaxValue;
         // One word per sequence card value 1 to 7, naming the move that card makes.
         seqcards = new string[] { "left", "side", "rotateleft", "center", "rotateright", "mirror", "right" };
         arena_career = new List<string> { "big size", "angry monster", "arena leader", "rock", "cat", "iceland assassin", "storm" };
@@ -624,7 +624,7 @@ public partial class Draw : MonoBehaviour {
     public float sevenduration;
     public bool sv_from_deck;
     int seven_take, seven_give, known_card;
-    double maxd;
+    double max_idle_money;
 
     public string left_message_text;
     public string left_menu_text;

@@ -37,7 +37,7 @@ public static Dictionary<string,List<string>> word_source_dict_category = new Di
 
 
 public static Dictionary<string,List<string>> link_message = new Dictionary<string,List<string>>();
-public static List<string> isParentpage = new List<string>();
+public static List<string> parent_pages = new List<string>();
 
 /// <summary>
 /// List position sets the achievement id (the first entry is G1), and every name here is treated as
@@ -52,7 +52,7 @@ public static Dictionary<string,List<string>> quiz_answer = new Dictionary<strin
 
 
 public static List<string> search = new List<string>();
-public static List<string> search2 = new List<string>(){"x","plus","1","de","plusness"};
+public static List<string> search_phrase = new List<string>(){"x","plus","1","de","plusness"};
 public static List<string> to_update = new List<string>();
 public static Draw manager;
 
@@ -122,7 +122,7 @@ private static string pattern = @"^(?:-?\d+(?:\.\d+)?(?:(A|e|x|E|D|F|(ee)|(DS)|(
 /// Same grammar without the end anchor. It is used when pattern_unit has found a unit suffix, so
 /// only the leading number matches, e.g. "3.5" from "3.5Hm".
 /// </summary>
-private static string pattern2 = @"^(?:-?\d+(?:\.\d+)?(?:(A|e|x|E|D|F|(ee)|(DS)|(es)|/)[+-]?\d+)?|-?\d+\s*div\s*-?\d+|(?:\d+N))";
+private static string pattern_prefix = @"^(?:-?\d+(?:\.\d+)?(?:(A|e|x|E|D|F|(ee)|(DS)|(es)|/)[+-]?\d+)?|-?\d+\s*div\s*-?\d+|(?:\d+N))";
 /// <summary>
 /// Trailing unit suffix. H means the number is in human units and gets converted; A means it is
 /// already in alien units and is kept. Group 2 is the unit code used by HumanUnitToAlienUnit and by
@@ -385,10 +385,10 @@ public static void Init() {
 
         List<string> components = new List<string>();
         List<string> components2 = new List<string>();
-        // Radical depths must exist before categories are picked. Search_Radicial also fills every
+        // Radical depths must exist before categories are picked. SearchRadical also fills every
         // word it reaches through components.
         foreach(string s in alien_text.Keys){
-            if(alien_text[s].category_depth.Count == 0){Search_Radicial(s);}
+            if(alien_text[s].category_depth.Count == 0){SearchRadical(s);}
         }
         foreach(string s in alien_text.Keys){
             string now = s;
@@ -491,7 +491,7 @@ public static void Init() {
         int i2 = 0;
         string phrasetemp = "";
         // Startup consistency check. It logs meaning tokens that are not words, numbers or
-        // markers, plus hits for search and the search2 phrase.
+        // markers, plus hits for search and the search_phrase phrase.
         foreach(string k in alien_text.Keys){
             foreach(string s in alien_text[k].meaning){
                 Match m = Regex.Match(s, pattern);
@@ -500,14 +500,14 @@ public static void Init() {
                 if(search.Contains(s)){
                     Debug.Log("found word "+s+" from dictionary "+k);
                 }
-                // search2 is matched against consecutive tokens. "?" matches any token, and a word
+                // search_phrase is matched against consecutive tokens. "?" matches any token, and a word
                 // type matches any word of that type. i2 carries over between entries, so a match
                 // can span two of them.
-                if(search2.Count > 0){
-                if(s == search2[i2] || (search2[i2] == "?") || (alien_text.ContainsKey(s) && search2[i2] == alien_text[s].wordtype[0])){
+                if(search_phrase.Count > 0){
+                if(s == search_phrase[i2] || (search_phrase[i2] == "?") || (alien_text.ContainsKey(s) && search_phrase[i2] == alien_text[s].wordtype[0])){
                     phrasetemp += s + " ";
                     i2 += 1;
-                    if(i2 == search2.Count){
+                    if(i2 == search_phrase.Count){
                         Debug.Log("found phrase "+phrasetemp+" from dictionary "+k);
                         Debug.Log(MergeString(alien_text[k].meaning));
                         i2 = 0;
@@ -544,7 +544,7 @@ public static void InitWordSource(bool demo_init = false){
         string phrasetemp = "";
         message_source= new Dictionary<string,string>();
         word_source = new Dictionary<string,List<string>>();
-        isParentpage = new List<string>();
+        parent_pages = new List<string>();
         foreach(string k in alien_message.Keys){
             foreach(string k2 in alien_message[k].Keys){
                 foreach(string s in alien_message[k][k2].Split(" ")){
@@ -557,11 +557,11 @@ public static void InitWordSource(bool demo_init = false){
                         Debug.Log("found word "+s+" from  message "+k2+" - "+k);
                         Debug.Log(alien_message[k][k2]);
                     }
-                    if(search2.Count > 0){
-                    if(s == search2[i2] || (search2[i2] == "?") || (alien_text.ContainsKey(s) && search2[i2] == alien_text[s].wordtype[0])){
+                    if(search_phrase.Count > 0){
+                    if(s == search_phrase[i2] || (search_phrase[i2] == "?") || (alien_text.ContainsKey(s) && search_phrase[i2] == alien_text[s].wordtype[0])){
                         phrasetemp += s + " ";
                         i2 += 1;
-                        if(i2 == search2.Count){
+                        if(i2 == search_phrase.Count){
                             Debug.Log("found phrase "+phrasetemp+" from  message "+k2+" - "+k);
                             Debug.Log(alien_message[k][k2]);
                             i2 = 0;
@@ -581,7 +581,7 @@ public static void InitWordSource(bool demo_init = false){
                 // A page containing '[' or named in gamename is a parent page whose lines list
                 // child pages.
                 if(alien_message[k][k2].Contains('[') || gamename.Contains(k2)){
-                    isParentpage.Add(k2);
+                    parent_pages.Add(k2);
                     link_message[k2] = new List<string>();
                 }
             }
@@ -615,7 +615,7 @@ public static void InitWordSource(bool demo_init = false){
         }
         foreach(string k in alien_message.Keys){
             foreach(string k2 in alien_message[k].Keys){
-                if(isParentpage.Contains(k2)){
+                if(parent_pages.Contains(k2)){
                     // Each line of a parent page names one child. RemoveBracket turns the line
                     // into the child's key, and the child points back to its parent only once its
                     // "[...]" requirements are won.
@@ -648,8 +648,8 @@ public static void InitWordSource(bool demo_init = false){
                         }
         }
         }
-        Debug.Log(isParentpage);
-        Debug.Log(isParentpage.Contains("bonus arithmetic riddle"));
+        Debug.Log(parent_pages);
+        Debug.Log(parent_pages.Contains("bonus arithmetic riddle"));
         // Replaces each word's page list with those pages plus all their ancestors via
         // message_source. Parent pages are dropped as direct sources. Keys are copied first
         // because values are reassigned inside the loop.
@@ -658,7 +658,7 @@ public static void InitWordSource(bool demo_init = false){
             string k = keys[i];
             List<string> word_source_extend = new List<string>();
             foreach(string k2 in word_source[k]){
-                if(!isParentpage.Contains(k2))
+                if(!parent_pages.Contains(k2))
                 {
                     string k22 = k2;
                     word_source_extend.Add(k22);
@@ -716,7 +716,7 @@ public static void InitWordSource(bool demo_init = false){
 /// Fills category_depth for a word, mapping each radical name to its number of steps away. The
 /// component graph must be acyclic, because a cycle recurses until the stack runs out.
 /// </summary>
-public static void Search_Radicial(string a){
+public static void SearchRadical(string a){
     
     // Memo check: a non-empty map means this word is already done.
     if(alien_text[a].category_depth.Count > 0){return;}
@@ -745,7 +745,7 @@ public static void Search_Radicial(string a){
     // Repeated, flipped or rotated glyphs inherit component[0]'s depths unchanged, without an
     // extra level. A component that is a listed category is added at depth 0.
     if(alien_text[a].characterstruct == PosRelation.Double || alien_text[a].characterstruct == PosRelation.VerticalDouble || alien_text[a].characterstruct == PosRelation.Triple || alien_text[a].characterstruct == PosRelation.Quad || alien_text[a].characterstruct == PosRelation.LRFlip || alien_text[a].characterstruct == PosRelation.UDFlip || alien_text[a].characterstruct == PosRelation.Rotate){
-        Search_Radicial(alien_text[a].component[0]);
+        SearchRadical(alien_text[a].component[0]);
         if(category_list.Contains(alien_text[a].component[0])){
             alien_text[a].category_depth.Add(alien_text[a].component[0],0);
 
@@ -766,7 +766,7 @@ public static void Search_Radicial(string a){
             alien_text[a].category_depth.Add("move",1);
             continue;
         }
-        Search_Radicial(k);
+        SearchRadical(k);
         
         if(category_list.Contains(k)){
             
@@ -1546,7 +1546,7 @@ bool ALL = true;
             // With a unit suffix, only the leading number is matched. unitval stays 1 for "A"
             // units, so their numbers count as already converted.
             if(unit.Success){
-                m = Regex.Match(s, pattern2);
+                m = Regex.Match(s, pattern_prefix);
                 unitstr = unit.Groups[2].Value;
                 if(unit.Groups[1].Value == "H"){
                 unitval = HumanUnitToAlienUnit(unitstr,1);

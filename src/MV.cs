@@ -50,11 +50,11 @@ public static class MV
     public static string current_variant;
     public static int[] current_board;
     /// <summary>
-    /// Player marks per cell: 0 is unmarked, 1 is marked "no", 2 is marked "trap". isMine2 holds
+    /// Player marks per cell: 0 is unmarked, 1 is marked "no", 2 is marked "trap". mineSolution holds
     /// the solution (true on -3 cells).
     /// </summary>
     public static int[] isMine;
-    public static bool[] isMine2;
+    public static bool[] mineSolution;
     public static int minecnt = 0;
     public static string state = "";
     public static int prevn = 0;
@@ -149,15 +149,15 @@ public static class MV
         prevn = newn;
         current_board = board[current_variant][newn];
         isMine = new int[25];
-        isMine2 = new bool[25];
+        mineSolution = new bool[25];
         minecnt = 0;
         for (int i = 0; i < 25; i++)
         {
             isMine[i] = 0;
-            isMine2[i] = false;
+            mineSolution[i] = false;
             if (current_board[i] == -3)
             {
-                isMine2[i] = true;
+                mineSolution[i] = true;
                 minecnt++;
             }
         }
@@ -228,7 +228,7 @@ public static class MV
             }
             else
             {
-                if (!isMine2[i])
+                if (!mineSolution[i])
                 {
                     s += "no ";
                 }
@@ -271,11 +271,11 @@ public static class MV
     {
         for (int i = 0; i < 25; i++)
         {
-            if (isMine[i] == 2 && !isMine2[i])
+            if (isMine[i] == 2 && !mineSolution[i])
             {
                 return false;
             }
-            if (isMine[i] != 2 && isMine2[i])
+            if (isMine[i] != 2 && mineSolution[i])
             {
                 return false;
             }

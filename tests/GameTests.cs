@@ -349,7 +349,7 @@ namespace Tests
             Tap(g, "answer", "rightmenu");
             Assert.Equal("vanilla detrap . fail", Title(g));
             Assert.Equal("correct answer", g.Draw.left_title);
-            Assert.Equal(MV.isMine2.Count(t => t), Lines(g.Draw.left_message_text).SelectMany(l => l.Split(' ')).Count(w => w == "trap"));
+            Assert.Equal(MV.mineSolution.Count(t => t), Lines(g.Draw.left_message_text).SelectMany(l => l.Split(' ')).Count(w => w == "trap"));
             Tap(g, "again", "rightmenu");
             Assert.Equal("vanilla detrap", Title(g));
             Assert.NotEqual(board, Board(g));
@@ -362,7 +362,7 @@ namespace Tests
                     Tap(g, "nextword", "rightmenu");
                 Tap(g, line);
                 for (int i = 0; i < 25; i++)
-                    if (MV.isMine2[i])
+                    if (MV.mineSolution[i])
                         g.Do("rclick " + Cell(i));
                 Tap(g, "answer", "rightmenu");
                 Assert.EndsWith(" . win", Title(g));

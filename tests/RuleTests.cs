@@ -75,7 +75,7 @@ namespace Tests
             Assert.Equal(5, Global.ParseInt("stage 5"));
         }
 
-        // Search_Radicial depths: own radical, redirect, levels with shallower path, repeats, categories, hand, digits.
+        // SearchRadical depths: own radical, redirect, levels with shallower path, repeats, categories, hand, digits.
         [Fact]
         public void RadicalDepths()
         {
@@ -88,7 +88,7 @@ namespace Tests
             }
             Dictionary<string, int> Depths(string word)
             {
-                Global.Search_Radicial(word);
+                Global.SearchRadical(word);
                 return Global.alien_text[word].category_depth;
             }
             try
