@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The small games (jobs 15-23), the demo scene's Shapes2D behaviours (job 25), and the rules
+    /// The small games, the demo scene's Shapes2D behaviours, and the rules
     /// the games rest on.
     /// </summary>
     [Collection("game")]
@@ -77,7 +77,7 @@ namespace Tests
             g.Do("wait 0.02");
         }
 
-        // ---- job 15: 1e1 de sequence ----
+        // ---- 1e1 de sequence ----
 
         // The seven card moves as the skill graph tells them (1 left ... 7 right).
         static int[] SeqMove(int[] cards, int i)
@@ -147,7 +147,7 @@ namespace Tests
             Assert.Equal("1e1 de sequence", Title(g));
         }
 
-        // ---- job 16: money enlarge ----
+        // ---- money enlarge ----
 
         // The right row showing a station (or "money") word, as its words.
         static string StationRow(Game g, string word)
@@ -190,7 +190,7 @@ namespace Tests
             Assert.Equal(-2, Global.GetDFlag("idlenew"));
         }
 
-        // ---- job 17: understand rule ----
+        // ---- understand rule ----
 
         // The seven hidden rules as Understand.Solution words them.
         static readonly Func<int, int, int, bool>[] Rule =
@@ -255,7 +255,7 @@ namespace Tests
             Assert.True(Global.GetWin("understand rule"));
         }
 
-        // ---- job 18: 1e1 planet card ----
+        // ---- 1e1 planet card ----
 
         // The info line (seveninfo2 or seveninfo1) shown on the right.
         static bool Says(Game g, string start) => Lines(g.Draw.right_message_text_down).Any(l => l.StartsWith(start));
@@ -317,7 +317,7 @@ namespace Tests
             Assert.Contains("deck have 4e1 2 card", string.Join("\n", Lines(d.right_message_text_down)));
         }
 
-        // ---- job 19: 2e1 detrap de variant ----
+        // ---- 2e1 detrap de variant ----
 
         // Board cell i (0-24, row by row) is the glyph slot 12 + column, 4 - row.
         static string Cell(int i) => (12 + i % 5) + " " + (4 - i / 5);
@@ -372,7 +372,7 @@ namespace Tests
             Assert.True(Global.GetWin("2e1 detrap de variant"));
         }
 
-        // ---- job 20: hero de arena ----
+        // ---- hero de arena ----
 
         // The right upper text as plain lines.
         static List<string> Up(Game g) => Lines(g.Draw.right_message_text_up);
@@ -432,7 +432,7 @@ namespace Tests
             Assert.Equal("hero de arena", g.Draw.current_page);
         }
 
-        // ---- job 21: who be liar ----
+        // ---- who be liar ----
 
         // Whether a clue as shown ("p2 talk . p1 and p3 be same") is true for the honest flags.
         static bool Holds(string clue, bool[] honest)
@@ -532,7 +532,7 @@ namespace Tests
             Assert.Equal(logged, Solutions(clues, 3).Single());
         }
 
-        // ---- job 22: no pair ----
+        // ---- no pair ----
 
         // Choosing a career deals; take adds a card and a pair closes the round at 0, stop closes
         // it; the score shown is the rounds' sums; after five rounds the most score is saved and
@@ -577,7 +577,7 @@ namespace Tests
             Assert.Equal("no pair", g.Draw.current_page);
         }
 
-        // ---- job 23: explorer by word ----
+        // ---- explorer by word ----
 
         // Start enters the village; the warehouse is locked and moving is refused without a
         // weapon; the warrior gives the key, the sailor the sea graph, the warehouse the weapon;
@@ -625,7 +625,7 @@ namespace Tests
             Assert.Equal("explorer by word", Title(g));
         }
 
-        // ---- job 25: Shapes2D behaviours in the demo scene ----
+        // ---- Shapes2D behaviours in the demo scene ----
 
         // The demo screen's camera (x, y, size) and its shapes (x, y, scale x and y, alpha, start
         // and end angle), as numbers.

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 1-14: the pages of the game scene, driven through the host's input.
+    /// The pages of the game scene, driven through the host's input.
     /// </summary>
     [Collection("game")]
     public class PageTests
@@ -20,7 +20,7 @@ namespace Tests
         static string[] Lines(Game g) => g.Draw.alien_slots.Cast<AlienCharacter>().Where(a => Shown(a) && a.sector == "righttextdown")
             .Select(a => a.line_str).Distinct().OrderBy(l => l).ToArray();
 
-        // Job 1: start shows home and the welcome message in dictionary words and writes default settings.
+        // Start shows home and the welcome message in dictionary words and writes default settings.
         [Fact]
         public void StartShowsHomeAndWelcome()
         {
@@ -34,7 +34,7 @@ namespace Tests
             Assert.Equal(1, Global.globalData.slot);
         }
 
-        // Job 2: lines open pages, leave/prevword/nextword/early/late move, end and end game quit and save.
+        // Lines open pages, leave/prevword/nextword/early/late move, end and end game quit and save.
         [Fact]
         public void NavigationOpensPagesAndGoesBack()
         {
@@ -70,7 +70,7 @@ namespace Tests
             Assert.True(Engine.QuitRequested);
         }
 
-        // Job 3: a clicked or right-clicked word shows type, radicals and meaning; an unknown one notaword.
+        // A clicked or right-clicked word shows type, radicals and meaning; an unknown one notaword.
         [Fact]
         public void WordInfoShowsTypeRadicalsAndMeaning()
         {
@@ -93,7 +93,7 @@ namespace Tests
             Assert.StartsWith("notaword benot word", g.Words("lefttext"));
         }
 
-        // Job 4: a typed guess is saved and shown under every copy; the seventh guessed word sets W1.
+        // A typed guess is saved and shown under every copy; the seventh guessed word sets W1.
         [Fact]
         public void GuessShowsUnderEveryCopyAndCounts()
         {
@@ -121,7 +121,7 @@ namespace Tests
             Assert.Equal("", copies[0].txt.text);
         }
 
-        // Job 5: dictionary categories and words, remembered know/unknow/all filter, mark and unmark.
+        // Dictionary categories and words, remembered know/unknow/all filter, mark and unmark.
         [Fact]
         public void DictionaryFiltersAndMarks()
         {
@@ -148,7 +148,7 @@ namespace Tests
             Assert.DoesNotContain(g.Draw.alien_slots.Cast<AlienCharacter>(), a => Shown(a) && a.background.gameObject.activeSelf);
         }
 
-        // Job 6: messages win at their last page, chapters when all lines are (greyed); bookmarks.
+        // Messages win at their last page, chapters when all lines are (greyed); bookmarks.
         [Fact]
         public void MessagesWinAndBookmark()
         {
@@ -174,7 +174,7 @@ namespace Tests
             Assert.Empty(Global.savedata.bookmark);
         }
 
-        // Job 7: place, erase, win, unlock, quizwin on entry, and a parent completed by its last riddle.
+        // Place, erase, win, unlock, quizwin on entry, and a parent completed by its last riddle.
         [Fact]
         public void RiddleWinsUnlocksAndCompletes()
         {
@@ -202,7 +202,7 @@ namespace Tests
             Assert.Contains("bonus-arithmetic-riddle", Global.savedata.win);
         }
 
-        // Job 8: the last riddle opens after the book and wins on the homeplanet's name only.
+        // The last riddle opens after the book and wins on the homeplanet's name only.
         [Fact]
         public void LastRiddleWinsOnHomeplanet()
         {
@@ -217,7 +217,7 @@ namespace Tests
             Assert.Contains("last-riddle", Global.savedata.win);
         }
 
-        // Job 9: note new/open/insert/empty/wordline/erase/caret/clonefrom/destroy/clone, rename or delete.
+        // Note new/open/insert/empty/wordline/erase/caret/clonefrom/destroy/clone, rename or delete.
         [Fact]
         public void NotebookEditsAndRenames()
         {
@@ -245,7 +245,7 @@ namespace Tests
             Assert.Equal(new[] { "new small message 1 big ." }, Global.savedata.notebook2.Keys);
         }
 
-        // Job 10: modify game's window, area, colour, hide, translate, anti and slot, saved in setting.sav.
+        // Modify game's window, area, colour, hide, translate, anti and slot, saved in setting.sav.
         [Fact]
         public void SettingsChangeAndSave()
         {
@@ -282,7 +282,7 @@ namespace Tests
             Assert.Equal((2, "white"), (Global.globalData.slot, Global.globalData.color));
         }
 
-        // Job 11: the slot file is encrypted under persistentDataPath/SteamId and reloaded on start.
+        // The slot file is encrypted under persistentDataPath/SteamId and reloaded on start.
         [Fact]
         public void SaveIsEncryptedAndReloaded()
         {
@@ -294,7 +294,7 @@ namespace Tests
             Assert.Contains("homeplanet=earth", again.Screen);
         }
 
-        // Job 12: complete de amount counts won riddles, guessed words and won games.
+        // Complete de amount counts won riddles, guessed words and won games.
         [Fact]
         public void CompletionSummaryCounts()
         {
@@ -308,7 +308,7 @@ namespace Tests
             Assert.Equal("complete de amount", g.Words("lefttitle"));
         }
 
-        // Job 13: tutorial on each page (every small game and chapter), graph and no pair's most.
+        // Tutorial on each page (every small game and chapter), graph and no pair's most.
         [Fact]
         public void HelpShowsTutorialGraphAndMost()
         {
@@ -345,7 +345,7 @@ namespace Tests
             Assert.NotEqual("", g.Words("lefttext"));
         }
 
-        // Job 14: solid pointer over clickable glyphs; store and community links shown on hover, opened on click.
+        // Solid pointer over clickable glyphs; store and community links shown on hover, opened on click.
         [Fact]
         public void PointerAndLinks()
         {

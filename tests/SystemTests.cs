@@ -9,13 +9,12 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 24 (achievements), 26 (Draw's drawing calls and glyph geometry) and 27 (Restart, Save,
-    /// SaveSetting).
+    /// Achievements, Draw's drawing calls and glyph geometry, and Restart, Save and SaveSetting.
     /// </summary>
     [Collection("game")]
     public class SystemTests
     {
-        // Job 24: QUIT, a chapter, JOKE, then the other C/S/G, END and ALL print as they are won.
+        // QUIT, a chapter, JOKE, then the other C/S/G, END and ALL print as they are won.
         [Fact]
         public void AchievementsAsTheyAreWon()
         {
@@ -40,7 +39,7 @@ namespace Tests
             Assert.Equal(new[] { "END", "ALL" }, Achieved(g));
         }
 
-        // Job 26: Draw's shape calls set type, points, scale, turn and place; String_To_Sentence in base 7.
+        // Draw's shape calls set type, points, scale, turn and place; String_To_Sentence in base 7.
         [Fact]
         public void DrawCallsMakeShapes()
         {
@@ -84,7 +83,7 @@ namespace Tests
             Assert.Equal(new[] { "2e2", "2", "1e1", "1", "negative", "newline", "x" }, d.String_To_Sentence("100 -8\nx\n"));
         }
 
-        // Job 26: GetCharacter's doubled, tripled, quad, turned, flipped, shrunk, joined and exponent glyphs.
+        // GetCharacter's doubled, tripled, quad, turned, flipped, shrunk, joined and exponent glyphs.
         [Fact]
         public void GlyphGeometryFromRadicals()
         {
@@ -124,7 +123,7 @@ namespace Tests
             Assert.True(Global.OverLap(cross, new List<List<Vector2>> { new List<Vector2> { new Vector2(0, -1), new Vector2(0, 1) } }));
         }
 
-        // Job 27: Restart rebuilds the scene on home; Save and SaveSetting write files the next start reads.
+        // Restart rebuilds the scene on home; Save and SaveSetting write files the next start reads.
         [Fact]
         public void RestartSaveAndSaveSetting()
         {
