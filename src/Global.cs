@@ -140,28 +140,28 @@ public static void UpdateDict(int hideunknown = 0){
 dict_down = new List<List<string>>();
 dict_up = new List<string>();
 word_in_dict = new List<string>();
-foreach(string k in category_list){
-if(k != "token"){
-List<string> down = new List<string>();
-    foreach(AlienInfo a in category_dict[k]){
+foreach(string category in category_list){
+if(category != "token"){
+List<string> page = new List<string>();
+    foreach(AlienInfo info in category_dict[category]){
         // A full page is flushed before the next word is tested, so a page can close even when
         // that word is then filtered out.
-        if(down.Count == 48){
-            dict_down.Add(down);
-            dict_up.Add(k);
-            down = new List<string>();
+        if(page.Count == 48){
+            dict_down.Add(page);
+            dict_up.Add(category);
+            page = new List<string>();
         }
         // && binds tighter than ||, so the three hideunknown modes are separate alternatives. A
         // word in several categories is listed once under each.
-        if(hideunknown == 0 || hideunknown == 1 && savedata.dict.ContainsKey(a.word) && savedata.dict[a.word] != "?" && savedata.dict[a.word].Trim() != "" || hideunknown == 2 && (!savedata.dict.ContainsKey(a.word) || savedata.dict[a.word] == "?" || savedata.dict[a.word].Trim() == "")){
-        down.Add(a.word);
-        word_in_dict.Add(a.word);
+        if(hideunknown == 0 || hideunknown == 1 && savedata.dict.ContainsKey(info.word) && savedata.dict[info.word] != "?" && savedata.dict[info.word].Trim() != "" || hideunknown == 2 && (!savedata.dict.ContainsKey(info.word) || savedata.dict[info.word] == "?" || savedata.dict[info.word].Trim() == "")){
+        page.Add(info.word);
+        word_in_dict.Add(info.word);
         }
     }
     // Categories that the filter leaves empty get no page.
-    if(down.Count > 0){
-        dict_down.Add(down);
-        dict_up.Add(k);
+    if(page.Count > 0){
+        dict_down.Add(page);
+        dict_up.Add(category);
     }
     
 
@@ -184,13 +184,13 @@ public static string ReadAllTextSafe(string path)
 /// Does nothing without Steam. Checking State first keeps an unlocked achievement from being
 /// triggered and stored again, so callers may call this on every check.
 /// </summary>
-public static void SetAchievement(string s){
+public static void SetAchievement(string id){
 
     if(steam){
-    Steamworks.Data.Achievement a = new Steamworks.Data.Achievement(s);
-    if(!a.State){
-        Debug.Log("set"+s);
-        a.Trigger();
+    Steamworks.Data.Achievement achievement = new Steamworks.Data.Achievement(id);
+    if(!achievement.State){
+        Debug.Log("set"+id);
+        achievement.Trigger();
         SteamUserStats.StoreStats();
     }
     }
@@ -313,14 +313,14 @@ public static void Init() {
         // name. Blank lines are dropped. Each data row needs at least as many fields as the
         // header, and no field may contain a comma.
         string[] lineSplit = textfiles["newalien"].Split(new char[] {'\r', '\n'}, StringSplitOptions.RemoveEmptyEntries);
-        string[] values1 = lineSplit[0].Split(',');
+        string[] header = lineSplit[0].Split(',');
         for(int k =1 ; k < lineSplit.Length; k++){
             string line =  lineSplit[k];
             // ':' is stripped from data rows before splitting.
             string[] values = line.Replace(":","").Split(',');
             Dictionary<string,string> info_title = new Dictionary<string,string>();
-            for(int i=0;i<values1.Length;i++){
-                info_title[values1[i]] = values[i];
+            for(int i=0;i<header.Length;i++){
+                info_title[header[i]] = values[i];
             }
             //all word are not empty
             if(info_title["word"] == ""){continue;}
@@ -383,15 +383,15 @@ public static void Init() {
         }
 
 
-        List<string> components = new List<string>();
-        List<string> components2 = new List<string>();
+        List<string> struct_keys = new List<string>();
+        List<string> struct_entries = new List<string>();
         // Radical depths must exist before categories are picked. SearchRadical also fills every
         // word it reaches through components.
         foreach(string s in alien_text.Keys){
             if(alien_text[s].category_depth.Count == 0){SearchRadical(s);}
         }
         foreach(string s in alien_text.Keys){
-            string now = s;
+            string category_log = s;
             int min = 10000;
             // Redirect tokens, token word types and renamed words get only "token", which keeps
             // them out of the dictionary pages.
@@ -401,7 +401,7 @@ public static void Init() {
             // min is the shallowest radical depth, and the categories are the radicals within one
             // level of it. E.g. depths {a:1, b:2, c:3} give categories a and b.
             foreach(string c in alien_text[s].category_depth.Keys){
-                now += " "+c+":"+alien_text[s].category_depth[c];
+                category_log += " "+c+":"+alien_text[s].category_depth[c];
                 if(alien_text[s].category_depth[c] < min){min = alien_text[s].category_depth[c];}
             }
             alien_text[s].category = new List<string>();
@@ -411,18 +411,18 @@ public static void Init() {
                 if(alien_text[c].redirect != "token" && alien_text[s].category_depth[c] <= min+1){
                     if(alien_text[c].rename != c){
                         alien_text[s].category.Add(alien_text[c].rename);
-                    now += " +"+alien_text[c].rename;
+                    category_log += " +"+alien_text[c].rename;
                     }else{
                     alien_text[s].category.Add(c);
-                    now += " +"+c;
+                    category_log += " +"+c;
                     }
                 
                 }
             }
-            // now grows only when a radical was found, so this flags words with no radical at all.
-            if(now == s){
-                now += " no category";
-                Debug.LogError(now);
+            // category_log grows only when a radical was found, so this flags words with no radical at all.
+            if(category_log == s){
+                category_log += " no category";
+                Debug.LogError(category_log);
             }
             // changeword and linkword types get an extra category of that name after their
             // radicals.
@@ -436,16 +436,16 @@ public static void Init() {
             // repeat. Duplicates are reported, never rejected.
             string key = alien_text[s].characterstruct.ToString()+" "+alien_text[s].component[0]+" "+alien_text[s].component[1];
             string value = key + " "+s;
-            if(components.Contains(key) && alien_text[s].characterstruct != PosRelation.Exponent && alien_text[s].characterstruct !=  PosRelation.Single){
+            if(struct_keys.Contains(key) && alien_text[s].characterstruct != PosRelation.Exponent && alien_text[s].characterstruct !=  PosRelation.Single){
                 Debug.Log("repeat struct  "+s);
                 Debug.Log(value);
-                Debug.Log(components2[components.IndexOf(key)]);
+                Debug.Log(struct_entries[struct_keys.IndexOf(key)]);
             }
 
             if(alien_text[s].wordtype.Count < 1){Debug.Log(s+" missing wordtype");}
             else if(alien_text[s].wordtype[0].Length <= 2){Debug.Log(s+" wrong wordtype "+alien_text[s].wordtype[0]);}
-            components.Add(key);
-            components2.Add(value);
+            struct_keys.Add(key);
+            struct_entries.Add(value);
 
 
         }
@@ -488,8 +488,8 @@ public static void Init() {
             LoadGame(true);
             // Translations are always shown at startup, whatever the settings file holds.
             globalData.hidetranslation = false;
-        int i2 = 0;
-        string phrasetemp = "";
+        int phrase_index = 0;
+        string phrase_so_far = "";
         // Startup consistency check. It logs meaning tokens that are not words, numbers or
         // markers, plus hits for search and the search_phrase phrase.
         foreach(string k in alien_text.Keys){
@@ -501,21 +501,21 @@ public static void Init() {
                     Debug.Log("found word "+s+" from dictionary "+k);
                 }
                 // search_phrase is matched against consecutive tokens. "?" matches any token, and a word
-                // type matches any word of that type. i2 carries over between entries, so a match
+                // type matches any word of that type. phrase_index carries over between entries, so a match
                 // can span two of them.
                 if(search_phrase.Count > 0){
-                if(s == search_phrase[i2] || (search_phrase[i2] == "?") || (alien_text.ContainsKey(s) && search_phrase[i2] == alien_text[s].wordtype[0])){
-                    phrasetemp += s + " ";
-                    i2 += 1;
-                    if(i2 == search_phrase.Count){
-                        Debug.Log("found phrase "+phrasetemp+" from dictionary "+k);
+                if(s == search_phrase[phrase_index] || (search_phrase[phrase_index] == "?") || (alien_text.ContainsKey(s) && search_phrase[phrase_index] == alien_text[s].wordtype[0])){
+                    phrase_so_far += s + " ";
+                    phrase_index += 1;
+                    if(phrase_index == search_phrase.Count){
+                        Debug.Log("found phrase "+phrase_so_far+" from dictionary "+k);
                         Debug.Log(MergeString(alien_text[k].meaning));
-                        i2 = 0;
-                        phrasetemp = "";
+                        phrase_index = 0;
+                        phrase_so_far = "";
                     }
                 }else{
-                i2 = 0;
-                phrasetemp = "";
+                phrase_index = 0;
+                phrase_so_far = "";
                 }
                 }
             }
@@ -540,8 +540,8 @@ public static void InitWordSource(bool demo_init = false){
     link_message = new Dictionary<string,List<string>>();
         word_source_dict = new Dictionary<string,List<string>>();
         word_source_dict_category = new Dictionary<string,List<string>>();
-        int i2 = 0;
-        string phrasetemp = "";
+        int phrase_index = 0;
+        string phrase_so_far = "";
         message_source= new Dictionary<string,string>();
         word_source = new Dictionary<string,List<string>>();
         parent_pages = new List<string>();
@@ -558,18 +558,18 @@ public static void InitWordSource(bool demo_init = false){
                         Debug.Log(alien_message[k][k2]);
                     }
                     if(search_phrase.Count > 0){
-                    if(s == search_phrase[i2] || (search_phrase[i2] == "?") || (alien_text.ContainsKey(s) && search_phrase[i2] == alien_text[s].wordtype[0])){
-                        phrasetemp += s + " ";
-                        i2 += 1;
-                        if(i2 == search_phrase.Count){
-                            Debug.Log("found phrase "+phrasetemp+" from  message "+k2+" - "+k);
+                    if(s == search_phrase[phrase_index] || (search_phrase[phrase_index] == "?") || (alien_text.ContainsKey(s) && search_phrase[phrase_index] == alien_text[s].wordtype[0])){
+                        phrase_so_far += s + " ";
+                        phrase_index += 1;
+                        if(phrase_index == search_phrase.Count){
+                            Debug.Log("found phrase "+phrase_so_far+" from  message "+k2+" - "+k);
                             Debug.Log(alien_message[k][k2]);
-                            i2 = 0;
-                            phrasetemp = "";
+                            phrase_index = 0;
+                            phrase_so_far = "";
                         }
                     }else{
-                    i2 = 0;
-                    phrasetemp = "";
+                    phrase_index = 0;
+                    phrase_so_far = "";
                     }
                     }
                     // Bracketed tokens are markup, not words, and get no source.
@@ -619,11 +619,11 @@ public static void InitWordSource(bool demo_init = false){
                     // Each line of a parent page names one child. RemoveBracket turns the line
                     // into the child's key, and the child points back to its parent only once its
                     // "[...]" requirements are won.
-                    foreach(string m in alien_message[k][k2].Split(new string[] {"newline","newpage"}, StringSplitOptions.RemoveEmptyEntries)){
-                    string k21 = RemoveBracket(m);
-                    link_message[k2].Add(k21);
-                    if(RemoveBracketIfWin(m) != ""){
-                    message_source[k21] = k2;
+                    foreach(string line in alien_message[k][k2].Split(new string[] {"newline","newpage"}, StringSplitOptions.RemoveEmptyEntries)){
+                    string child_key = RemoveBracket(line);
+                    link_message[k2].Add(child_key);
+                    if(RemoveBracketIfWin(line) != ""){
+                    message_source[child_key] = k2;
                     }
                     }
                 }
@@ -635,16 +635,16 @@ public static void InitWordSource(bool demo_init = false){
             // its parent; 8, 12 and 15 are the suffix lengths.
             foreach(string k2 in alien_message[k].Keys){
                         if(k2.EndsWith(" de rule")){
-                        string skk = k2.Substring(0,k2.Length-8);
-                        message_source[k2] = skk;
+                        string parent = k2.Substring(0,k2.Length-8);
+                        message_source[k2] = parent;
                         }
                         if(k2.EndsWith(" de tutorial")){
-                        string skk = k2.Substring(0,k2.Length-12);
-                        message_source[k2] = skk;
+                        string parent = k2.Substring(0,k2.Length-12);
+                        message_source[k2] = parent;
                         }
                         if(k2.EndsWith(" de skill graph")){
-                        string skk = k2.Substring(0,k2.Length-15);
-                        message_source[k2] = skk;
+                        string parent = k2.Substring(0,k2.Length-15);
+                        message_source[k2] = parent;
                         }
         }
         }
@@ -660,15 +660,15 @@ public static void InitWordSource(bool demo_init = false){
             foreach(string k2 in word_source[k]){
                 if(!parent_pages.Contains(k2))
                 {
-                    string k22 = k2;
-                    word_source_extend.Add(k22);
-                    while(message_source.ContainsKey(k22))
+                    string ancestor = k2;
+                    word_source_extend.Add(ancestor);
+                    while(message_source.ContainsKey(ancestor))
                     {
                         // Stops at a page already listed, so a cycle in message_source still ends
                         // the walk.
-                        if (word_source_extend.Contains(message_source[k22])){break; }
-                        word_source_extend.Add(message_source[k22]);
-                        k22 = message_source[k22];
+                        if (word_source_extend.Contains(message_source[ancestor])){break; }
+                        word_source_extend.Add(message_source[ancestor]);
+                        ancestor = message_source[ancestor];
                     }
                 }
             }
@@ -716,74 +716,73 @@ public static void InitWordSource(bool demo_init = false){
 /// Fills category_depth for a word, mapping each radical name to its number of steps away. The
 /// component graph must be acyclic, because a cycle recurses until the stack runs out.
 /// </summary>
-public static void SearchRadical(string a){
+public static void SearchRadical(string word){
     
     // Memo check: a non-empty map means this word is already done.
-    if(alien_text[a].category_depth.Count > 0){return;}
+    if(alien_text[word].category_depth.Count > 0){return;}
     // Single and Solid glyphs are their own radical at depth 0, or take their redirect's when one
     // is set.
-    if(alien_text[a].characterstruct == PosRelation.Single || alien_text[a].characterstruct == PosRelation.Solid){
-    if(alien_text[a].redirect != "" && alien_text[a].redirect != "token"){
-    alien_text[a].category_depth.Add(alien_text[a].redirect,0);
+    if(alien_text[word].characterstruct == PosRelation.Single || alien_text[word].characterstruct == PosRelation.Solid){
+    if(alien_text[word].redirect != "" && alien_text[word].redirect != "token"){
+    alien_text[word].category_depth.Add(alien_text[word].redirect,0);
     return;
     }
-    alien_text[a].category_depth.Add(a,0);
+    alien_text[word].category_depth.Add(word,0);
     return;
     }
     // Exponent glyphs take their first character as their radical, so that character must be a
     // word.
-    if(alien_text[a].characterstruct == PosRelation.Exponent){
-    alien_text[a].category_depth.Add(a.Substring(0,1),0);
+    if(alien_text[word].characterstruct == PosRelation.Exponent){
+    alien_text[word].category_depth.Add(word.Substring(0,1),0);
     return;
     } 
     // A listed category is its own radical. A composite category still goes on to collect its
     // components' radicals.
-    if(category_list.Contains(a)){
-        alien_text[a].category_depth.Add(a,0);
+    if(category_list.Contains(word)){
+        alien_text[word].category_depth.Add(word,0);
 
     }
     // Repeated, flipped or rotated glyphs inherit component[0]'s depths unchanged, without an
     // extra level. A component that is a listed category is added at depth 0.
-    if(alien_text[a].characterstruct == PosRelation.Double || alien_text[a].characterstruct == PosRelation.VerticalDouble || alien_text[a].characterstruct == PosRelation.Triple || alien_text[a].characterstruct == PosRelation.Quad || alien_text[a].characterstruct == PosRelation.LRFlip || alien_text[a].characterstruct == PosRelation.UDFlip || alien_text[a].characterstruct == PosRelation.Rotate){
-        SearchRadical(alien_text[a].component[0]);
-        if(category_list.Contains(alien_text[a].component[0])){
-            alien_text[a].category_depth.Add(alien_text[a].component[0],0);
+    if(alien_text[word].characterstruct == PosRelation.Double || alien_text[word].characterstruct == PosRelation.VerticalDouble || alien_text[word].characterstruct == PosRelation.Triple || alien_text[word].characterstruct == PosRelation.Quad || alien_text[word].characterstruct == PosRelation.LRFlip || alien_text[word].characterstruct == PosRelation.UDFlip || alien_text[word].characterstruct == PosRelation.Rotate){
+        SearchRadical(alien_text[word].component[0]);
+        if(category_list.Contains(alien_text[word].component[0])){
+            alien_text[word].category_depth.Add(alien_text[word].component[0],0);
 
         }else{
-        foreach(string k in alien_text[alien_text[a].component[0]].category_depth.Keys){
-        alien_text[a].category_depth.Add(k,alien_text[alien_text[a].component[0]].category_depth[k]);
+        foreach(string k in alien_text[alien_text[word].component[0]].category_depth.Keys){
+        alien_text[word].category_depth.Add(k,alien_text[alien_text[word].component[0]].category_depth[k]);
         }
         }
         return;
     }
-    foreach(string k in alien_text[a].component)
+    foreach(string k in alien_text[word].component)
     {
         if(k == ""){continue;}
         // An UpDown glyph with "hand" on top but not on the bottom counts as "move" at depth 1
         // instead of descending into "hand". "move" itself is excluded so it still gets its own
         // radicals.
-        if(a != "move" && k == "hand" && alien_text[a].characterstruct == PosRelation.UpDown && alien_text[a].component[0] == "hand" && alien_text[a].component[1] != "hand"){
-            alien_text[a].category_depth.Add("move",1);
+        if(word != "move" && k == "hand" && alien_text[word].characterstruct == PosRelation.UpDown && alien_text[word].component[0] == "hand" && alien_text[word].component[1] != "hand"){
+            alien_text[word].category_depth.Add("move",1);
             continue;
         }
         SearchRadical(k);
         
         if(category_list.Contains(k)){
             
-            if(!alien_text[a].category_depth.ContainsKey(k)){alien_text[a].category_depth.Add(k,1);}
+            if(!alien_text[word].category_depth.ContainsKey(k)){alien_text[word].category_depth.Add(k,1);}
         }else{
         // Each component adds one level, and when two paths reach the same radical the shallower
         // depth wins. E.g. depth 0 through one component and 2 through another ends at 1.
         foreach(string k2 in alien_text[k].category_depth.Keys){
-            if(!alien_text[a].category_depth.ContainsKey(k2)){alien_text[a].category_depth.Add(k2,alien_text[k].category_depth[k2]+1);}
+            if(!alien_text[word].category_depth.ContainsKey(k2)){alien_text[word].category_depth.Add(k2,alien_text[k].category_depth[k2]+1);}
             else{
-            if(alien_text[k].category_depth[k2]+1 < alien_text[a].category_depth[k2]){
-                    alien_text[a].category_depth[k2] = alien_text[k].category_depth[k2]+1;}
+            if(alien_text[k].category_depth[k2]+1 < alien_text[word].category_depth[k2]){
+                    alien_text[word].category_depth[k2] = alien_text[k].category_depth[k2]+1;}
         }
         }
         }
     }
-        return;
 
 }
 /// <summary>
@@ -793,7 +792,7 @@ public static void SearchRadical(string a){
 /// </summary>
 public static string RemoveBracket(string s,bool removeminus = true){
     string[] temp = s.Split(new char[]{' '}) ;
-    if(temp.Length == 1 &removeminus)
+    if(temp.Length == 1 && removeminus)
     {temp = s.Split(new char[]{'-'});}
      string x = ""; 
     for(int i=0;i<temp.Length;i++){
@@ -854,7 +853,7 @@ public static List<string> ReverseParse(string s)
     for(int i=0;i<temp.Length;i++){
         if(!temp[i].StartsWith("(") && !temp[i].StartsWith("[")){
             x += ParseString(temp[i],false) + " ";
-        }else if(temp[i].StartsWith("[") && temp[i] != "[]" && !Global.GetWin(temp[i].Substring(1,temp[i].Length-2))){return "";}
+        }else if(temp[i].StartsWith("[") && temp[i] != "[]" && !GetWin(temp[i].Substring(1,temp[i].Length-2))){return "";}
     }
     return x.Trim();  
     }
@@ -863,8 +862,8 @@ public static List<string> ReverseParse(string s)
     /// "&lt;x&gt;-riddle"; anything else must appear in win, with spaces turned into dashes.
     /// </summary>
     public static bool GetWin(string s){
-        if(s == "setting"){return Global.GetWin("arithmetic-riddle-3") || Global.globalData.slot != 1;}
-        if(s == "bookmark"){return Global.GetWin("geometry-riddle-7") && Global.savedata.bookmark.Count > 0;}
+        if(s == "setting"){return GetWin("arithmetic-riddle-3") || globalData.slot != 1;}
+        if(s == "bookmark"){return GetWin("geometry-riddle-7") && savedata.bookmark.Count > 0;}
         // E.g. "arithmetic riddle-3": i is 11, the prefix is "arithmetic-riddle" (through
         // "riddle", six letters), and the count is read from after the '-'.
         int i = s.IndexOf("riddle-");
@@ -893,48 +892,48 @@ public static List<string> ReverseParse(string s)
     /// new count. Achievements are then re-checked.
     /// </summary>
     public static void SetWin(string s){
-        string rb = s.Replace(" ","-");
-        int riddlecount = 0;
+        string win_id = s.Replace(" ","-");
+        int count_before = 0;
         if(s.Contains("riddle")){
-        riddlecount = CountWin(s.Substring(0,s.IndexOf(" riddle")));
+        count_before = CountWin(s.Substring(0,s.IndexOf(" riddle")));
         }
         // Saving and rebuilding word sources happen only for a first win.
-        if(!savedata.win.Contains(rb)){savedata.win.Add(rb);SaveGame();InitWordSource(false);}
+        if(!savedata.win.Contains(win_id)){savedata.win.Add(win_id);SaveGame();InitWordSource(false);}
         if(s.Contains("riddle")){
-        int riddlecount2 = CountWin(s.Substring(0,s.IndexOf(" riddle")));
-        if(riddlecount != riddlecount2){
-            Debug.Log(riddlecount);
-            Debug.Log(riddlecount2);
-            manager.UnlockMessage(s.Substring(0,s.IndexOf(" riddle")),riddlecount2);
+        int count_after = CountWin(s.Substring(0,s.IndexOf(" riddle")));
+        if(count_before != count_after){
+            Debug.Log(count_before);
+            Debug.Log(count_after);
+            manager.UnlockMessage(s.Substring(0,s.IndexOf(" riddle")),count_after);
         }
         }
 
         // Achievement ids follow list positions: C for chapters, S for chapters2 and G for
         // gamename. ALL also needs "last riddle".
-        bool ALL = true;
+        bool all_won = true;
         foreach(string ss in chapters){
             if(GetWin(ss)){
                 SetAchievement("C"+(chapters.IndexOf(ss)+1).ToString());
             }else{
-                ALL = false;
+                all_won = false;
             }
         }
         foreach(string ss in chapters2){
             if(GetWin(ss)){
                 SetAchievement("S"+(chapters2.IndexOf(ss)+1).ToString());
             }else{
-                ALL = false;
+                all_won = false;
             }
         }
         foreach(string ss in gamename){
             if(GetWin(ss)){
                 SetAchievement("G"+(gamename.IndexOf(ss)+1).ToString());
             }else{
-                ALL = false;
+                all_won = false;
             }
         }
-        if(GetWin("last riddle")){SetAchievement("END");}else{ALL = false;}
-        if(ALL){SetAchievement("ALL");}
+        if(GetWin("last riddle")){SetAchievement("END");}else{all_won = false;}
+        if(all_won){SetAchievement("ALL");}
     }
     /// <summary>
     /// Removes a win and saves, without rebuilding word sources or achievements.
@@ -1037,12 +1036,12 @@ public static List<string> ReverseParse(string s)
         s = ParseString(s,false);
         if(category == "dict" && alien_text.ContainsKey(s)){
             {
-                string re = s+" be ";
+                string result = s+" be ";
                 foreach(string k in alien_text[s].wordtype){
-                    re = re + k+" ";
+                    result = result + k+" ";
                 }
-                re = re+"newline "+ MergeString(alien_text[s].meaning);
-            return re;
+                result = result+"newline "+ MergeString(alien_text[s].meaning);
+            return result;
         }
         }
         if(isDemo){
@@ -1105,27 +1104,27 @@ public static List<string> ReverseParse(string s)
     /// the same names.
     /// </summary>
     public static Color FrontColor(){
-        if(Global.globalData.color == "white"){return new Color(1f,0.9f,0.7f);}
-        if(Global.globalData.color == "black"){return new Color(0f,0f,0f);}
-        if(Global.globalData.color == "red"){return new Color(0.85f,0f,0f);}
-        if(Global.globalData.color == "red2"){return new Color(0f,0f,0f);}
-        if(Global.globalData.color == "orange"){return new Color(1f,0.7f,0.4f);}
-        if(Global.globalData.color == "yellow"){return new Color(1f,0.85f,0.0f);}
-        if(Global.globalData.color == "yellowgreen"){return new Color(0.4f,0.8f,0f);}
-        if(Global.globalData.color == "green"){return new Color(0.2f,0.7f,0.2f);}
-        if(Global.globalData.color == "infrablue"){return new Color(0.3f,0.3f,0.6f);}
+        if(globalData.color == "white"){return new Color(1f,0.9f,0.7f);}
+        if(globalData.color == "black"){return new Color(0f,0f,0f);}
+        if(globalData.color == "red"){return new Color(0.85f,0f,0f);}
+        if(globalData.color == "red2"){return new Color(0f,0f,0f);}
+        if(globalData.color == "orange"){return new Color(1f,0.7f,0.4f);}
+        if(globalData.color == "yellow"){return new Color(1f,0.85f,0.0f);}
+        if(globalData.color == "yellowgreen"){return new Color(0.4f,0.8f,0f);}
+        if(globalData.color == "green"){return new Color(0.2f,0.7f,0.2f);}
+        if(globalData.color == "infrablue"){return new Color(0.3f,0.3f,0.6f);}
         return new Color(1f,0.9f,0.7f);
     }
     public static Color BackColor(){
-        if(Global.globalData.color == "white"){return new Color(0f,0f,0f);}
-        if(Global.globalData.color == "black"){return new Color(1f,0.9f,0.7f);}
-        if(Global.globalData.color == "red"){return new Color(1f,0.9f,0.7f);}
-        if(Global.globalData.color == "red2"){return new Color(1f,0.9f,0.7f);}
-        if(Global.globalData.color == "orange"){return new Color(0.3f,0.2f,0f);}
-        if(Global.globalData.color == "yellow"){return new Color(0.15f,0.15f,0.0f);}
-        if(Global.globalData.color == "yellowgreen"){return new Color(0.1f,0.2f,0f);}
-        if(Global.globalData.color == "green"){return new Color(0.05f,0.15f,0.05f);}
-        if(Global.globalData.color == "infrablue"){return new Color(0.1f,0.1f,0.2f);}
+        if(globalData.color == "white"){return new Color(0f,0f,0f);}
+        if(globalData.color == "black"){return new Color(1f,0.9f,0.7f);}
+        if(globalData.color == "red"){return new Color(1f,0.9f,0.7f);}
+        if(globalData.color == "red2"){return new Color(1f,0.9f,0.7f);}
+        if(globalData.color == "orange"){return new Color(0.3f,0.2f,0f);}
+        if(globalData.color == "yellow"){return new Color(0.15f,0.15f,0.0f);}
+        if(globalData.color == "yellowgreen"){return new Color(0.1f,0.2f,0f);}
+        if(globalData.color == "green"){return new Color(0.05f,0.15f,0.05f);}
+        if(globalData.color == "infrablue"){return new Color(0.1f,0.1f,0.2f);}
         return new Color(0f,0f,0f);
     }
 
@@ -1136,7 +1135,7 @@ public static List<string> ReverseParse(string s)
     public static void SaveGame(){
         if(savedata == null){Debug.LogError("null savedata");return;} 
         string json = JsonConvert.SerializeObject(savedata);
-        if (json == null) {Debug.LogError("null savedata");return;};
+        if (json == null) {Debug.LogError("null savedata");return;}
 
         Directory.CreateDirectory(Application.persistentDataPath+"/"+SteamClient.SteamId.ToString()+"/");
 
@@ -1164,7 +1163,7 @@ public static List<string> ReverseParse(string s)
         Directory.CreateDirectory(Application.persistentDataPath+"/"+SteamClient.SteamId.ToString()+"/");
         if(globalData == null){Debug.LogError("null settingdata");return;} 
         string json = JsonConvert.SerializeObject(globalData);
-        if (json == null) {Debug.LogError("null settingdata");return;};
+        if (json == null) {Debug.LogError("null settingdata");return;}
         using (StreamWriter sw = new StreamWriter(Application.persistentDataPath+"/"+SteamClient.SteamId.ToString()+"/setting.sav",false))
         {
             
@@ -1177,11 +1176,11 @@ public static List<string> ReverseParse(string s)
     /// </summary>
     public static void InitData(string filename,bool decode = true){
         using(StreamReader sr = new StreamReader(filename)){
-                string decryptedText = sr.ReadToEnd();
+                string file_text = sr.ReadToEnd();
                 if(!decode){
-                    savedata = JsonConvert.DeserializeObject<SaveData>(decryptedText);
+                    savedata = JsonConvert.DeserializeObject<SaveData>(file_text);
                 }else{
-                    savedata = JsonConvert.DeserializeObject<SaveData>(CryptoHelper.Decrypt(decryptedText));
+                    savedata = JsonConvert.DeserializeObject<SaveData>(CryptoHelper.Decrypt(file_text));
                 }
                 // A null in the JSON overrides the field initializer, so each collection is
                 // restored to empty.
@@ -1206,7 +1205,7 @@ public static List<string> ReverseParse(string s)
                 // new version's name. The migrated data reaches disk only on the next SaveGame.
                 using(StreamWriter sw = new StreamWriter(filename+version+".backup",false))
                 {
-                    sw.Write(decryptedText);
+                    sw.Write(file_text);
                 }
                 }
                 if(savedata.bookmark == null){savedata.bookmark = new Dictionary<string,List<string>>();}
@@ -1220,19 +1219,18 @@ public static List<string> ReverseParse(string s)
     public static void LoadGame(bool loadsetting = true){
 
         string persistpath = Application.persistentDataPath;
-        string dirchar = "/";
         SteamId steamId = SteamClient.SteamId;
-        string savepath  = persistpath+dirchar+steamId.ToString()+"/";
+        string savepath  = persistpath+"/"+steamId.ToString()+"/";
         string exeDir = Directory.GetParent(Application.dataPath).FullName;
-        string exesavepath = Application.persistentDataPath+"/";
+        string persistent_path = Application.persistentDataPath+"/";
         // Settings come from the SteamId folder, then from persistentDataPath itself; otherwise
         // defaults are written back.
         if(loadsetting){
         try{
             using(StreamReader sr = new StreamReader(savepath+"setting.sav")){
-                string decryptedText = sr.ReadToEnd();
-                globalData = JsonConvert.DeserializeObject<GlobalData>(CryptoHelper.Decrypt(decryptedText));
-                Debug.Log(CryptoHelper.Decrypt(decryptedText));
+                string encrypted_text = sr.ReadToEnd();
+                globalData = JsonConvert.DeserializeObject<GlobalData>(CryptoHelper.Decrypt(encrypted_text));
+                Debug.Log(CryptoHelper.Decrypt(encrypted_text));
                 
                 if(globalData.screen == null || globalData.screen == ""){globalData.screen = "full";}
                 if(globalData.color == null || globalData.color == ""){globalData.color = "black";}
@@ -1253,10 +1251,10 @@ public static List<string> ReverseParse(string s)
                 if(globalData.slot == 1 && File.Exists(savepath+"alienmessage0.sav") && !File.Exists(savepath+"alienmessage1.sav")){File.Copy(savepath+"alienmessage0.sav",savepath+"alienmessage1.sav");}
             }}catch{
                 try{
-                using(StreamReader sr = new StreamReader(exesavepath+"setting.sav")){
-                string decryptedText = sr.ReadToEnd();
-                globalData = JsonConvert.DeserializeObject<GlobalData>(CryptoHelper.Decrypt(decryptedText));
-                Debug.Log(CryptoHelper.Decrypt(decryptedText));
+                using(StreamReader sr = new StreamReader(persistent_path+"setting.sav")){
+                string encrypted_text = sr.ReadToEnd();
+                globalData = JsonConvert.DeserializeObject<GlobalData>(CryptoHelper.Decrypt(encrypted_text));
+                Debug.Log(CryptoHelper.Decrypt(encrypted_text));
                 
                 if(globalData.screen == null || globalData.screen == ""){globalData.screen = "full";}
                 if(globalData.color == null || globalData.color == ""){globalData.color = "black";}
@@ -1288,7 +1286,7 @@ public static List<string> ReverseParse(string s)
         string slotfile = savepath+"alienmessage"+globalData.slot+".sav";
         if(File.Exists(slotfile)){File.Copy(slotfile,slotfile+".backup",true);}
         try{
-        InitData(exesavepath+"alienmessage"+globalData.slot+".sav");
+        InitData(persistent_path+"alienmessage"+globalData.slot+".sav");
         }catch{
         try{
         InitData(exeDir + "/alienmessage"+globalData.slot+".sav");
@@ -1327,30 +1325,30 @@ public static List<string> ReverseParse(string s)
         }
         }
 // Same checks as SetWin, so achievements catch up with a save made without Steam.
-bool ALL = true;
+bool all_won = true;
         foreach(string ss in chapters){
             if(GetWin(ss)){
                 SetAchievement("C"+(chapters.IndexOf(ss)+1).ToString());
             }else{
-                ALL = false;
+                all_won = false;
             }
         }
         foreach(string ss in chapters2){
             if(GetWin(ss)){
                 SetAchievement("S"+(chapters2.IndexOf(ss)+1).ToString());
             }else{
-                ALL = false;
+                all_won = false;
             }
         }
         foreach(string ss in gamename){
             if(GetWin(ss)){
                 SetAchievement("G"+(gamename.IndexOf(ss)+1).ToString());
             }else{
-                ALL = false;
+                all_won = false;
             }
         }
-        if(GetWin("last riddle")){SetAchievement("END");}else{ALL = false;}
-        if(ALL){SetAchievement("ALL");}
+        if(GetWin("last riddle")){SetAchievement("END");}else{all_won = false;}
+        if(all_won){SetAchievement("ALL");}
 
         int totalword = 0;
         int totaldict = 0;
@@ -1377,13 +1375,13 @@ bool ALL = true;
         
     }
     /// <summary>
-    /// slot = true resets to slot 1; false keeps the previous slot, or 1 when no settings exist.
+    /// reset_slot = true resets to slot 1; false keeps the previous slot, or 1 when no settings exist.
     /// Fullscreen is applied immediately.
     /// </summary>
-    public static void DefaultSetting(bool slot = true){
-        int presaveindex = 1;
+    public static void DefaultSetting(bool reset_slot = true){
+        int previous_slot = 1;
         if(globalData!=null){
-            presaveindex = globalData.slot;
+            previous_slot = globalData.slot;
         }
             globalData = new GlobalData();
             globalData.screen = "full";
@@ -1392,8 +1390,8 @@ bool ALL = true;
         globalData.convert = true;
         Screen.fullScreenMode = FullScreenMode.FullScreenWindow;
         Screen.SetResolution(Display.main.systemWidth,Display.main.systemHeight, true);
-        if(slot){
-        globalData.slot = 1;}else{globalData.slot = presaveindex;}
+        if(reset_slot){
+        globalData.slot = 1;}else{globalData.slot = previous_slot;}
         globalData.screensize = 2;
     }
     /// <summary>
@@ -1505,9 +1503,8 @@ bool ALL = true;
     /// Sums space-separated base-7 terms: "2e2 3" gives 2·49 + 3 = 101. Other tokens are ignored.
     /// </summary>
     public static int ParseInt(string s){
-        string[] temp = s.Split(" ");
         int j = 0;
-        foreach(string k in temp) {        
+        foreach(string k in s.Split(" ")) {        
         Debug.Log(k);
         if (k.Contains('e')) {
         if (int.TryParse(k.Substring(0,k.IndexOf('e')), out int v)&& int.TryParse(k.Substring(k.IndexOf('e')+1), out int v2)) {
@@ -1559,10 +1556,10 @@ bool ALL = true;
                 // contains 'e'.
                 if(temp.Contains("div")){
                 string[] n = temp.Split("div");
-                int n1 = int.Parse(n[0]);
-                int n2 = int.Parse(n[1]);
-                list.AddRange(ToBase7(n1,n2));
-                v = n1/n2;
+                int numerator = int.Parse(n[0]);
+                int denominator = int.Parse(n[1]);
+                list.AddRange(ToBase7(numerator,denominator));
+                v = numerator/denominator;
                 if(modify){
                     list.Insert(list.Count-1,"("+n[0]+"/"+n[1]+")number");
                 }
@@ -1572,13 +1569,13 @@ bool ALL = true;
                 if(temp.Contains("es")){n = temp.Split("es");}
                 if(temp.Contains("ee")){n = temp.Split("ee");}
                 if(temp.Contains("x")){n = temp.Split("x");}
-                double n2 = double.Parse(n[0]);
-                int n1 = int.Parse(n[1]);
+                double mantissa = double.Parse(n[0]);
+                int exponent = int.Parse(n[1]);
                 v = System.Math.Pow(7,int.Parse(n[1]))*double.Parse(n[0]);
                 // Exponents of magnitude 4 or more switch to mantissa-exponent form. Smaller ones
                 // keep the literal token, with "es", "ee" and "x" rewritten to 'e'. "x" numbers
                 // never get a marker.
-                if(n1 >= 4 || n1<= -4){
+                if(exponent >= 4 || exponent<= -4){
                     if(temp.Contains("es")){
                 list.AddRange(ToBase7Exp3Digit(System.Math.Pow(7,int.Parse(n[1]))*double.Parse(n[0])));}else{
                 list.AddRange(ToBase7Exp(System.Math.Pow(7,int.Parse(n[1]))*double.Parse(n[0])));
@@ -1590,20 +1587,20 @@ bool ALL = true;
                     if(temp.StartsWith("-")){
                         list.Add("negative");
                         list.Add(temp.Substring(1));
-                    }else if(n1 == 0){
+                    }else if(exponent == 0){
                         list.Add(n[0]);
                     }else{
                         list.Add(temp.Replace("es","e").Replace("ee","e").Replace("x","e"));
                     }
                     if(modify && !temp.Contains("x")){
-                    if(n1 == 0){
+                    if(exponent == 0){
                         list.Insert(list.Count-1,"("+n[0]+")number");
-                    }else if(n1>0){
+                    }else if(exponent>0){
                     // E.g. "3e2" is marked (147)number, since 3·49 = 147.
-                    list.Insert(list.Count-1,"("+(n2*Mathf.RoundToInt(Mathf.Pow(7,n1))).ToString()+")number");
+                    list.Insert(list.Count-1,"("+(mantissa*Mathf.RoundToInt(Mathf.Pow(7,exponent))).ToString()+")number");
                     }else{
                     // E.g. "3e-2" is marked (3/49)number.
-                    list.Insert(list.Count-1,"("+n2.ToString()+"/"+Mathf.RoundToInt(Mathf.Pow(7,-n1))+")number");
+                    list.Insert(list.Count-1,"("+mantissa.ToString()+"/"+Mathf.RoundToInt(Mathf.Pow(7,-exponent))+")number");
                     }
                     }
                 } 
@@ -1673,12 +1670,12 @@ bool ALL = true;
                 }
                 }else if(temp.Contains("N")){
                     // 'N' forces plain base-7 digits: "12N" gives ["1e1","5"].
-                    string temp2 = temp.Remove(temp.Length - 1);
+                    string digits = temp.Remove(temp.Length - 1);
                     
-                    list.AddRange(ToBase7(int.Parse(temp2)));
-                    v = int.Parse(temp2);
+                    list.AddRange(ToBase7(int.Parse(digits)));
+                    v = int.Parse(digits);
                     if(modify){
-                    list.Insert(list.Count-1,"("+temp2+")number");
+                    list.Insert(list.Count-1,"("+digits+")number");
                     }
 
 
@@ -1769,7 +1766,7 @@ bool ALL = true;
                 default:list.Add(unitstr);unitstr2 = unitstr;Debug.Log("unknown unit: "+unitstr);break;
             }
             // The tag selects how the marker is shown: electricity, heat or general unit.
-            if(unitstr == "c"||unitstr == "a"||unitstr == "v"||unitstr == "o"||unitstr == "t"||unitstr == "wb"||unitstr == "f"||unitstr == "t"||unitstr == "h"||unitstr == "nm2pc2"||unitstr == "hpm"){
+            if(unitstr == "c"||unitstr == "a"||unitstr == "v"||unitstr == "o"||unitstr == "t"||unitstr == "wb"||unitstr == "f"||unitstr == "h"||unitstr == "nm2pc2"||unitstr == "hpm"){
                 list.Insert(list.Count-1,"("+FloatToString(v/HumanUnitToAlienUnit(unitstr))+"^"+unitstr2+")electricity");}
             else if(unitstr == "cel"||unitstr == "k"||unitstr == "jpkgcel"||unitstr == "jpmolcel"||unitstr == "mol"||unitstr == "wpm2k4"){
                 list.Insert(list.Count-1,"("+FloatToString(v/HumanUnitToAlienUnit(unitstr))+"^"+unitstr2+ ")heat");}
@@ -1825,36 +1822,36 @@ bool ALL = true;
             list.Add("negative");
         }
         int exponent = 2;
-        int m = 7;
-        // m becomes the first power of 7 at or above d, and at least 7. Its own digit slot is
+        int power = 7;
+        // power becomes the first power of 7 at or above d, and at least 7. Its own digit slot is
         // usually 0 and skipped.
-        while(m < d){m *= 7;exponent += 1;}
-        List<int> values = new List<int>();
+        while(power < d){power *= 7;exponent += 1;}
+        List<int> digits = new List<int>();
         for(int i = exponent -1 ; i >= -2; i--){
-        int temp = (int)d/m;
-        if(i < 0 && temp != 0){max -= 1;}
+        int digit = (int)d/power;
+        if(i < 0 && digit != 0){max -= 1;}
         if(max < 0){break;}
-                d = (d - temp*m)*7;
-                // Rounds up when the next digit would be 4 or more, i.e. d ≥ 4·m.
-                if(i == -2 && d >= 4*m){temp +=1;}
-            values.Add(temp);
+                d = (d - digit*power)*7;
+                // Rounds up when the next digit would be 4 or more, i.e. d ≥ 4·power.
+                if(i == -2 && d >= 4*power){digit +=1;}
+            digits.Add(digit);
         }
         int exp = exponent-1;
 
             // A digit rounded to 7 carries left. A carry out of the top digit becomes
             // "1e<exponent>".
-            for (int i = values.Count - 1; i >= 1; i--) {
-            if (values[i] == 7) {
-                values[i] = 0; 
-                values[i - 1] += 1;}
+            for (int i = digits.Count - 1; i >= 1; i--) {
+            if (digits[i] == 7) {
+                digits[i] = 0; 
+                digits[i - 1] += 1;}
             }
-            if (values[0] == 7) {
-                values[0] = 0;
+            if (digits[0] == 7) {
+                digits[0] = 0;
                 list.Add("1e"+exponent);
             }
-        for(int i = 0 ; i < values.Count;i++){
-            if(values[i] != 0){
-            list.Add(values[i]+"e"+exp);}
+        for(int i = 0 ; i < digits.Count;i++){
+            if(digits[i] != 0){
+            list.Add(digits[i]+"e"+exp);}
             exp -= 1;
         }
         return list;
@@ -1975,38 +1972,38 @@ bool ALL = true;
             return list;
     }
     /// <summary>
-    /// Writes d1/d2 in base 7; d2 must be non-zero. Terminating fractions give "&lt;d&gt;e-k" words
+    /// Writes numerator/denominator in base 7; denominator must be non-zero. Terminating fractions give "&lt;d&gt;e-k" words
     /// (1/7 gives ["1e-1"]). Repeating ones give the non-repeating digits, a loop word, then the
     /// cycle digits as bare words: 1/2 gives ["0","loop","3"] and 1/14 gives ["0","loop1","3"].
     /// </summary>
-    public static List<string> ToBase7(int d1, int d2){
+    public static List<string> ToBase7(int numerator, int denominator){
         List<string> list = new List<string>();
 
         
-        if(d1 == 0){list.Add("0");return list;}
+        if(numerator == 0){list.Add("0");return list;}
                 bool hasbefore = false;
-        if(d1 < 0){list.Add("negative"); d1 = -d1;}
+        if(numerator < 0){list.Add("negative"); numerator = -numerator;}
         int digit = -1;
         Dictionary<int,int> remainder = new Dictionary<int,int>();
         Dictionary<int,int> digits = new Dictionary<int,int>();
         // The integer part is written first, via ToBase7(int).
-        if(d1 >= d2){
+        if(numerator >= denominator){
             
-                    list.AddRange(ToBase7(d1/d2));     
+                    list.AddRange(ToBase7(numerator/denominator));     
             
         hasbefore = true;
         }
 
-        d1 =(d1)%(d2);
+        numerator =(numerator)%(denominator);
         // Long division: a repeated remainder marks where the cycle starts.
-        while(!remainder.ContainsKey(d1) && d1 != 0){
-            remainder.Add(d1,digit);
-            d1 = d1*7;
-            digits.Add(digit,(d1)/(d2));
-            d1 = (d1)%(d2);
+        while(!remainder.ContainsKey(numerator) && numerator != 0){
+            remainder.Add(numerator,digit);
+            numerator = numerator*7;
+            digits.Add(digit,(numerator)/(denominator));
+            numerator = (numerator)%(denominator);
             digit = digit -1;
         }
-        if(d1 == 0){
+        if(numerator == 0){
             foreach(int k in digits.Keys){
                 if(digits[k] != 0){
                     list.Add(digits[k]+"e"+k);
@@ -2017,7 +2014,7 @@ bool ALL = true;
             // temp counts the zeros just before the cycle. loop and loop1 to loop3 encode 0 to 3
             // of them; 4 or more gives "notaword".
             int temp = 0;
-            for(int i=-1;i>remainder[d1];i--){
+            for(int i=-1;i>remainder[numerator];i--){
                 if(digits[i] != 0){
             temp = 0;
             list.Add(digits[i]+"e"+i);
@@ -2030,7 +2027,7 @@ bool ALL = true;
             if(temp == 2){list.Add("loop2");}
             if(temp == 3){list.Add("loop3");}
             if(temp>=4){list.Add("notaword");}
-            for(int i=remainder[d1];i>digit;i--){
+            for(int i=remainder[numerator];i>digit;i--){
                 list.Add(digits[i].ToString());
             }
         }
@@ -2329,23 +2326,23 @@ public static bool LineOverlap(Vector2 start1, Vector2 end1, Vector2 start2, Vec
 /// split the box along one axis, and the other relations draw pos2 scaled inside part of a
 /// full-size pos1.
 /// </summary>
-public static List<List<Vector2>> Pos_combine(List<List<Vector2>> pos1, List<List<Vector2>> pos2,PosRelation r, float rate = 0.5f, float space = 0.15f, Vector2 pos2_offset = default(Vector2),bool log = false,bool equalsize = false,bool in_large = false,bool in_small = false, bool in_small2 = false,bool cp1_center = true,bool cp2_center = true, bool extraspace = false,bool nospace = false,string nn = "",bool left_large = false,bool right_large = false, bool lessspace = false){
+public static List<List<Vector2>> Pos_combine(List<List<Vector2>> pos1, List<List<Vector2>> pos2,PosRelation r, float rate = 0.5f, float space = 0.15f, Vector2 pos2_offset = default(Vector2),bool log = false,bool equalsize = false,bool in_large = false,bool in_small = false, bool in_small2 = false,bool cp1_center = true,bool cp2_center = true, bool extraspace = false,bool nospace = false,string word = "",bool left_large = false,bool right_large = false, bool lessspace = false){
         pos1 = Normalize(pos1,cp1_center);
         pos2 = Normalize(pos2,cp2_center); 
         //maximum of x,y distance
         float x1 = 0.01f; float y1 = 0.01f;
-        foreach (var pos11 in pos1){
-            foreach(Vector2 pos111 in pos11){
-                x1 = Mathf.Max(x1, Mathf.Abs(pos111.x));
-                y1 = Mathf.Max(y1, Mathf.Abs(pos111.y));
+        foreach (var stroke in pos1){
+            foreach(Vector2 point in stroke){
+                x1 = Mathf.Max(x1, Mathf.Abs(point.x));
+                y1 = Mathf.Max(y1, Mathf.Abs(point.y));
             }
         }
         // Extents start at 0.01, so Scale_to never divides by zero for a point or a flat stroke.
         float x2 = 0.01f; float y2 = 0.01f;
-        foreach (var pos21 in pos2){
-            foreach(Vector2 pos211 in pos21){
-                x2 = Mathf.Max(x2, Mathf.Abs(pos211.x));
-                y2 = Mathf.Max(y2, Mathf.Abs(pos211.y));
+        foreach (var stroke in pos2){
+            foreach(Vector2 point in stroke){
+                x2 = Mathf.Max(x2, Mathf.Abs(point.x));
+                y2 = Mathf.Max(y2, Mathf.Abs(point.y));
             }
         }
         // Later flags win: lessspace overrides nospace, which overrides extraspace.
@@ -2353,7 +2350,7 @@ public static List<List<Vector2>> Pos_combine(List<List<Vector2>> pos1, List<Lis
         if(nospace){space = 0.05f;}
         if(lessspace){space = 0.1f;}
         if(r == PosRelation.LeftRight){
-            float sizerate_y;float sizerate_x;
+            float size1;float size2;
             if(!equalsize && !left_large && !right_large){
             // t compares the two halves' width-to-height ratios, so rate = t/(1+t) is the left
             // share of the width. E.g. a left half half as wide per unit height as the right gives
@@ -2361,7 +2358,7 @@ public static List<List<Vector2>> Pos_combine(List<List<Vector2>> pos1, List<Lis
             // scale.
             float t = x1/y1*y2/x2;
             rate = t/(1+t);
-            sizerate_y = sizerate_x = Mathf.Min(rate/x1*y1,1);}else{
+            size1 = size2 = Mathf.Min(rate/x1*y1,1);}else{
             // left_large and right_large fix a 65/35 split at full height.
             if(left_large){
                 rate = 0.65f;
@@ -2369,35 +2366,35 @@ public static List<List<Vector2>> Pos_combine(List<List<Vector2>> pos1, List<Lis
             if(right_large){
                 rate = 0.35f;
             }
-                sizerate_y = 1;
-                sizerate_x = 1;
+                size1 = 1;
+                size2 = 1;
             }
                 // space is the gap between the halves, and each half sits flush with its outer
                 // edge. With rate 1/3 and space 0.15, the widths are 0.283 and 0.567.
                 float resize_x = rate*(1-space);float resize_x2 = (1-rate)*(1-space);
-            pos1 = Scale_to(pos1,x1,y1,new Vector2(resize_x,sizerate_y),new Vector2(-0.5f+resize_x/2,0));
-            pos2 = Scale_to(pos2,x2,y2,new Vector2(resize_x2,sizerate_x),new Vector2(0.5f-resize_x2/2,0)+pos2_offset);
+            pos1 = Scale_to(pos1,x1,y1,new Vector2(resize_x,size1),new Vector2(-0.5f+resize_x/2,0));
+            pos2 = Scale_to(pos2,x2,y2,new Vector2(resize_x2,size2),new Vector2(0.5f-resize_x2/2,0)+pos2_offset);
             pos1.AddRange(pos2);
             return Normalize(pos1,true);
         }else if(r == PosRelation.UpDown){
-            float sizerate_x;float sizerate_y;
+            float size1;float size2;
             if(!equalsize && !left_large && !right_large){
             // Same as LeftRight with the axes swapped; rate is the top share.
             float t = y1/x1*x2/y2;
             rate = t/(1+t);
-            sizerate_x = sizerate_y = Mathf.Min(rate/y1*x1,1);}else{
+            size1 = size2 = Mathf.Min(rate/y1*x1,1);}else{
             if(left_large){
                 rate = 0.65f;
             }
             if(right_large){
                 rate = 0.35f;
             }  
-                sizerate_x = 1;
-                sizerate_y = 1;
+                size1 = 1;
+                size2 = 1;
             }
                 float resize_y = rate*(1-space);float resize_y2 = (1-rate)*(1-space);
-            pos1 = Scale_to(pos1,x1,y1,new Vector2(sizerate_x,resize_y),new Vector2(0,0.5f-resize_y/2));
-            pos2 = Scale_to(pos2,x2,y2,new Vector2(sizerate_y,resize_y2),new Vector2(0,-0.5f+resize_y2/2)+pos2_offset);
+            pos1 = Scale_to(pos1,x1,y1,new Vector2(size1,resize_y),new Vector2(0,0.5f-resize_y/2));
+            pos2 = Scale_to(pos2,x2,y2,new Vector2(size2,resize_y2),new Vector2(0,-0.5f+resize_y2/2)+pos2_offset);
             pos1.AddRange(pos2);
             return Normalize(pos1,true);
         }else{
@@ -2412,27 +2409,25 @@ public static List<List<Vector2>> Pos_combine(List<List<Vector2>> pos1, List<Lis
             }else if(in_small2){
             rate = 0.25f;
             }
-            float size_x1 = 1;
-            float size_y1 = rate;
-            float size_x2 = 1;
-            float size_y2 = rate;
+            float outer_w = 1;
+            float inner_w = rate;
+            float outer_h = 1;
+            float inner_h = rate;
             // The outer shape fills the box, with extents ±0.5.
-            pos1 = Scale_to(pos1,x1,y1,new Vector2(size_x1,size_x2),Vector2.zero);
-            Vector2 base1 = Vector2.zero;
-            if(r == PosRelation.Out_UpRight){base1 = new Vector2(1,1);}
-            if(r == PosRelation.Out_UpLeft){base1 = new Vector2(-1,1);}
-            if(r == PosRelation.Out_DownLeft){base1 = new Vector2(-1,-1);}
-            if(r == PosRelation.Out_DownRight){base1 = new Vector2(1,-1);}
-            if(r == PosRelation.Out_Down){base1 = new Vector2(0,-1);}
-            if(r == PosRelation.Out_Up){base1 = new Vector2(0,1);}
-            if(r == PosRelation.Out_Left){base1 = new Vector2(-1,0);}
-            if(r == PosRelation.Out_Right){base1 = new Vector2(1,0);}
-            // base1*(1-rate)/2 pushes the inner box flush to that side or corner: Out_UpRight at
+            pos1 = Scale_to(pos1,x1,y1,new Vector2(outer_w,outer_h),Vector2.zero);
+            Vector2 direction = Vector2.zero;
+            if(r == PosRelation.Out_UpRight){direction = new Vector2(1,1);}
+            if(r == PosRelation.Out_UpLeft){direction = new Vector2(-1,1);}
+            if(r == PosRelation.Out_DownLeft){direction = new Vector2(-1,-1);}
+            if(r == PosRelation.Out_DownRight){direction = new Vector2(1,-1);}
+            if(r == PosRelation.Out_Down){direction = new Vector2(0,-1);}
+            if(r == PosRelation.Out_Up){direction = new Vector2(0,1);}
+            if(r == PosRelation.Out_Left){direction = new Vector2(-1,0);}
+            if(r == PosRelation.Out_Right){direction = new Vector2(1,0);}
+            // direction*(1-rate)/2 pushes the inner box flush to that side or corner: Out_UpRight at
             // rate 0.5 gives the offset (0.25, 0.25), and Out_In stays centred. Unlike the split
             // branches, this result is not renormalized.
-            List<List<Vector2>> pos3 = Scale_to(pos2,x2,y2,new Vector2(size_y1,size_y2),base1*(1-rate)/2+pos2_offset);
-            
-            pos1.AddRange(pos3);
+            pos1.AddRange(Scale_to(pos2,x2,y2,new Vector2(inner_w,inner_h),direction*(1-rate)/2+pos2_offset));
             return pos1;
         }
     }
@@ -2448,11 +2443,11 @@ public static List<List<Vector2>> Pos_combine(List<List<Vector2>> pos1, List<Lis
         return newlist;
     }
     /// <summary>
-    /// Scales so the larger bounding-box side spans 2 and, with cc, centres the shape: x∈[0,4],
+    /// Scales so the larger bounding-box side spans 2 and, with recenter, centres the shape: x∈[0,4],
     /// y∈[0,2] becomes x∈[-1,1], y∈[-0.5,0.5]. Sides under 0.1 count as 0.1. Edits the given lists
     /// in place.
     /// </summary>
-    public static List<List<Vector2>> Normalize(List<List<Vector2>> list,bool cc = true){
+    public static List<List<Vector2>> Normalize(List<List<Vector2>> list,bool recenter = true){
         float maxx = -100; float maxy = -100; float minx = 100; float miny = 100;
         foreach(List<Vector2> k in list){
             foreach(Vector2 p in k){
@@ -2465,8 +2460,7 @@ public static List<List<Vector2>> Pos_combine(List<List<Vector2>> pos1, List<Lis
                 
         float w = Mathf.Max((maxx - minx),0.1f); float h = Mathf.Max((maxy - miny),0.1f); float size = Mathf.Max(w,h)/2;
         Vector2 center = new Vector2(maxx+minx,maxy+miny)/2;
-        Copy(list);
-        if(cc){
+        if(recenter){
         foreach(List<Vector2> k in list){
             for(int i = 0 ; i < k.Count ; i++){
                 k[i] = (k[i] - center)/size;
