@@ -23,30 +23,30 @@ public partial class Draw : MonoBehaviour
     }
     public void GetHelp()
     {
-        string tt;
+        string tutorial;
         // Riddle pages share one tutorial, except the bonus arithmetic and last riddles.
         if (current_page.Contains("riddle") && current_page != "bonus arithmetic riddle" && current_page != "last riddle")
         {
             // After five geometry riddle wins, outside the demo, the second tutorial is shown.
-            tt = Global.CountWin("geometry riddle") >= 5 && !Global.isDemo ? "riddle de tutorial 2" : "riddle de tutorial";
+            tutorial = Global.CountWin("geometry riddle") >= 5 && !Global.isDemo ? "riddle de tutorial 2" : "riddle de tutorial";
         }
         else if (CurrentPageIsMessage())
         {
-            tt = Global.CountWin("geometry riddle") >= 5 && !Global.isDemo ? "message de tutorial 2" : "message de tutorial";
+            tutorial = Global.CountWin("geometry riddle") >= 5 && !Global.isDemo ? "message de tutorial 2" : "message de tutorial";
         }
         else if (current_page == "hero de arena game")
         {
-            tt = "hero de arena de tutorial";
+            tutorial = "hero de arena de tutorial";
         }
         else if (Global.GetInfo("alieninfo", current_page + " de tutorial") != "")
         {
-            tt = current_page + " de tutorial";
+            tutorial = current_page + " de tutorial";
         }
         else {
             Debug.Log("tutorial not found " + current_page);
             return;
         }
-        PushLeftMessage(tt, "alieninfo");
+        PushLeftMessage(tutorial, "alieninfo");
         UpdateText("a");
     }
     
@@ -109,8 +109,7 @@ public partial class Draw : MonoBehaviour
         if (parent_page.Count == 1) { Application.Quit();return; }
         parent_page.RemoveAt(parent_page.Count - 1);
         parent_index.RemoveAt(parent_index.Count - 1);
-        string s = parent_page[parent_page.Count - 1];
-        current_page = s;
+        current_page = parent_page[parent_page.Count - 1];
         currentrightpage = parent_index[parent_index.Count - 1];
         current_category = -1;
         if(current_page == "page mark ness" && Global.savedata.bookmark.Count == 0)
@@ -151,12 +150,12 @@ public partial class Draw : MonoBehaviour
     
     public string MergeString(List<string> s)
     {
-        string m = "";
-        foreach (string g in s)
+        string merged = "";
+        foreach (string word in s)
         {
-            m += g.Trim() + " ";
+            merged += word.Trim() + " ";
         }
-        return m.Trim();
+        return merged.Trim();
     }
     public void Restart()
     {
@@ -177,15 +176,15 @@ public partial class Draw : MonoBehaviour
         Save();
         if (SteamClient.IsValid) SteamClient.Shutdown();
     }
-    public void UnlockMessage(string t, int n)
+    public void UnlockMessage(string chapter, int win_count)
     {
-        var tt = Global.GetInfo("alieninfo", t + " unlock " + n.ToString());
-        Debug.Log(t + " unlock " + n.ToString() + ":"+tt);
-        if(tt != "" && tt != null)
+        var unlock_text = Global.GetInfo("alieninfo", chapter + " unlock " + win_count.ToString());
+        Debug.Log(chapter + " unlock " + win_count.ToString() + ":"+unlock_text);
+        if(unlock_text != "" && unlock_text != null)
         {
-            PushLeftText("new unlock", tt);
+            PushLeftText("new unlock", unlock_text);
             left_title = "new unlock";
-            left_message_text = tt;
+            left_message_text = unlock_text;
         }
     }
 }

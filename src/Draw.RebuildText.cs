@@ -44,8 +44,8 @@ public partial class Draw : MonoBehaviour
 				example_words[i]=b;
 			}
 			string showtext="";
-			foreach (string exa in example_words){
-				showtext+=exa+" ";
+			foreach (string word in example_words){
+				showtext+=word+" ";
 			}
 			Debug.Log(showtext);
 			ui_line_h.gameObject.SetActive(false);
@@ -56,11 +56,11 @@ public partial class Draw : MonoBehaviour
 			}
 			return;
 		}
-		string[] result=text_history[currenttext].Split("&");
+		string[] entry_parts=text_history[currenttext].Split("&");
 
 		slots=new List<AlienCharacter>();
-		left_title=result[0];
-		left_message_text=result[1];
+		left_title=entry_parts[0];
+		left_message_text=entry_parts[1];
 		isQuiz=false;
 		var maxpage=0;
 		if (current_page=="language de book"||IsEditNote()){
@@ -90,12 +90,12 @@ public partial class Draw : MonoBehaviour
 			if (current_category>=Global.dict_up.Count || current_category<-1){
 				current_category=-1;
 			}
-			if (current_page=="language de book" && Global.alien_text.ContainsKey(result[0]) && !dict_free_page){
-				if (Global.word_in_dict.Contains(result[0]) || !Global.alien_text[result[0]].category.Contains(current_categoryname) || Global.dict_up.Count <= current_category || current_category < 0 || Global.dict_up[current_category] != current_categoryname ){
-					if (current_category == -1 || !Global.dict_down[current_category].Contains(result[0])){	
+			if (current_page=="language de book" && Global.alien_text.ContainsKey(entry_parts[0]) && !dict_free_page){
+				if (Global.word_in_dict.Contains(entry_parts[0]) || !Global.alien_text[entry_parts[0]].category.Contains(current_categoryname) || Global.dict_up.Count <= current_category || current_category < 0 || Global.dict_up[current_category] != current_categoryname ){
+					if (current_category == -1 || !Global.dict_down[current_category].Contains(entry_parts[0])){	
 						current_category = -1;
 						for (int i = 0; i < Global.dict_down.Count; i++) {
-							if (Global.dict_up[i] == current_categoryname && Global.alien_text[result[0]].category.Contains(current_categoryname) && Global.dict_down[i].Contains(result[0]))
+							if (Global.dict_up[i] == current_categoryname && Global.alien_text[entry_parts[0]].category.Contains(current_categoryname) && Global.dict_down[i].Contains(entry_parts[0]))
 							{
 								current_category = i;
 								break;
@@ -103,7 +103,7 @@ public partial class Draw : MonoBehaviour
 						}
 						if (current_category == -1){
 							for (int i = 0; i < Global.dict_down.Count; i++) {
-								if (Global.dict_up[i] == Global.alien_text[result[0]].category[0] && Global.dict_down[i].Contains(result[0]))
+								if (Global.dict_up[i] == Global.alien_text[entry_parts[0]].category[0] && Global.dict_down[i].Contains(entry_parts[0]))
 								{
 									current_category = i;
 									current_categoryname=Global.dict_up[i];
@@ -112,9 +112,9 @@ public partial class Draw : MonoBehaviour
 							}
 						}
 						if (current_category >= 0){
-							currentrightpageup = (int)(current_category/48);
+							currentrightpageup = current_category/48;
 						}
-						if (currentrightpageup <= -1 || currentrightpageup > (int)((Global.dict_up.Count - 1)/48)){	
+						if (currentrightpageup <= -1 || currentrightpageup > (Global.dict_up.Count - 1)/48){	
 							if (selected_character != "" && Global.alien_text.ContainsKey(selected_character) && !Global.alien_text[selected_character].category.Contains("token")){
 								currentrightpageup =0;
 							}
@@ -128,7 +128,7 @@ public partial class Draw : MonoBehaviour
 			{
 				right_message_text_up+="("+i.ToString()+") "+Global.dict_up[i]+" ";
 			}
-			maxpage=(int)((Global.dict_up.Count-1)/48);
+			maxpage=(Global.dict_up.Count-1)/48;
 			if (maxpage<0){
 				maxpage=0;
 			}
@@ -204,25 +204,25 @@ public partial class Draw : MonoBehaviour
 			}
 			right_message_text_up="";
 			right_message_text_down="";
-			var idletime=Global.GetDFlag("idlemoney",-1).ToString();
-			if (idletime.Contains("E+")){
-				idletime=idletime.Replace("E+","D");
-			}else if (idletime.Contains("E")){
-				idletime=idletime.Replace("E","D");
+			var money_text=Global.GetDFlag("idlemoney",-1).ToString();
+			if (money_text.Contains("E+")){
+				money_text=money_text.Replace("E+","D");
+			}else if (money_text.Contains("E")){
+				money_text=money_text.Replace("E","D");
 			}
-			string[] station="farm market factory lab reactor blackhole dimension".Split(" ");
-			right_message_text_down=idletime+" money . "+Idle("realtime").ToString()+" sec";
-			List<string> listr =Global.StringToListString(right_message_text_down);
-			int nonstationcount=0;
-			foreach (string lr in listr){
-				if (!lr.Contains("(")) {
-					nonstationcount+=1;
+			string[] stations="farm market factory lab reactor blackhole dimension".Split(" ");
+			right_message_text_down=money_text+" money . "+Idle("realtime").ToString()+" sec";
+			List<string> money_tokens =Global.StringToListString(right_message_text_down);
+			int glyph_count=0;
+			foreach (string token in money_tokens){
+				if (!token.Contains("(")) {
+					glyph_count+=1;
 				}
 			}
-			if (nonstationcount>12){
-				right_message_text_down=idletime+" money "+Idle("realtime").ToString()+" sec";
+			if (glyph_count>12){
+				right_message_text_down=money_text+" money "+Idle("realtime").ToString()+" sec";
 			}
-			foreach (string item in station){
+			foreach (string item in stations){
 				if (Global.GetDFlag("idlemoney",-1)>=Math.Pow(7,Idle(item+"price")))	{
 					right_message_text_down+=" newline "+Idle(item).ToString()+" ?"+item+" . 1e"+Idle(item+"price").ToString()+" price";
 				}else{
@@ -244,23 +244,23 @@ public partial class Draw : MonoBehaviour
 			{
 				input_text+="("+item.player.ToString()+") "+item.Print()+" newline ";
 			}
-			List<string> qc=new List<string>();
+			List<string> liar_candidates=new List<string>();
 			for (int i=0;i<liar.guess.Length;i++){
 				if (!liar.guess[i]){
-					qc.Add("p"+(i+1).ToString());
+					liar_candidates.Add("p"+(i+1).ToString());
 				}
 			}
-			if (qc.Count==0){
+			if (liar_candidates.Count==0){
 				input_text+="who be liar";
 			}
-			if (qc.Count==1){
-				input_text+=qc[0]+" be liar";
+			if (liar_candidates.Count==1){
+				input_text+=liar_candidates[0]+" be liar";
 			}
-			if (qc.Count==2){
-				input_text+=qc[0]+" and "+qc[1]+" be liar";
+			if (liar_candidates.Count==2){
+				input_text+=liar_candidates[0]+" and "+liar_candidates[1]+" be liar";
 			}
-			if (qc.Count==3){
-				input_text+=qc[0]+" . "+qc[1]+" and "+qc[2]+" be liar";
+			if (liar_candidates.Count==3){
+				input_text+=liar_candidates[0]+" . "+liar_candidates[1]+" and "+liar_candidates[2]+" be liar";
 			}
 			right_message_text_down=Global.ParseString(input_text);
 			right_message_text_up="";
@@ -478,24 +478,24 @@ public partial class Draw : MonoBehaviour
 			right_text_up_line = 7;
 			right_title="no pair";
 			score = 0;
-			int pair = 0;
+			int nopair_rounds = 0;
 			int maxscore = 0;
 			right_message_text_up="";
 			for (int i = 0; i < nopair_history.Count; i++) {
-				bool is_count = true;
+				bool has_no_pair = true;
 				int this_score= 0;
 				for (int j = 0; j < nopair_history[i].Count; j++) {
 					this_score += nopair_history[i][j];
 					right_message_text_up+=nopair_history[i][j].ToString()+" ";
 					for (int k = j+1; k < nopair_history[i].Count; k++) {
 						if ( nopair_history[i][j] == nopair_history[i][k]) {
-							is_count = false;
+							has_no_pair = false;
 						}
 					}
 				}
-				if (is_count) {
+				if (has_no_pair) {
 					if (nopair_history[i].Count >= 1) {
-						pair += 1;
+						nopair_rounds += 1;
 					}
 					if (this_score > maxscore){
 						maxscore = this_score;
@@ -529,7 +529,7 @@ public partial class Draw : MonoBehaviour
 				score+=maxscore;
 			}
 			if (career.StartsWith("farmer")){
-				score+=pair*pair;
+				score+=nopair_rounds*nopair_rounds;
 			}
 			if (nopair_history.Count == 6){
 				right_message_text_down=". . again career";
@@ -594,15 +594,15 @@ public partial class Draw : MonoBehaviour
 						arena_mp[1]+=2;
 						arena_prev_move+="pair player take 2 energy";
 					} else if (arena_newact[0] >= 3){
-						bool is_arena_leader=true;
+						bool no_arena_leader=true;
 						for (int i=0;i<2;i++){
 							if (arena_player[i] == "arena leader") {
 								arena_hp[1-i]-=(arena_newact[0]-2);
-								is_arena_leader=false;
+								no_arena_leader=false;
 								arena_prev_move += "same attack no prevent arena leader de attack";
 							}
 						}
-						if (is_arena_leader){
+						if (no_arena_leader){
 							arena_prev_move += "pair player de same attack prevent other";
 						}
 					}
@@ -856,63 +856,63 @@ public partial class Draw : MonoBehaviour
 					right_menu_text="unmark tutorial leave";
 				}
 			}
-			string[] textsplit=right_message_text_down.Split(" newline ");
-			int is_win_message = 0;
-			for (int i = 0; i < textsplit.Length; i++){
-				string k = textsplit[i];
-				if (k.StartsWith("[")){
-					k=k.Substring(k.IndexOf("]")+2);
+			string[] lines=right_message_text_down.Split(" newline ");
+			int links_win_state = 0;
+			for (int i = 0; i < lines.Length; i++){
+				string line = lines[i];
+				if (line.StartsWith("[")){
+					line=line.Substring(line.IndexOf("]")+2);
 				}
-				if ( Global.RemoveBracket(k,true).Contains("riddle-")|| current_page=="small game" || CurrentPageIsMenu()) {
-					if (Global.GetWin(k)){
-						textsplit[i]="(win) "+textsplit[i];
-						if (is_win_message == 0) {
-							is_win_message = 2;
+				if ( Global.RemoveBracket(line,true).Contains("riddle-")|| current_page=="small game" || CurrentPageIsMenu()) {
+					if (Global.GetWin(line)){
+						lines[i]="(win) "+lines[i];
+						if (links_win_state == 0) {
+							links_win_state = 2;
 						}
 					}else{
-						is_win_message=1;
+						links_win_state=1;
 					}
 				}
 			}
-			if (is_win_message==2) {
+			if (links_win_state==2) {
 				Global.SetWin(current_page);
 			}
-			right_message_text_down=string.Join(" newline ",textsplit);
+			right_message_text_down=string.Join(" newline ",lines);
 			if (Global.quiz_supply.ContainsKey(current_page)){
 				right_message_text_up=Global.quiz_supply[current_page];
 				isQuiz=true;
 				right_menu_text="erase tutorial leave";
-				string gotquizanswer=Global.GetSolution(current_page,"quiz");
+				string saved_quiz_answer=Global.GetSolution(current_page,"quiz");
 				
-				string[] quizint=gotquizanswer.Split(" ");
+				string[] answer_words=saved_quiz_answer.Split(" ");
 				
 				bool is_win=true;
-				List<string> good_quiz_answer=new List<string>();
+				List<string> quiz_options=new List<string>();
 				foreach (string item in Global.quiz_supply[current_page].Split(" "))
 				{
-					good_quiz_answer.Add(Global.ReverseParseToString(item));
+					quiz_options.Add(Global.ReverseParseToString(item));
 				}
-				foreach (string item in quizint)
+				foreach (string item in answer_words)
 				{
-					if (!good_quiz_answer.Contains( Global.ReverseParseToString(item) ) && item != "-" &&item != "?" ){
+					if (!quiz_options.Contains( Global.ReverseParseToString(item) ) && item != "-" &&item != "?" ){
 						is_win=false;
 						Debug.Log(item+"!!!");
 						break;
 					}
 				}
-				if (quizint.Length != Global.quiz_answer[current_page][0].Split(" ").Length  ){
+				if (answer_words.Length != Global.quiz_answer[current_page][0].Split(" ").Length  ){
 					is_win=false;
 				}
-				bool check=false;
+				bool is_correct=false;
 				if (is_win) {
 					foreach (string answer in Global.quiz_answer[current_page])
 					{
-						if (answer == gotquizanswer){
-							check=true;
+						if (answer == saved_quiz_answer){
+							is_correct=true;
 						}
 					}
 				} else {
-					quizint=new string[0];
+					answer_words=new string[0];
 					if ( Global.savedata.solution.ContainsKey(current_page) && Global.savedata.solution[current_page].ContainsKey("quiz")){
 						Global.savedata.solution[current_page]["quiz"]="";
 					}
@@ -925,52 +925,52 @@ public partial class Draw : MonoBehaviour
 					}
 				}
 				
-				string[] replacequestion=right_message_text_down.Split(" ");
-				int replaceok=0;
+				string[] message_words=right_message_text_down.Split(" ");
+				int answer_index=0;
 
-				for (int i=0;i<replacequestion.Length;i++){
-					if (replacequestion[i].StartsWith("?") && replaceok < quizint.Length){
-						if (quizint[replaceok] == "-"){
-							replacequestion[i]="?";
+				for (int i=0;i<message_words.Length;i++){
+					if (message_words[i].StartsWith("?") && answer_index < answer_words.Length){
+						if (answer_words[answer_index] == "-"){
+							message_words[i]="?";
 						}else{
-							replacequestion[i]="?"+quizint[replaceok];
+							message_words[i]="?"+answer_words[answer_index];
 						}		
-						replaceok+=1;
+						answer_index+=1;
 					}
 				}
-				Debug.Log(gotquizanswer+" ? "+Global.quiz_answer[current_page][0]);
-				if (check){
+				Debug.Log(saved_quiz_answer+" ? "+Global.quiz_answer[current_page][0]);
+				if (is_correct){
 					right_title+=" . win";
 					Global.SetWin(current_page);
 					Global.SetSolution(current_page,"quizwin",Global.GetSolution(current_page,"quiz"));
-					string goodkey="";
-					foreach (string keys in Global.link_message.Keys)
+					string linking_page="";
+					foreach (string page in Global.link_message.Keys)
 					{
-						if (Global.link_message[keys].Contains(current_page)){
-							goodkey=keys;
+						if (Global.link_message[page].Contains(current_page)){
+							linking_page=page;
 						}
 					}
-					if (!Global.GetWin(goodkey)){
-						bool goodkeywin=true;
-						foreach (string keys in Global.link_message[goodkey])
+					if (!Global.GetWin(linking_page)){
+						bool all_linked_won=true;
+						foreach (string linked_page in Global.link_message[linking_page])
 						{
-							if (!Global.GetWin(keys)){
-								goodkeywin=false;
+							if (!Global.GetWin(linked_page)){
+								all_linked_won=false;
 								break;
 							}
 						}
-						if (goodkeywin){
-							Global.SetWin(goodkey);
+						if (all_linked_won){
+							Global.SetWin(linking_page);
 						}
 					}
 				}
-				right_message_text_down=string.Join(" ",replacequestion);
+				right_message_text_down=string.Join(" ",message_words);
 			}
 		}
 		if (current_page=="last riddle"){
-			string cho=Global.savedata.dict["homeplanet"].ToLower();
-			cho=System.Text.RegularExpressions.Regex.Replace(cho, @"\s+", "");
-			if (cho== "trappist1e" || cho=="trappist-1e" || cho=="trappist—1e" || cho=="trappist_1e" || cho=="trappist1-e" || cho=="trappist-1-e"){
+			string homeplanet=Global.savedata.dict["homeplanet"].ToLower();
+			homeplanet=Regex.Replace(homeplanet, @"\s+", "");
+			if (homeplanet== "trappist1e" || homeplanet=="trappist-1e" || homeplanet=="trappist—1e" || homeplanet=="trappist_1e" || homeplanet=="trappist1-e" || homeplanet=="trappist-1-e"){
 				right_title+=" . win";
 				Global.SetWin(current_page);
 			}
@@ -1200,14 +1200,14 @@ public partial class Draw : MonoBehaviour
 					selected.Add(DrawRectRenderer(1f,1f,item.sp.transform.position,2));
 				}
 				if (current_page=="language de book" && marked_word != "") {
-					int goodint;
-					if (int.TryParse(item.extra_info.Trim(new char[]{'(', ')'} ), out goodint) ){
-						if (Global.dict_down[goodint].Contains(marked_word)) {
+					int category_index;
+					if (int.TryParse(item.extra_info.Trim(new char[]{'(', ')'} ), out category_index) ){
+						if (Global.dict_down[category_index].Contains(marked_word)) {
 							item.Highlight(true);
 						}else{
-							foreach (string item2 in Global.dict_down[goodint])
+							foreach (string word in Global.dict_down[category_index])
 							{
-								if (Global.word_source_dict[marked_word].Contains(item2)) {
+								if (Global.word_source_dict[marked_word].Contains(word)) {
 									item.Highlight(true);
 								}
 							}
@@ -1219,7 +1219,7 @@ public partial class Draw : MonoBehaviour
 			}
 			foreach (AlienCharacter item in alien_right_text_down)
 			{
-				if (item.alien_txt == result[0]){
+				if (item.alien_txt == entry_parts[0]){
 					selected.Add(DrawRectRenderer(1f,1f,item.sp.transform.position,2));
 				}
 				if (current_page=="language de book" && marked_word != "") {

@@ -14,17 +14,17 @@ public partial class Draw : MonoBehaviour {
     private void ResetTextPosition() {
         // One cell's screen step comes from the diagonal neighbour. Its height is cut to a third,
         // and mousesize is a square a third of its width.
-        Vector2 temp = Camera.main.WorldToScreenPoint(alien_slots[1, 1].transform.position) -
+        Vector2 cell_size = Camera.main.WorldToScreenPoint(alien_slots[1, 1].transform.position) -
                        Camera.main.WorldToScreenPoint(alien_slots[0, 0].transform.position);
-        temp = new Vector2(temp.x, temp.y / 3);
-        mousesize = new Vector2(temp.x / 3, temp.x / 3);
+        cell_size = new Vector2(cell_size.x, cell_size.y / 3);
+        mousesize = new Vector2(cell_size.x / 3, cell_size.x / 3);
 
         // These bounds must match the sizes of alien_slots and txt_slots.
-        for (int x = 0; x < 24; x++) {
-            for (int y = 0; y < 9; y++) {
+        for (int x = 0; x < screen_width; x++) {
+            for (int y = 0; y < screen_height; y++) {
                 Vector2 temppos = Camera.main.WorldToScreenPoint(alien_slots[x, y].transform.position + Vector3.down + Vector3.left * 0.5f);
                 txt_slots[x, y].transform.position = temppos;
-                txt_slots[x, y].gameObject.GetComponent<RectTransform>().sizeDelta = temp;
+                txt_slots[x, y].gameObject.GetComponent<RectTransform>().sizeDelta = cell_size;
             }
         }
     }
@@ -78,7 +78,7 @@ public partial class Draw : MonoBehaviour {
         } else if (s == "marketprice") {
             // Each price is count times k plus k, so two markets make the next cost 6. A farm
             // costs its current count, so the first is free.
-            return (Idle("market")) * 2 + 2;
+            return Idle("market") * 2 + 2;
         } else if (s == "factoryprice") {
             return Idle("factory") * 3 + 3;
         } else if (s == "labprice") {

@@ -16,7 +16,6 @@ public partial class Draw : MonoBehaviour
 	void Update()
 	{
 		UpdateRenderOnDemand();
-		_ = Input.mousePosition;
 		// Screens wider than 16:9 get a fixed half-height of 6.75. Narrower ones get 12*h/w, which
 		// keeps the visible width at 24 units. Both formulas give 6.75 at exactly 16:9. Example:
 		// 1920x1200 gives 12*1200/1920 = 7.5.
@@ -77,35 +76,28 @@ public partial class Draw : MonoBehaviour
 		// advances by exactly one field.
 		if(Input.GetKeyDown(KeyCode.Tab))
 		{
-			bool b = false;
-			for(int i=8;i>=0;i--)
+			bool select_next = false;
+			for(int i=screen_height-1;i>=0;i--)
 			{
-				for(int j=0;j<24;j++)
+				for(int j=0;j<screen_width;j++)
 				{
 					if(txt_slots[j,i].gameObject == EventSystem.current.currentSelectedGameObject)
 					{
-						b = true;
+						select_next = true;
 					}
-					else if(b && txt_slots[j,i].gameObject.activeSelf)
+					else if(select_next && txt_slots[j,i].gameObject.activeSelf)
 					{
 						EventSystem.current.SetSelectedGameObject(txt_slots[j,i].gameObject);
-						b = false;
+						select_next = false;
 					}
 				}
 			}
-			TMP_InputField[,] m2d = txt_slots;
-			int count = m2d.GetUpperBound(0);
-			int count2 = m2d.GetUpperBound(1);
-			for (int i = m2d.GetLowerBound(0); i <= count; ++i)
+			foreach (TMP_InputField value in txt_slots)
 			{
-				for (int j = m2d.GetLowerBound(1); j <= count2; ++j)
+				if(value.gameObject == EventSystem.current.currentSelectedGameObject)
 				{
-					TMP_InputField value = m2d[i, j];
-					if(value.gameObject == EventSystem.current.currentSelectedGameObject)
-					{
-						Debug.Log(value);
-						Debug.Log(value.GetComponent<AlienCharacter>());
-					}
+					Debug.Log(value);
+					Debug.Log(value.GetComponent<AlienCharacter>());
 				}
 			}
 		}
@@ -113,12 +105,12 @@ public partial class Draw : MonoBehaviour
 		RaycastHit hit;
 		bool hasraycast = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit);
 		bool hasselect_cursor = false;
-		List<RaycastResult> results2 = new List<RaycastResult>();
+		List<RaycastResult> ui_hits = new List<RaycastResult>();
 		PointerEventData pointerData = new PointerEventData(EventSystem.current){position = Input.mousePosition};
-		EventSystem.current.RaycastAll(pointerData, results2);
+		EventSystem.current.RaycastAll(pointerData, ui_hits);
 		// A UI hit on an input field or its child wins over world characters, so the character
 		// checks below are skipped.
-		foreach (RaycastResult r in results2)
+		foreach (RaycastResult r in ui_hits)
 		{
 			if(r.gameObject.GetComponent<TMP_InputField>() != null || r.gameObject.GetComponentInParent<TMP_InputField>() != null)
 			{
@@ -159,21 +151,21 @@ public partial class Draw : MonoBehaviour
 				{
 					hasselect_cursor = true;
 				}
-				else if((current_page == "money enlarge" && a.sector == "righttextdown"))
+				else if(current_page == "money enlarge" && a.sector == "righttextdown")
 				{
 					// Leading tokens containing any digit 0 to 7 are skipped, and the first other
 					// token names the item. The item is buyable once idlemoney reaches 7 to the
 					// power of its price level, so level 3 costs 343. Nothing is buyable once the
 					// right title contains "win". The click handler repeats this test.
-					string[] str_arr = a.line_str.Split(' ');
-					int num = 0;
-					while(num< str_arr.Length && (str_arr[num].Contains('0')||str_arr[num].Contains('1')||str_arr[num].Contains('2')||str_arr[num].Contains('3')||str_arr[num].Contains('4')||str_arr[num].Contains('5')||str_arr[num].Contains('6')||str_arr[num].Contains('7')))
+					string[] words = a.line_str.Split(' ');
+					int word_index = 0;
+					while(word_index< words.Length && (words[word_index].Contains('0')||words[word_index].Contains('1')||words[word_index].Contains('2')||words[word_index].Contains('3')||words[word_index].Contains('4')||words[word_index].Contains('5')||words[word_index].Contains('6')||words[word_index].Contains('7')))
 					{
-						num++;
+						word_index++;
 					}
-					if(num<str_arr.Length && !right_title.Contains("win"))
+					if(word_index<words.Length && !right_title.Contains("win"))
 					{
-						string word = str_arr[num];
+						string word = words[word_index];
 						if(word != "money" && Global.GetDFlag("idlemoney",-1) >= Math.Pow(7, Idle(word+"price")))
 						{
 							hasselect_cursor = true;
@@ -200,7 +192,7 @@ public partial class Draw : MonoBehaviour
 								hasselect_cursor = true;
 							}
 						}
-						if(a.line_str == ("anti modify"))
+						if(a.line_str == "anti modify")
 						{
 							hasselect_cursor = true;
 						}
@@ -368,12 +360,10 @@ public partial class Draw : MonoBehaviour
 						hasselect_cursor = true;
 						if(current_page == "game creator de graph" && a.line_str == "artless game de norespect community")
 						{
-							string hex = "#"+ColorUtility.ToHtmlStringRGBA(DefaultColor(1));
 							hyperlink.SetText("https://discord.gg/INVITE_CODE", DefaultColor(0),DefaultColor(2));
 						}
 						if(current_page == "game creator de graph" && a.line_str == "artless game de penguin community")
 						{
-							string hex = "#"+ColorUtility.ToHtmlStringRGBA(DefaultColor(1));
 							hyperlink.SetText("https://qm.qq.com/q/GROUP_CODE", DefaultColor(0),DefaultColor(2));
 						}
 					}
@@ -420,7 +410,7 @@ public partial class Draw : MonoBehaviour
 			bool left = Input.GetMouseButtonDown(0);
 			// Cleared when a board cell or the note caret takes the click, so the character
 			// handling below does not also act on it.
-			bool noslot = true;
+			bool click_free = true;
 			if(current_page == "2e1 detrap de variant" && MV.current_variant != "" && MV.state == "")
 			{
 				Vector2 mousePos2D = Input.mousePosition;
@@ -431,7 +421,7 @@ public partial class Draw : MonoBehaviour
 					{
 						if(mousePos.x < i+1 && mousePos.x > i && mousePos.y < 0.75f-j*1.5f && mousePos.y > -0.25f-j*1.5f)
 						{
-							noslot = false;
+							click_free = false;
 							Debug.Log(""+i+" "+j);
 							// Only cells whose board value is -2 or less take marks. isMine is 0
 							// for no mark, 1 for a left-click mark and 2 for a right-click mark.
@@ -480,7 +470,7 @@ public partial class Draw : MonoBehaviour
 				// Only the left text area (x below 0, y below 5) places the caret.
 				if(mousePos.x < 0f && mousePos.y < 5f)
 				{
-					bool validy = false;
+					bool on_row = false;
 					// The click must fall within 0.5 of a row centre at 0.25-1.5i, so clicks
 					// between rows are ignored. i from -10 to 10 covers centres from 15.25 down to
 					// -14.75.
@@ -488,13 +478,13 @@ public partial class Draw : MonoBehaviour
 					{
 						if(mousePos.y < 0.75f-i*1.5f && mousePos.y > -0.25f-i*1.5f)
 						{
-							validy = true;
+							on_row = true;
 							break;
 						}
 					}
-					if(validy)
+					if(on_row)
 					{
-						string str_pos = "";
+						string anchor_info = "";
 						bool left_half = true;
 						int line_delta = 0;
 						int word_delta = 0;
@@ -506,7 +496,7 @@ public partial class Draw : MonoBehaviour
 						// character still places the caret.
 						if(first_pos.y>mousePos.y+0.5f || (first_pos.y>mousePos.y-0.5f && first_pos.x<mousePos.x+0.5f))
 						{
-							str_pos = "(0)";
+							anchor_info = "(0)";
 							// A click left of the anchor's centre puts the caret before it,
 							// otherwise after it.
 							left_half = first_pos.x>mousePos.x;
@@ -533,7 +523,7 @@ public partial class Draw : MonoBehaviour
 						{
 							if(a.transform.position.y>mousePos.y+0.5f || (a.transform.position.y>mousePos.y-0.5f && a.transform.position.x<mousePos.x+0.5f))
 							{
-								str_pos = a.extra_info;
+								anchor_info = a.extra_info;
 								left_half = a.transform.position.x>mousePos.x;
 								if(a.transform.position.y>mousePos.y+0.5f)
 								{
@@ -547,17 +537,17 @@ public partial class Draw : MonoBehaviour
 								}
 							}
 						}
-						if(str_pos != "")
+						if(anchor_info != "")
 						{
 							// extra_info holds the token index as "(n)".
-							int click_pos1 = Int32.Parse(str_pos.Trim(new char[] {'(',')'}));
-							Debug.Log(str_pos+" "+click_pos1);
+							int click_pos = Int32.Parse(anchor_info.Trim(new char[] {'(',')'}));
+							Debug.Log(anchor_info+" "+click_pos);
 							// The virtual anchor of an empty note has nothing to be after.
-							if(!left_half && click_pos1 < notebook.Count)
+							if(!left_half && click_pos < notebook.Count)
 							{
-								click_pos1++;
+								click_pos++;
 							}
-							notebook_pos = click_pos1;
+							notebook_pos = click_pos;
 							// Walks forward to just past the line_delta-th "newline" token, which
 							// is the start of the clicked line. It stops at the end of the note.
 							while(line_delta > 0)
@@ -605,7 +595,7 @@ public partial class Draw : MonoBehaviour
 							{
 								PushLeftText("page for write",Global.MergeStringWithCursor(notebook,notebook_pos));
 							}
-							noslot = false;
+							click_free = false;
 							UpdateText("a");
 						}
 						
@@ -613,13 +603,13 @@ public partial class Draw : MonoBehaviour
 				}
 			}
 			
-			if(noslot && hasraycast)
+			if(click_free && hasraycast)
 			{
 				AlienCharacter a = hit.transform.gameObject.GetComponentInParent<AlienCharacter>();
 				if(a != null)
 				{
 					Debug.Log(a.alien_txt);
-					if(a.sector == "leftmenu" & left)
+					if(a.sector == "leftmenu" && left)
 					{
 						Debug.Log("leftmenu "+a.alien_txt);
 						if(a.alien_txt == "early" && currenttext > 0)
@@ -656,15 +646,15 @@ public partial class Draw : MonoBehaviour
 						}
 						
 					}
-					else if(a.sector == "rightmenu" & left)
+					else if(a.sector == "rightmenu" && left)
 					{
 						Debug.Log("rightmenu "+a.alien_txt);
 						if(a.alien_txt == "unmark")
 						{
 							// A bookmark key carries the " . n" page suffix only when rightpagenum
 							// is non-zero, so unmark removes both forms.
-							string m_page = current_page+" . "+(1+currentrightpage);
-							string str = Global.ReverseParseToString(m_page);
+							string page_with_number = current_page+" . "+(1+currentrightpage);
+							string str = Global.ReverseParseToString(page_with_number);
 							if(Global.savedata.bookmark.ContainsKey(str))
 							{
 								Global.savedata.bookmark.Remove(str);
@@ -690,13 +680,13 @@ public partial class Draw : MonoBehaviour
 								// index. "page mark ness" opens the second-to-last item and
 								// restores the last as the right page, so both places must keep
 								// this layout.
-								List<string> htl = new List<string>();
+								List<string> bookmark_entry = new List<string>();
 								foreach(string s in parent_page)
 								{
-									htl.Add(s);
+									bookmark_entry.Add(s);
 								}
-								htl.Add(currentrightpage.ToString());
-								Global.savedata.bookmark.Add(str,htl);
+								bookmark_entry.Add(currentrightpage.ToString());
+								Global.savedata.bookmark.Add(str,bookmark_entry);
 							}
 							UpdateText("a");
 						}
@@ -807,17 +797,17 @@ public partial class Draw : MonoBehaviour
 							{
 								liar.solutionCount = 0;
 								liar.Check(-1,liar.liarCount,false);
-								bool right = true;
+								bool all_correct = true;
 								// The guess wins only if every row matches the solution. A win is
 								// recorded only when liar.playerCount is 7, the "difficult" setup.
 								for(int i=0;i<liar.guess.Length;i++)
 								{
 									if(liar.guess[i] != liar.solution[i])
 									{
-										right = false;
+										all_correct = false;
 									}
 								}
-								if(right)
+								if(all_correct)
 								{
 									liar.state = "win";
 									if(liar.playerCount == 7)
@@ -829,23 +819,23 @@ public partial class Draw : MonoBehaviour
 								{
 									liar.state = "fail";
 								}
-								List<string> ans = new List<string>();
+								List<string> liars = new List<string>();
 								// Rows whose solution is false are listed as liars, numbered from
 								// p1. The summary is written only when there are 2 or 3 of them.
 								for(int i=0;i<liar.solution.Length;i++)
 								{
 									if(!liar.solution[i])
 									{
-										ans.Add("p"+(i+1));
+										liars.Add("p"+(i+1));
 									}
 								}
-								if(ans.Count == 2)
+								if(liars.Count == 2)
 								{
-									PushLeftText("who be liar",ans[0]+" and "+ans[1]+" be liar");
+									PushLeftText("who be liar",liars[0]+" and "+liars[1]+" be liar");
 								}
-								if(ans.Count == 3)
+								if(liars.Count == 3)
 								{
-									PushLeftText("who be liar",ans[0]+" . "+ans[1]+" and "+ans[2]+" be liar");
+									PushLeftText("who be liar",liars[0]+" . "+liars[1]+" and "+liars[2]+" be liar");
 								}
 								UpdateText("a");
 							}
@@ -1011,19 +1001,19 @@ public partial class Draw : MonoBehaviour
 								}
 								else
 								{
-									string str = "";
+									string title = "";
 									int i = 0;
-									bool notvalid = true;
+									bool only_dots = true;
 									foreach(string s in notebook)
 									{
 										if(s == "newline")
 										{
 											break;
 										}
-										str += s+" ";
+										title += s+" ";
 										if(s != ".")
 										{
-											notvalid = false;
+											only_dots = false;
 										}
 										i++;
 										if(i == 12)
@@ -1031,9 +1021,9 @@ public partial class Draw : MonoBehaviour
 											break;
 										}
 									}
-									if(!notvalid && !Global.savedata.notebook2.ContainsKey(str.Trim()))
+									if(!only_dots && !Global.savedata.notebook2.ContainsKey(title.Trim()))
 									{
-										Global.savedata.notebook2[str.Trim()] = Global.savedata.notebook2[current_notebook];
+										Global.savedata.notebook2[title.Trim()] = Global.savedata.notebook2[current_notebook];
 										Global.savedata.notebook2.Remove(current_notebook);
 									}
 								}
@@ -1065,13 +1055,13 @@ public partial class Draw : MonoBehaviour
 						}
 						if(a.alien_txt == "most" && current_page.Contains("no pair"))
 						{
-							string htl = "";
-							htl += "vanilla . "+Global.GetFlag("vanilla pair",0)+" newline ";
-							htl += "trader . "+Global.GetFlag("trader pair",0)+" newline ";
-							htl += "warrior . "+Global.GetFlag("warrior pair",0)+" newline ";
-							htl += "farmer . "+Global.GetFlag("farmer pair",0)+" newline ";
-							htl += "artist . "+Global.GetFlag("artist pair",0);
-							PushLeftText("no pair de most score",htl);
+							string info = "";
+							info += "vanilla . "+Global.GetFlag("vanilla pair",0)+" newline ";
+							info += "trader . "+Global.GetFlag("trader pair",0)+" newline ";
+							info += "warrior . "+Global.GetFlag("warrior pair",0)+" newline ";
+							info += "farmer . "+Global.GetFlag("farmer pair",0)+" newline ";
+							info += "artist . "+Global.GetFlag("artist pair",0);
+							PushLeftText("no pair de most score",info);
 							UpdateText("a");
 						}
 						if(a.alien_txt == "rule")
@@ -1125,19 +1115,19 @@ public partial class Draw : MonoBehaviour
 							{
 								selected_character = a.alien_txt;
 							}
-							string htl = a.alien_txt+" be ";
+							string info = a.alien_txt+" be ";
 							foreach(string s in Global.alien_text[a.alien_txt].wordtype)
 							{
-								htl += s + " ";
+								info += s + " ";
 							}
-							htl += "newline ";
+							info += "newline ";
 							// "token" entries are described as not words. wordtype needs at least
 							// one item.
 							if(Global.alien_text[a.alien_txt].wordtype[0] == "token")
 							{
-								htl = a.alien_txt+" benot word newline ";
+								info = a.alien_txt+" benot word newline ";
 							}
-							List<string> textc = new List<string>();
+							List<string> radicals = new List<string>();
 							// Radicals are listed only when characterstruct is neither None nor
 							// Exponent. Components missing from alien_text are skipped, so zero,
 							// one or two can appear. The category branch below builds the same
@@ -1146,35 +1136,34 @@ public partial class Draw : MonoBehaviour
 							{
 								if(Global.alien_text.ContainsKey(Global.alien_text[a.alien_txt].component[0]))
 								{
-									textc.Add(Global.alien_text[ Global.alien_text[a.alien_txt].component[0]].rename);
+									radicals.Add(Global.alien_text[ Global.alien_text[a.alien_txt].component[0]].rename);
 								}
 								if(Global.alien_text.ContainsKey(Global.alien_text[a.alien_txt].component[1]))
 								{
-									textc.Add(Global.alien_text[ Global.alien_text[a.alien_txt].component[1]].rename);
+									radicals.Add(Global.alien_text[ Global.alien_text[a.alien_txt].component[1]].rename);
 								}
 							}
-							if(textc.Count == 2)
+							if(radicals.Count == 2)
 							{
-								htl += a.alien_txt+" de radicial be "+textc[0]+" and "+textc[1]+" newline ";
+								info += a.alien_txt+" de radicial be "+radicals[0]+" and "+radicals[1]+" newline ";
 							}
-							else if(textc.Count == 1)
+							else if(radicals.Count == 1)
 							{
-								htl += a.alien_txt+" de radicial be "+textc[0]+" newline ";
+								info += a.alien_txt+" de radicial be "+radicals[0]+" newline ";
 							}
-							else if(textc.Count == 0 && Global.alien_text[a.alien_txt].wordtype[0] != "token")
+							else if(radicals.Count == 0 && Global.alien_text[a.alien_txt].wordtype[0] != "token")
 							{
-								htl += a.alien_txt+" be basic radicial newline ";
+								info += a.alien_txt+" be basic radicial newline ";
 							}
-							htl += " newline ";
-							htl += MergeString(Global.alien_text[a.alien_txt].meaning);
-							PushLeftText(a.alien_txt,htl);
+							info += " newline ";
+							info += MergeString(Global.alien_text[a.alien_txt].meaning);
+							PushLeftText(a.alien_txt,info);
 							UpdateText("a");
 						}
 						else if(a.alien_txt != "" && a.alien_txt != "?")
 						{
 							Debug.Log(a.alien_txt + " inexist");
-							string htl = "notaword benot word newline newline if you see this . talk artless game by this wrong word";
-							PushLeftText(a.alien_txt,htl);
+							PushLeftText(a.alien_txt,"notaword benot word newline newline if you see this . talk artless game by this wrong word");
 							UpdateText("a");
 						}
 					}
@@ -1219,39 +1208,39 @@ public partial class Draw : MonoBehaviour
 							if(current_page == "language de book" && Global.dict_down[Int32.Parse(a.extra_info.Trim(new char[] {'(',')'}))].Contains(a.alien_txt))
 							{
 								selected_character = a.alien_txt;
-								string htl = selected_character+" be ";
+								string info = selected_character+" be ";
 								foreach(string s in Global.alien_text[selected_character].wordtype)
 								{
-									htl += s + " ";
+									info += s + " ";
 								}
-								htl += "newline ";
-								List<string> textc = new List<string>();
+								info += "newline ";
+								List<string> radicals = new List<string>();
 								if( Global.alien_text[selected_character].characterstruct != PosRelation.None && Global.alien_text[selected_character].characterstruct != PosRelation.Exponent)
 								{
 									if(Global.alien_text.ContainsKey(Global.alien_text[selected_character].component[0]))
 									{
-										textc.Add(Global.alien_text[ Global.alien_text[selected_character].component[0]].rename);
+										radicals.Add(Global.alien_text[ Global.alien_text[selected_character].component[0]].rename);
 									}
 									if(Global.alien_text.ContainsKey(Global.alien_text[selected_character].component[1]))
 									{
-										textc.Add(Global.alien_text[ Global.alien_text[selected_character].component[1]].rename);
+										radicals.Add(Global.alien_text[ Global.alien_text[selected_character].component[1]].rename);
 									}
 								}
-								if(textc.Count == 2)
+								if(radicals.Count == 2)
 								{
-									htl += selected_character+" de radicial be "+textc[0]+" and "+textc[1]+" newline ";
+									info += selected_character+" de radicial be "+radicals[0]+" and "+radicals[1]+" newline ";
 								}
-								else if(textc.Count == 1)
+								else if(radicals.Count == 1)
 								{
-									htl += selected_character+" de radicial be "+textc[0]+" newline ";
+									info += selected_character+" de radicial be "+radicals[0]+" newline ";
 								}
-								else if(textc.Count == 0 && Global.alien_text[selected_character].wordtype[0] != "token")
+								else if(radicals.Count == 0 && Global.alien_text[selected_character].wordtype[0] != "token")
 								{
-									htl += selected_character+" be basic radicial newline ";
+									info += selected_character+" be basic radicial newline ";
 								}
-								htl += " newline ";
-								htl += MergeString(Global.alien_text[selected_character].meaning);
-								PushLeftText(selected_character,htl);
+								info += " newline ";
+								info += MergeString(Global.alien_text[selected_character].meaning);
+								PushLeftText(selected_character,info);
 							}
 							else
 							{
@@ -1286,15 +1275,15 @@ public partial class Draw : MonoBehaviour
 					}
 					else if(current_page == "money enlarge" && a.sector == "righttextdown")
 					{
-						string[] str_arr = a.line_str.Split(' ');
-						int num = 0;
-						while(num<str_arr.Length && (str_arr[num].Contains('0')||str_arr[num].Contains('1')||str_arr[num].Contains('2')||str_arr[num].Contains('3')||str_arr[num].Contains('4')||str_arr[num].Contains('5')||str_arr[num].Contains('6')||str_arr[num].Contains('7')))
+						string[] words = a.line_str.Split(' ');
+						int word_index = 0;
+						while(word_index<words.Length && (words[word_index].Contains('0')||words[word_index].Contains('1')||words[word_index].Contains('2')||words[word_index].Contains('3')||words[word_index].Contains('4')||words[word_index].Contains('5')||words[word_index].Contains('6')||words[word_index].Contains('7')))
 						{
-							num++;
+							word_index++;
 						}
-						if(num<str_arr.Length && !right_title.Contains("win"))
+						if(word_index<words.Length && !right_title.Contains("win"))
 						{
-							string word = str_arr[num];
+							string word = words[word_index];
 							if(word != "money" && Global.GetDFlag("idlemoney",-1) >= Math.Pow(7, Idle(word+"price")))
 							{
 								// Pays 7 to the power of the level, adds one of that item and
@@ -1372,10 +1361,9 @@ public partial class Draw : MonoBehaviour
 								if(Global.globalData.screen == "halfscreen")
 								{
 									Screen.SetResolution(Global.screenOption[Global.globalData.screensize].x, Global.screenOption[Global.globalData.screensize].y, false);
-									Global.globalData.screen = "halfscreen";
 								}
 							}
-							if(a.line_str == ("anti modify"))
+							if(a.line_str == "anti modify")
 							{
 								// Every line, glyph, glyph background, input field and the camera
 								// background is repainted from the current palette. Index 0 is
@@ -1389,28 +1377,14 @@ public partial class Draw : MonoBehaviour
 								ui_line_h.endColor = DefaultColor(0);
 								ui_line_r.startColor = DefaultColor(0);
 								ui_line_r.endColor = DefaultColor(0);
-								AlienCharacter[,] m2d = alien_slots;
-								int count = m2d.GetUpperBound(0);
-								int count2 = m2d.GetUpperBound(1);
-								for (int i = m2d.GetLowerBound(0); i <= count; ++i)
+								foreach (AlienCharacter value in alien_slots)
 								{
-									for (int j = m2d.GetLowerBound(1); j <= count2; ++j)
-									{
-										AlienCharacter value = m2d[i, j];
-										value.sp.color = DefaultColor(0);
-										value.background.color = DefaultColor(4);
-									}
+									value.sp.color = DefaultColor(0);
+									value.background.color = DefaultColor(4);
 								}
-								TMP_InputField[,] m2d2 = txt_slots;
-								int count3 = m2d2.GetUpperBound(0);
-								int count4 = m2d2.GetUpperBound(1);
-								for (int i = m2d2.GetLowerBound(0); i <= count3; ++i)
+								foreach (TMP_InputField value in txt_slots)
 								{
-									for (int j = m2d2.GetLowerBound(1); j <= count4; ++j)
-									{
-										TMP_InputField value = m2d2[i, j];
-										value.textComponent.color = DefaultColor(0);
-									}
+									value.textComponent.color = DefaultColor(0);
 								}
 								Camera.main.backgroundColor = DefaultColor(1);
 								UpdateText("a");
@@ -1429,28 +1403,14 @@ public partial class Draw : MonoBehaviour
 									ui_line_h.endColor = DefaultColor(0);
 									ui_line_r.startColor = DefaultColor(0);
 									ui_line_r.endColor = DefaultColor(0);
-									AlienCharacter[,] m2d = alien_slots;
-									int count = m2d.GetUpperBound(0);
-									int count2 = m2d.GetUpperBound(1);
-									for (int i = m2d.GetLowerBound(0); i <= count; ++i)
+									foreach (AlienCharacter value in alien_slots)
 									{
-										for (int j = m2d.GetLowerBound(1); j <= count2; ++j)
-										{
-											AlienCharacter value = m2d[i, j];
-											value.sp.color = DefaultColor(0);
-											value.background.color = DefaultColor(4);
-										}
+										value.sp.color = DefaultColor(0);
+										value.background.color = DefaultColor(4);
 									}
-									TMP_InputField[,] m2d2 = txt_slots;
-									int count3 = m2d2.GetUpperBound(0);
-									int count4 = m2d2.GetUpperBound(1);
-									for (int i = m2d2.GetLowerBound(0); i <= count3; ++i)
+									foreach (TMP_InputField value in txt_slots)
 									{
-										for (int j = m2d2.GetLowerBound(1); j <= count4; ++j)
-										{
-											TMP_InputField value = m2d2[i, j];
-											value.textComponent.color = DefaultColor(0);
-										}
+										value.textComponent.color = DefaultColor(0);
 									}
 									SaveSetting();
 									Camera.main.backgroundColor = DefaultColor(1);
@@ -1847,11 +1807,11 @@ public partial class Draw : MonoBehaviour
 								}
 								if(!exist && adv.tag == "property")
 								{
-									foreach(Item i in adv.Inventory)
+									foreach(Item item in adv.Inventory)
 									{
-										if(i.name == a.alien_txt)
+										if(item.name == a.alien_txt)
 										{
-											adv.ShowText(i.info);
+											adv.ShowText(item.info);
 										}
 									}
 									UpdateText("a");
@@ -1958,8 +1918,7 @@ public partial class Draw : MonoBehaviour
 							Debug.Log(a.line);
 							if(a.line < liar.guess.Length)
 							{
-								int c = liar.Count();
-								Debug.Log($""+c+" "+liar.playerCount);
+								Debug.Log(liar.Count()+" "+liar.playerCount);
 								// A marked row can always be cleared. A new mark is allowed only
 								// while Count() is below liar.liarCount.
 								if(liar.Count() < liar.liarCount || !liar.guess[a.line])
@@ -1989,12 +1948,12 @@ public partial class Draw : MonoBehaviour
 						}
 						else if(a.sector == "righttextup" && understand_test < 8)
 						{
-							int adding;
-							if(Int32.TryParse(a.alien_txt, out adding) || a.alien_txt == "1e1")
+							int entered;
+							if(Int32.TryParse(a.alien_txt, out entered) || a.alien_txt == "1e1")
 							{
 								if(a.alien_txt == "1e1")
 								{
-									adding = 7;
+									entered = 7;
 								}
 								// Numbers are grouped in threes. A new group starts when there is
 								// none, when the last group is full, or when the last entry is a
@@ -2002,11 +1961,11 @@ public partial class Draw : MonoBehaviour
 								// marks a pass and -3 a failure. "1e1" is entered as 7.
 								if(understand_history.Count == 0 || understand_history[understand_history.Count-1].Count == 3 || understand_history[understand_history.Count-1][0]<0)
 								{
-									understand_history.Add(new List<int>{adding});
+									understand_history.Add(new List<int>{entered});
 								}
 								else
 								{
-									understand_history[understand_history.Count-1].Add(adding);
+									understand_history[understand_history.Count-1].Add(entered);
 								}
 								right_scrolltolast = true;
 							}
@@ -2075,9 +2034,9 @@ public partial class Draw : MonoBehaviour
 						{
 							if(a.alien_txt == "take")
 							{
-								int num = nopair_deck[0];
+								int card = nopair_deck[0];
 								nopair_deck.RemoveAt(0);
-								nopair_history[nopair_history.Count-1].Add(num);
+								nopair_history[nopair_history.Count-1].Add(card);
 								// When HasPair reports a pair, the round closes and a new empty
 								// round starts.
 								if(HasPair(nopair_history[nopair_history.Count-1]))
@@ -2144,19 +2103,19 @@ public partial class Draw : MonoBehaviour
 							a.alien_txt = selected_character;
 							// Slots are saved in order, separated by spaces, with "-" for an empty
 							// slot. Example: "a - b".
-							string save = "";
-							foreach(AlienCharacter c in slots)
+							string solution = "";
+							foreach(AlienCharacter slot in slots)
 							{
-								if(c.alien_txt == "")
+								if(slot.alien_txt == "")
 								{
-									save += "- ";
+									solution += "- ";
 								}
 								else
 								{
-									save += c.alien_txt+" ";
+									solution += slot.alien_txt+" ";
 								}
 							}
-							Global.SetSolution(current_page,"quiz",save.Trim());
+							Global.SetSolution(current_page,"quiz",solution.Trim());
 							
 							selected_character = "";
 							UpdateText("a");
@@ -2167,11 +2126,11 @@ public partial class Draw : MonoBehaviour
 						Debug.Log(a.line_str);
 						if(current_page == "game creator de graph")
 						{
-							if(a.line_str == ("artless game de norespect community"))
+							if(a.line_str == "artless game de norespect community")
 							{
 								Application.OpenURL("https://discord.gg/INVITE_CODE");
 							}
-							else if(a.line_str == ("artless game de penguin community"))
+							else if(a.line_str == "artless game de penguin community")
 							{
 								Application.OpenURL("https://qm.qq.com/q/GROUP_CODE");
 							}
@@ -2260,10 +2219,10 @@ public partial class Draw : MonoBehaviour
 			RebuildText();
 			text_to_update = false;
 			Canvas.ForceUpdateCanvases();
-			AlienCharacter[] allOfThem = FindObjectsOfType<AlienCharacter>();
-			for (int i = 0; i < allOfThem.Length; i++)
+			AlienCharacter[] characters = FindObjectsOfType<AlienCharacter>();
+			for (int i = 0; i < characters.Length; i++)
 			{
-				allOfThem[i].UpdatePos();
+				characters[i].UpdatePos();
 			}
 		}
 	}

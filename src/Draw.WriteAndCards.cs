@@ -103,13 +103,13 @@ public partial class Draw : MonoBehaviour
         }
         return res;
     }
-    public List<AlienCharacter> Write(string s, int maxx, int xx, int yy, bool isLeft, bool isUp, bool showTranslation, float width, string sec, float rescale = 1, bool nospacing = false, int maxline = 10, int page = 0)
+    public List<AlienCharacter> Write(string s, int maxx, int xx, int yy, bool isLeft, bool isUp, bool showTranslation, float width, string sec, float rescale = 1, bool nospacing = false, int maxline = 10, int currentpage = 0)
     {
         if (sec == "righttextdown")
         {
             r_nospacing = nospacing;
         }
-        return Write(SplitString(s), maxx, xx, yy, isLeft, isUp, showTranslation, width, sec, rescale, nospacing, maxline, page);
+        return Write(SplitString(s), maxx, xx, yy, isLeft, isUp, showTranslation, width, sec, rescale, nospacing, maxline, currentpage);
     }
     public List<AlienCharacter> Write(List<string> s, int maxx, int xx, int yy, bool isLeft, bool isUp, bool showTranslation, float width, string sec, float rescale = 1, bool nospacing = false, int maxline = 10, int currentpage = 0)
     {
@@ -131,12 +131,12 @@ public partial class Draw : MonoBehaviour
         int line_count = 0;
         int cnt = 0;
         bool isGrey = false;
-        foreach (string st in s)
+        foreach (string token in s)
         {
-            if (st != "newline")
+            if (token != "newline")
             {
                 // Tokens starting with '@' take no column in this estimate.
-                if (!st.StartsWith('@'))
+                if (!token.StartsWith('@'))
                 {
                     cnt += 1;
                 }
@@ -195,11 +195,11 @@ public partial class Draw : MonoBehaviour
         //loop: How many lines have past in this page  
         int line = 0;
         int page = 0;
-        string st2 = "";
-        string st3 = "";
+        string line_text = "";
+        string button_name = "";
         string extra_info = "";
         int lastpage = 0;
-        Vector3 lc = new Vector3();
+        Vector3 underline_start = new Vector3();
         for (int i = 0; i < s.Count; i++)
         {
 
@@ -210,17 +210,17 @@ public partial class Draw : MonoBehaviour
             }
             if (s[i] == "newline" || s[i]=="newpage")
             {
-                st3 = "";
+                button_name = "";
                 extra_info = "";
-                st2 = st2.Trim();
+                line_text = line_text.Trim();
                 // The suffixes are 6 and 13 characters long, including the leading " . ".
-                if (st2.EndsWith(" . win"))
+                if (line_text.EndsWith(" . win"))
                 {
-                    st2 = st2.Remove(st2.Length - 6);
+                    line_text = line_text.Remove(line_text.Length - 6);
                 }
-                if (st2.EndsWith(" . early read"))
+                if (line_text.EndsWith(" . early read"))
                 {
-                    st2 = st2.Remove(st2.Length - 13);
+                    line_text = line_text.Remove(line_text.Length - 13);
                 }
                 isGrey = false;
                 // line_str is only known once the line ends, so it is written back to every
@@ -229,10 +229,10 @@ public partial class Draw : MonoBehaviour
                 {
                     if (ac.line == line)
                     {
-                        ac.line_str = st2;
+                        ac.line_str = line_text;
                     }
                 }
-                if (sec == "righttextdown" && marked_word != "" && Global.word_source.ContainsKey(marked_word) && Global.word_source[marked_word].Contains(st2) && Global.link_message.ContainsKey(current_page) && page == currentpage)
+                if (sec == "righttextdown" && marked_word != "" && Global.word_source.ContainsKey(marked_word) && Global.word_source[marked_word].Contains(line_text) && Global.link_message.ContainsKey(current_page) && page == currentpage)
                 {
                     // This covers every column used on the finished line, from its left edge to
                     // the last filled column, fx - 1.
@@ -242,7 +242,7 @@ public partial class Draw : MonoBehaviour
                     }
                 }
                 line += 1;
-                st2 = "";
+                line_text = "";
                 fx = longest_line;
                 fy--;
                 loop += 1;
@@ -297,7 +297,7 @@ public partial class Draw : MonoBehaviour
             // It takes no column.
             if (s[i].StartsWith('*'))
             {
-                st3 = s[i].Substring(1);
+                button_name = s[i].Substring(1);
 
                 continue;
             }
@@ -309,26 +309,26 @@ public partial class Draw : MonoBehaviour
             {
                 // '{' records the bottom-left corner of an underline, and a later '}' or '}}'
                 // draws it. The brace takes no column.
-                lc = alien_slots[fx + xx, fy + yy].sp.transform.position + new Vector3(-0.45f, -0.92f);
+                underline_start = alien_slots[fx + xx, fy + yy].sp.transform.position + new Vector3(-0.45f, -0.92f);
                 continue;
             }
             if (s[i] == "}")
             {
                 // The closing brace takes no column, so the underline ends under the previous
                 // slot, fx - 1.
-                Vector3 rc = alien_slots[fx + xx-1, fy + yy].sp.transform.position + new Vector3(0.45f, -0.92f);
+                Vector3 underline_end = alien_slots[fx + xx-1, fy + yy].sp.transform.position + new Vector3(0.45f, -0.92f);
                 if(page==currentpage)
                 {
-                    selected.Add(DrawLineRenderer(lc, rc));
+                    selected.Add(DrawLineRenderer(underline_start, underline_end));
                 }
                 continue;
             }
             if (s[i] == "}}")
             {
-                Vector3 rc = alien_slots[fx + xx - 1, fy + yy].sp.transform.position + new Vector3(0.45f, -0.92f);
+                Vector3 underline_end = alien_slots[fx + xx - 1, fy + yy].sp.transform.position + new Vector3(0.45f, -0.92f);
                 if (page == currentpage)
                 {
-                    selected.Add(DrawLineRenderer(lc, rc,0));
+                    selected.Add(DrawLineRenderer(underline_start, underline_end,0));
                 }
                 continue;
             }
@@ -359,7 +359,7 @@ public partial class Draw : MonoBehaviour
             }
             if (s[i] == ".")
             {
-                st2 = st2 + ". ";
+                line_text = line_text + ". ";
                 // A "." draws no character but still takes a column. On menu-like pages it gets
                 // its own underline.
                 if (page == currentpage && sec == "righttextdown" && (CurrentPageIsMenu()||current_page=="home"||(current_page =="understand rule" && understand_lv==0)||current_page=="hero de arena"||(current_page=="2e1 detrap de variant"&&MV.current_variant=="")))
@@ -388,22 +388,22 @@ public partial class Draw : MonoBehaviour
                 // page index in this text.
                 lastpage = page;
 
-                string s2 = s[i].Substring(1);
-                if (s2.EndsWith("e0")) { s2 = s2.Remove(s2.Length - 2); }
+                string word = s[i].Substring(1);
+                if (word.EndsWith("e0")) { word = word.Remove(word.Length - 2); }
                 //DrawAC such that: if not repeat
                 if (page == currentpage)
                 {
-                    DrawACToSlot(fx + xx, fy + yy, s2);
+                    DrawACToSlot(fx + xx, fy + yy, word);
                     AlienCharacter alc = alien_slots[fx + xx, fy + yy];
                     spl.Add(alc);
-                    alc.alien_txt = s2;
+                    alc.alien_txt = word;
                     alc.line = line;
                     alc.line_str = "";
                     alc.line_x = fx;
                     alc.line_y = fy;
                     alc.page = page;
                     alc.sector = sec;
-                    alc.button = st3;
+                    alc.button = button_name;
                     slots.Add(alc);
                     // slot_index stays equal to the character's position in slots.
                     alc.slot_index = slots.Count - 1;
@@ -423,7 +423,7 @@ public partial class Draw : MonoBehaviour
                     if (s[i] == "?")
                     {
                         alc.ShowText(false);
-                        st2 = st2 + ". ";
+                        line_text = line_text + ". ";
                         alc.gameObject.SetActive(true);
                         alc.sp.enabled = false;
                         //Change hitbox
@@ -434,7 +434,7 @@ public partial class Draw : MonoBehaviour
                     {
                         alc.ShowText(showTranslation);
                         alc.UpdateEarthText();
-                        st2 = st2 + s[i].Substring(1) + " ";
+                        line_text = line_text + s[i].Substring(1) + " ";
                         alc.gameObject.SetActive(true);
                         alc.sp.enabled = true;
                         //Change hitbox
@@ -457,15 +457,15 @@ public partial class Draw : MonoBehaviour
             }
             else
             {
-                string s2 = s[i];
-                if(s2.EndsWith("e0")) { s2 = s2.Remove(s2.Length - 2); }
+                string word = s[i];
+                if(word.EndsWith("e0")) { word = word.Remove(word.Length - 2); }
                 //DrawAC such that: if not repeat
                 lastpage = page;
                 if (page == currentpage)
                 {
                     // On the shown page the cursor takes no column. It is drawn as a vertical bar
                     // only while a note is being edited.
-                    if(s2=="notebookcursor")
+                    if(word=="notebookcursor")
                     {
                         if(IsEditNote())
                         {
@@ -474,11 +474,11 @@ public partial class Draw : MonoBehaviour
                         extra_info = "";
                         continue;
                     }
-                    DrawACToSlot(fx + xx, fy + yy, s2);
+                    DrawACToSlot(fx + xx, fy + yy, word);
                     AlienCharacter alc = alien_slots[fx + xx, fy + yy];
                     alc.Init();
                     spl.Add(alc);
-                    alc.alien_txt = s2;
+                    alc.alien_txt = word;
                     alc.line = line;
                     alc.line_x = fx;
                     alc.line_y = fy;
@@ -505,8 +505,8 @@ public partial class Draw : MonoBehaviour
                     alc.line_str = "";
                     alc.page = page;
                     alc.sector = sec;
-                    alc.button = st3;
-                    st2 = st2 + s[i] + " ";
+                    alc.button = button_name;
+                    line_text = line_text + s[i] + " ";
                     alc.extra_info = extra_info;
                     alc.ShowText(showTranslation);
                     alc.UpdateEarthText();
@@ -520,7 +520,7 @@ public partial class Draw : MonoBehaviour
                 {
                     // When the notebook cursor lands on a page other than the shown one, the left
                     // text is hidden and rewritten at the cursor's page.
-                    if (s2 == "notebookcursor" && sec == "lefttext"&&notebook_reposition)
+                    if (word == "notebookcursor" && sec == "lefttext"&&notebook_reposition)
                     {
                         //If notebook and not the same curpage and not having been repostioned
                         foreach (AlienCharacter ac in alien_slots)
@@ -544,16 +544,16 @@ public partial class Draw : MonoBehaviour
             fx += 1;
         }
 
-        st2 = st2.Trim();
-        if (st2.EndsWith(" . win"))
+        line_text = line_text.Trim();
+        if (line_text.EndsWith(" . win"))
         {
-            st2 = st2.Remove(st2.Length - 6);
+            line_text = line_text.Remove(line_text.Length - 6);
         }
-        if(st2.EndsWith(" . early read"))
+        if(line_text.EndsWith(" . early read"))
         {
-            st2 = st2.Remove(st2.Length - 13);
+            line_text = line_text.Remove(line_text.Length - 13);
         }
-        if (sec == "righttextdown" && marked_word != "" && Global.word_source.ContainsKey(marked_word) && Global.word_source[marked_word].Contains(st2) && Global.link_message.ContainsKey(current_page) && page == currentpage )
+        if (sec == "righttextdown" && marked_word != "" && Global.word_source.ContainsKey(marked_word) && Global.word_source[marked_word].Contains(line_text) && Global.link_message.ContainsKey(current_page) && page == currentpage )
         {
             for (int j = xx + longest_line; j <= fx + xx - 1; j++)
             {
@@ -564,7 +564,7 @@ public partial class Draw : MonoBehaviour
         {
             if (ac.line == line)
             {
-                ac.line_str = st2;
+                ac.line_str = line_text;
             }
         }
         // Forces canvas layout now instead of at the end of the frame.
@@ -606,10 +606,10 @@ public partial class Draw : MonoBehaviour
         }
         for (int i = 0; i < 6; i++)
         {
-            int swap = UnityEngine.Random.Range(0, 7);
-            int t = seq7_card[i];
-            seq7_card[i] = seq7_card[swap];
-            seq7_card[swap] = t;
+            int other = UnityEngine.Random.Range(0, 7);
+            int swapped = seq7_card[i];
+            seq7_card[i] = seq7_card[other];
+            seq7_card[other] = swapped;
         }
         for (int i = 0; i < 7; i++)
         {
@@ -630,10 +630,10 @@ public partial class Draw : MonoBehaviour
         }
         for (int i = 0; i < 49; i++)
         {
-            int swap = UnityEngine.Random.Range(0, 49);
-            int t = sevendeck[i];
-            sevendeck[i] = sevendeck[swap];
-            sevendeck[swap] = t;
+            int other = UnityEngine.Random.Range(0, 49);
+            int swapped = sevendeck[i];
+            sevendeck[i] = sevendeck[other];
+            sevendeck[other] = swapped;
         }
         // Nine cards each are dealt alternately, plus one face-up discard, which leaves 30 in the
         // deck.
@@ -696,7 +696,7 @@ public partial class Draw : MonoBehaviour
         {
 
             seveninfo1 = "opponent take you give de card and give " + DisplayFullSevenCard(sevenp1[besti]);
-            int swap = sevenp1[besti];
+            int given_card = sevenp1[besti];
             sevenp1.RemoveAt(besti);
             sevenp1.Insert(bestj, sevendiscard);
             // A card taken from the discard is known to the player. After a deck draw known_card
@@ -715,7 +715,7 @@ public partial class Draw : MonoBehaviour
                 seven_take = bestj;
                 seven_give = besti + 1;
             }
-            sevendiscard = swap;
+            sevendiscard = given_card;
         }
         else
         {
@@ -723,10 +723,10 @@ public partial class Draw : MonoBehaviour
             (bestres, besti, bestj) = BestMove(sevenp1, newcard);
             seveninfo1 = "opponent take deck de card and give " + DisplayFullSevenCard(sevenp1[besti]);
             Debug.Log("new score is" + bestres.ToString());
-            int swap = sevenp1[besti];
+            int given_card = sevenp1[besti];
             sevenp1.RemoveAt(besti);
             sevenp1.Insert(bestj, newcard);
-            sevendiscard = swap;
+            sevendiscard = given_card;
             known_card = -1;
             if (besti <= bestj)
             {
@@ -756,64 +756,64 @@ public partial class Draw : MonoBehaviour
         }
         UpdateText("a");
     }
-    public float HandValue(List<int> h)
+    public float HandValue(List<int> hand)
     {
         // A winning hand scores far above any pair sum, so it is always preferred.
-        if (SevenCheckVictory(h))
+        if (SevenCheckVictory(hand))
         {
             return 1000000;
         }
         float score = 0;
         string tred = "";
-        foreach (int i in h)
+        foreach (int i in hand)
         {
             tred += i.ToString() + " ";
         }
         Debug.Log(tred);
         int fails = 0;
-        for (int i = 0; i < h.Count - 1; i++)
+        for (int i = 0; i < hand.Count - 1; i++)
         {
-            bool first = false;
-            bool second = false;
+            bool in_prev_triple = false;
+            bool in_next_triple = false;
             if (i != 0)
             {
 
-                if (ValidTriple(h[i - 1], h[i], h[i + 1]))
+                if (ValidTriple(hand[i - 1], hand[i], hand[i + 1]))
                 {
-                    first = true;
+                    in_prev_triple = true;
                 }
             }
-            if (i != h.Count - 2)
+            if (i != hand.Count - 2)
             {
 
-                if (ValidTriple(h[i], h[i + 1], h[i + 2]))
+                if (ValidTriple(hand[i], hand[i + 1], hand[i + 2]))
                 {
-                    second = true;
+                    in_next_triple = true;
                 }
             }
             // A pair inside two valid triples scores 12, and inside one scores 10. Otherwise shape
             // or line closeness earns 3 or 2, and anything else counts as a fail.
-            if (first && second)
+            if (in_prev_triple && in_next_triple)
             {
                 score += 12;
             }
-            else if (first || second)
+            else if (in_prev_triple || in_next_triple)
             {
                 score += 10;
             }
-            else if (h[i] % 7 == h[i + 1] % 7)
+            else if (hand[i] % 7 == hand[i + 1] % 7)
             {
                 score += 3;
             }
-            else if (h[i] / 7 == h[i + 1] / 7)
+            else if (hand[i] / 7 == hand[i + 1] / 7)
             {
                 score += 3;
             }
-            else if (h[i] / 7 + 1 == h[i + 1] / 7 || h[i] / 7 - 1 == h[i + 1] / 7)
+            else if (hand[i] / 7 + 1 == hand[i + 1] / 7 || hand[i] / 7 - 1 == hand[i + 1] / 7)
             {
                 score += 3;
             }
-            else if (h[i] / 7 + 2 == h[i + 1] / 7 || h[i] / 7 - 2 == h[i + 1] / 7)
+            else if (hand[i] / 7 + 2 == hand[i + 1] / 7 || hand[i] / 7 - 2 == hand[i + 1] / 7)
             {
                 score += 2;
             }
@@ -822,14 +822,14 @@ public partial class Draw : MonoBehaviour
                 fails += 1;
             }
             // Same shape on neighbouring lines adds 2 on top of the branch above.
-            if (h[i] % 7 == h[i + 1] % 7)
+            if (hand[i] % 7 == hand[i + 1] % 7)
             {
-                if (h[i] / 7 + 1 == h[i + 1] / 7 || h[i] / 7 - 1 == h[i + 1] / 7)
+                if (hand[i] / 7 + 1 == hand[i + 1] / 7 || hand[i] / 7 - 1 == hand[i + 1] / 7)
                 {
                     score += 2;
                 }
             }
-            Debug.Log(DisplayFullSevenCard(h[i]) + "&" + DisplayFullSevenCard(h[i + 1]) + " score: " + score);
+            Debug.Log(DisplayFullSevenCard(hand[i]) + "&" + DisplayFullSevenCard(hand[i + 1]) + " score: " + score);
         }
         // Exactly one failing pair lowers the score by a random 0 to 4, since integer Random.Range
         // excludes the upper bound.
@@ -839,18 +839,18 @@ public partial class Draw : MonoBehaviour
         }
         return score;
     }
-    public bool SevenCheckVictory(List<int> p)
+    public bool SevenCheckVictory(List<int> hand)
     {
         List<bool> e = new List<bool> { };
         // The hand needs at least 9 cards, because e[6] is read. e[k] says whether cards k, k+1
         // and k+2 form a valid triple.
-        for (int i = 0; i < p.Count - 2; i++)
+        for (int i = 0; i < hand.Count - 2; i++)
         {
-            e.Add(ValidTriple(p[i], p[i + 1], p[i + 2]));
+            e.Add(ValidTriple(hand[i], hand[i + 1], hand[i + 2]));
         }
         // Only cards 0, 2, 3 to 5, 6 and 8 are checked. A hand where every triple is valid always
         // wins.
-        for (int i = 0; i < p.Count; i++)
+        for (int i = 0; i < hand.Count; i++)
         {
             if (i == 0 && !e[0])
             {
@@ -952,13 +952,13 @@ public partial class Draw : MonoBehaviour
         if (diff > (640 / (Global.GetFlag("idlefactory") + 1)))
         {
             long n = Mathf.FloorToInt(diff / 640f * (Global.GetFlag("idlefactory") + 1));
-            double inc = (Idle("market") + 1) * time_modifier;
-            double ninc = Idle("farm") * inc * Mathf.Pow(Idle("lab") + 1, Idle("reactor") + 1) * (Idle("realtime") * Idle("blackhole") * time_modifier + 1);
+            double per_farm_income = (Idle("market") + 1) * time_modifier;
+            double income = Idle("farm") * per_farm_income * Mathf.Pow(Idle("lab") + 1, Idle("reactor") + 1) * (Idle("realtime") * Idle("blackhole") * time_modifier + 1);
             // The product is raised to 1 + dimension / 7 in float, so large values can overflow to
             // infinity. The clamp below catches that.
-            ninc = Mathf.Pow((float)ninc, Idle("dimension") / 7f + 1);
+            income = Mathf.Pow((float)income, Idle("dimension") / 7f + 1);
 
-            Global.AddDFlag("idlemoney", ninc * n);
+            Global.AddDFlag("idlemoney", income * n);
             // Money is kept within 0 to max_idle_money.
             if (Global.GetDFlag("idlemoney") > max_idle_money || Global.GetDFlag("idlemoney") == double.PositiveInfinity)
             {

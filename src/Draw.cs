@@ -171,13 +171,10 @@ public partial class Draw : MonoBehaviour {
             }
         }
         // Find maxx & maxy
-        List<float> xaxis = new List<float>(), yaxis = new List<float>();
         foreach (var p in pos)
             foreach (var po in p) {
                 maxx = Mathf.Max(maxx, Mathf.Abs(po.x));
                 maxy = Mathf.Max(maxy, Mathf.Abs(po.y));
-                xaxis.Add(po.x);
-                yaxis.Add(po.y);
             }
         // A zero resize_to means the default 0.8 x 0.8 box.
         if (resize_to == new Vector2()) {
@@ -196,7 +193,6 @@ public partial class Draw : MonoBehaviour {
         rendershape.settings.pathThickness = 0.01f;
         rendershape.settings.fillType = Shapes2D.FillType.MatchOutlineColor;
         rendershape.settings.outlineColor = DefaultColor(color);
-        float ratio = Mathf.Max(resize_to.x, resize_to.y);
         rendershape.transform.localScale = new Vector3(1, 1);
         List<Shapes2D.PathSegment> segments = new List<Shapes2D.PathSegment>();
         foreach (List<Vector2> p in pos)
@@ -204,22 +200,20 @@ public partial class Draw : MonoBehaviour {
                 // The control point is the midpoint, so every segment is a straight line.
                 segments.Add(new Shapes2D.PathSegment(p[i], (p[i + 1] + p[i]) / 2, p[i + 1]));
             }
-        Shapes2D.PathSegment[] ps = new Shapes2D.PathSegment[segments.Count];
+        Shapes2D.PathSegment[] path_segments = new Shapes2D.PathSegment[segments.Count];
         for (int i = 0; i < segments.Count; i++)
-            ps[i] = segments[i];
-        rendershape.settings.pathSegments = ps;
+            path_segments[i] = segments[i];
+        rendershape.settings.pathSegments = path_segments;
         rendershape.transform.position = center;
         rendershape.ComputeAndApply(false);
         rendershape.GetComponent<BoxCollider>().enabled = collider;
         return rendershape;
     }
     public AlienCharacter DrawACSprite(Vector3 center) {
-        SpriteRenderer s;
-        AlienCharacter ans = Instantiate(sprite_prefab).GetComponent<AlienCharacter>();
-        s = ans.sp;
-        s.color = DefaultColor(0);
-        ans.transform.position = center;
-        return ans;
+        AlienCharacter character = Instantiate(sprite_prefab).GetComponent<AlienCharacter>();
+        character.sp.color = DefaultColor(0);
+        character.transform.position = center;
+        return character;
     }
     public void DrawACToSlot(int x, int y, string s) {
         // Sprites are looked up by the word itself. Words with no sprite show the "notaword"
@@ -234,12 +228,12 @@ public partial class Draw : MonoBehaviour {
         alien_slots[x, y].gameObject.name = s + " " + x + "," + y;
     }
     public AlienCharacter DrawPath(List<List<Vector2>> pos, Vector3 center, int color = 0, float linewidth = -1, Vector2 resize_to = new Vector2(), bool avoid_full = true, bool collider = true) {
-        AlienCharacter ans = Instantiate(alien_prefab).GetComponent<AlienCharacter>();
-        var a = DrawPathShape(pos, center, color, linewidth, resize_to, avoid_full, collider);
-        ans.shape = a;
-        if (a != null)
-            a.transform.SetParent(ans.transform);
-        return ans;
+        AlienCharacter character = Instantiate(alien_prefab).GetComponent<AlienCharacter>();
+        var shape = DrawPathShape(pos, center, color, linewidth, resize_to, avoid_full, collider);
+        character.shape = shape;
+        if (shape != null)
+            shape.transform.SetParent(character.transform);
+        return character;
     }
 
     public Shapes2D.Shape DrawRect(float x, float y, Vector3 center, int color = 0, bool fill = false, float outlinewidth = -1, bool collider = false) {
@@ -269,19 +263,19 @@ public partial class Draw : MonoBehaviour {
         rendershape.settings.shapeType = Shapes2D.ShapeType.Polygon;
         Vector2[] pos = new Vector2[edge * 2];
         // U X U X U X U X
-        float degree = Mathf.PI * (edge - 2) / edge;     // The angle between 2 up position
-        // With inner_mod = 1 this works out to -r*cos(degree)/sin(degree/2). For 5 edges that is
+        float interior_angle = Mathf.PI * (edge - 2) / edge;     // The angle between 2 up position
+        // With inner_mod = 1 this works out to -r*cos(interior_angle)/sin(interior_angle/2). For 5 edges that is
         // 0.382r, the usual pentagram. For 4 edges it is 0, and for 3 it is negative, which gets
         // logged.
-        float radius2 = radius * Mathf.Sin(degree / 2) - radius * Mathf.Cos(degree / 2) * Mathf.Tan(Mathf.PI / 2 - degree / 2) * inner_mod;
-        if (radius2 < 0) Debug.Log(edge);
+        float inner_radius = radius * Mathf.Sin(interior_angle / 2) - radius * Mathf.Cos(interior_angle / 2) * Mathf.Tan(Mathf.PI / 2 - interior_angle / 2) * inner_mod;
+        if (inner_radius < 0) Debug.Log(edge);
         for (int i = 0; i < edge; i++) {
-            float a = (1f * i / edge + start / 360) * Mathf.PI * 2;
+            float outer_angle = (1f * i / edge + start / 360) * Mathf.PI * 2;
             // Inner vertices sit halfway between outer ones, so the vertex list alternates outer
             // and inner.
-            float a2 = ((i + 0.5f) / edge + start / 360) * Mathf.PI * 2;
-            pos[i * 2] = new Vector2(radius * Mathf.Sin(a), radius * Mathf.Cos(a));
-            pos[i * 2 + 1] = new Vector2(radius2 * Mathf.Sin(a2), radius2 * Mathf.Cos(a2));
+            float inner_angle = ((i + 0.5f) / edge + start / 360) * Mathf.PI * 2;
+            pos[i * 2] = new Vector2(radius * Mathf.Sin(outer_angle), radius * Mathf.Cos(outer_angle));
+            pos[i * 2 + 1] = new Vector2(inner_radius * Mathf.Sin(inner_angle), inner_radius * Mathf.Cos(inner_angle));
         }
         if (edge % 2 == 1) {
             float offset = (radius - radius * Mathf.Cos(Mathf.PI / edge)) / 2;
@@ -324,77 +318,77 @@ public partial class Draw : MonoBehaviour {
 
     //Put the input as a string into more useable format for the Alien
     public List<string> String_To_Sentence(string s) {
-        List<string> l = new List<string>();
-        foreach (string ss in s.Split("\n")) {
-            foreach (string t in ss.Split(" ")) {
-                if (t != "") {
-                    int k;
+        List<string> tokens = new List<string>();
+        foreach (string line in s.Split("\n")) {
+            foreach (string word in line.Split(" ")) {
+                if (word != "") {
+                    int value;
                     // Only tokens that parse as int become numbers. Values outside the int range
                     // fail to parse and are kept as plain words.
-                    if (int.TryParse(t, out k)) {
+                    if (int.TryParse(word, out value)) {
                         bool isnegative = false;
-                        if (k < 0) {
+                        if (value < 0) {
                             isnegative = true;
-                            k = -k;
+                            value = -value;
                         }
-                        if (k == 0) {
-                            l.Add("0");
+                        if (value == 0) {
+                            tokens.Add("0");
                         } else {
-                            int i = 1, j = 0;
-                            // Base-7 split: i climbs to the largest power of 7 not above k, and j
+                            int power = 1, exponent = 0;
+                            // Base-7 split: power climbs to the largest power of 7 not above value, and exponent
                             // counts that power. For 100 = 2*49 + 0*7 + 2 the tokens are "2e2" and
-                            // "2". Zero digits are skipped, so only k == 0 itself yields "0".
-                            while (k / 7 >= i) {
-                                i *= 7;
-                                j++;
+                            // "2". Zero digits are skipped, so only value == 0 itself yields "0".
+                            while (value / 7 >= power) {
+                                power *= 7;
+                                exponent++;
                             }
-                            for (; j >= 0; j--) {
-                                if (k >= i) {
-                                    if (j == 0)
-                                        l.Add((k / i).ToString());
+                            for (; exponent >= 0; exponent--) {
+                                if (value >= power) {
+                                    if (exponent == 0)
+                                        tokens.Add((value / power).ToString());
                                     else
-                                        l.Add((k / i).ToString() + "e" + j);
+                                        tokens.Add((value / power).ToString() + "e" + exponent);
                                 }
-                                k %= i;
-                                i /= 7;
+                                value %= power;
+                                power /= 7;
                             }
                         }
                         // The sign goes after the digits, so -8 gives "1e1", "1", "negative".
                         if (isnegative)
-                            l.Add("negative");
+                            tokens.Add("negative");
                     } else {
-                        l.Add(t);
+                        tokens.Add(word);
                     }
                 }
             }
             // Each input line ends with "newline", and the trailing ones are trimmed below. An
             // empty string gives an empty list.
-            l.Add("newline");
+            tokens.Add("newline");
         }
-        while (l.Count > 0 && l[l.Count - 1] == "newline")
-            l.RemoveAt(l.Count - 1);
-        return l;
+        while (tokens.Count > 0 && tokens[tokens.Count - 1] == "newline")
+            tokens.RemoveAt(tokens.Count - 1);
+        return tokens;
     }
-    public void DestroyText(List<AlienCharacter> ac) {
+    public void DestroyText(List<AlienCharacter> characters) {
         // Empties the given list and also drops each character from the shared aliens list before
         // destroying it.
-        while (ac.Count > 0) {
-            aliens.Remove(ac[0]);
-            Destroy(ac[0].gameObject);
-            ac.RemoveAt(0);
+        while (characters.Count > 0) {
+            aliens.Remove(characters[0]);
+            Destroy(characters[0].gameObject);
+            characters.RemoveAt(0);
         }
     }
     public LineRenderer DrawLineRenderer(Vector2 start, Vector2 end, int color = 0) {
-        LineRenderer line2 = new GameObject("line").AddComponent<LineRenderer>();
-        line2.positionCount = 2;
-        line2.SetPosition(0, start);
-        line2.SetPosition(1, end);
-        line2.material = default_material;
-        line2.startColor = DefaultColor(color);
-        line2.endColor = DefaultColor(color);
-        line2.startWidth = default_linewidth;
-        line2.endWidth = default_linewidth;
-        return line2;
+        LineRenderer line = new GameObject("line").AddComponent<LineRenderer>();
+        line.positionCount = 2;
+        line.SetPosition(0, start);
+        line.SetPosition(1, end);
+        line.material = default_material;
+        line.startColor = DefaultColor(color);
+        line.endColor = DefaultColor(color);
+        line.startWidth = default_linewidth;
+        line.endWidth = default_linewidth;
+        return line;
     }
     public LineRenderer DrawRectRenderer(float w, float h, Vector2 center, int color) {
         LineRenderer rect = new GameObject("rect").AddComponent<LineRenderer>();
@@ -505,10 +499,8 @@ public partial class Draw : MonoBehaviour {
         string newalienversion = Global.textfiles["newalien"];
         // The slot grid is 24 columns by 9 rows. Every loop below and every x, y passed to
         // DrawACToSlot must stay in that range.
-        alien_slots = new AlienCharacter[24, 9];
-        txt_slots = new TMP_InputField[24, 9];
-        int width = Screen.width;
-        int height = Screen.height;
+        alien_slots = new AlienCharacter[screen_width, screen_height];
+        txt_slots = new TMP_InputField[screen_width, screen_height];
         example = false;
         if (example) {
             AlienCharacter ac1 = DrawPath(StringToCharacter("play"), -Vector2.right, -1);
@@ -519,8 +511,8 @@ public partial class Draw : MonoBehaviour {
             ac3.GetComponentInChildren<SpriteRenderer>().color = Global.FrontColor();
         }
 
-        for (int i = 0; i < 24; i++) {
-            for (int j = 0; j < 9; j++) {
+        for (int i = 0; i < screen_width; i++) {
+            for (int j = 0; j < screen_height; j++) {
                 txt_slots[i, j] = Instantiate(text_prefab).GetComponent<TMP_InputField>();
                 txt_slots[i, j].transform.SetParent(world_canva.transform);
                 txt_slots[i, j].gameObject.name = i.ToString() + " " + j.ToString();
@@ -556,14 +548,14 @@ public partial class Draw : MonoBehaviour {
             Debug.Log(Steamworks.SteamApps.GameLanguage);
             //check Steamworks.SteamApps.GameLanguage
             if (Steamworks.SteamApps.GameLanguage == "japanese") {
-                for (int i = 0; i < 24; i++) {
-                    for (int j = 0; j < 9; j++) {
+                for (int i = 0; i < screen_width; i++) {
+                    for (int j = 0; j < screen_height; j++) {
                         txt_slots[i, j].fontAsset = japanfont;
                     }
                 }
             } else {
-                for (int i = 0; i < 24; i++) {
-                    for (int j = 0; j < 9; j++) {
+                for (int i = 0; i < screen_width; i++) {
+                    for (int j = 0; j < screen_height; j++) {
                         txt_slots[i, j].fontAsset = defaultfont;
                     }
                 }
