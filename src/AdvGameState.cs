@@ -27,7 +27,7 @@ public class AdvGameState
         CurrentScene = new StartAdv();
     }
 
-    public void Move(Scene n)
+    public void Move(Scene scene)
     {
         // Without a "weapon" item, every move is refused and the scene and tag stay unchanged.
         if (!HasItem("weapon"))
@@ -35,8 +35,8 @@ public class AdvGameState
             ShowText("monster be out village you cannot leave without weapon");
             return;
         }
-        CurrentScene = n;
-        ShowText("you move to " + n.title(this));
+        CurrentScene = scene;
+        ShowText("you move to " + scene.title(this));
         tag = "";
     }
 
@@ -57,21 +57,21 @@ public class AdvGameState
         ShowText("you gain " + item.name);
     }
 
-    public void RemoveItem(string item)
+    public void RemoveItem(string itemName)
     {
         // Only the first item with that name is removed. A missing name does nothing and shows no
         // text.
-        Item found = Inventory.FirstOrDefault(i => i.name == item);
+        Item found = Inventory.FirstOrDefault(i => i.name == itemName);
         if (found != null)
         {
             Inventory.Remove(found);
-            ShowText("you lose " + item);
+            ShowText("you lose " + itemName);
         }
     }
 
-    public void ShowText(string t)
+    public void ShowText(string text)
     {
-        manager.PushLeftText("explorer by word", t);
+        manager.PushLeftText("explorer by word", text);
     }
 }
 

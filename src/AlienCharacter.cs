@@ -49,20 +49,18 @@ public class AlienCharacter : MonoBehaviour
     {
         if (sp == null) return;
         // The field sits 0.75 world units below the glyph sprite, scaled with the glyph.
-        Vector3 p1 = sp.transform.position + Vector3.down * 0.75f * rescale;
-        Vector3 p2 = Camera.main.WorldToScreenPoint(p1);
-        rect.position = p2;
-        // s is screen pixels per world unit, since an orthographic camera shows 2 *
+        Vector3 labelWorldPos = sp.transform.position + Vector3.down * 0.75f * rescale;
+        rect.position = Camera.main.WorldToScreenPoint(labelWorldPos);
+        // pixelsPerUnit is screen pixels per world unit, since an orthographic camera shows 2 *
         // orthographicSize units vertically. For example, 1080 px with size 5 gives 108, so the
         // field is 97.2 x 54 px with a max font of 32.4.
-        var s = 1f * Camera.main.pixelHeight / Camera.main.orthographicSize / 2f;
-        rect.sizeDelta = new Vector2(0.9f * s * rescale, 0.5f * s * rescale);
+        var pixelsPerUnit = Camera.main.pixelHeight / Camera.main.orthographicSize / 2f;
+        rect.sizeDelta = new Vector2(0.9f * pixelsPerUnit * rescale, 0.5f * pixelsPerUnit * rescale);
 
-        txt.textComponent.fontSizeMax = 0.3f * s * rescale;
+        txt.textComponent.fontSizeMax = 0.3f * pixelsPerUnit * rescale;
         txt.textComponent.textWrappingMode = TextWrappingModes.Normal;
     }
 
-    string prev = null;
     bool start_edit_in_this_frame = false;
     bool end_edit_in_this_frame = false;   // need to wait until lateupdate, as the function TMP_InputField.onEndEdit.AddListener(EndEdit); will cause a crash when lateupdate
 
@@ -90,34 +88,34 @@ public class AlienCharacter : MonoBehaviour
 
         if (Global.steam)
         {
-            int all = 0;
-            int word = 0;
+            int totalWords = 0;
+            int guessedWords = 0;
             // Words in a "token" category are not counted. A guess counts only when it is
             // non-blank and not "?".
-            foreach (var s2 in Global.alien_text.Keys)
+            foreach (var alienWord in Global.alien_text.Keys)
             {
-                if (!Global.alien_text[s2].category.Contains("token"))
+                if (!Global.alien_text[alienWord].category.Contains("token"))
                 {
-                    all++;
-                    if (Global.savedata.dict.ContainsKey(s2) && Global.savedata.dict[s2].Trim() != "" && Global.savedata.dict[s2] != "?")
+                    totalWords++;
+                    if (Global.savedata.dict.ContainsKey(alienWord) && Global.savedata.dict[alienWord].Trim() != "" && Global.savedata.dict[alienWord] != "?")
                     {
-                        word++;
+                        guessedWords++;
                     }
                 }
             }
-            if (word >= 7)
+            if (guessedWords >= 7)
             {
                 Global.SetAchievement("W1");
             }
-            if (word >= 49)
+            if (guessedWords >= 49)
             {
                 Global.SetAchievement("W2");
             }
-            if (word >= 343)
+            if (guessedWords >= 343)
             {
                 Global.SetAchievement("W3");
             }
-            if (word == all)
+            if (guessedWords == totalWords)
             {
                 Global.SetAchievement("W4");
             }
@@ -180,11 +178,11 @@ public class AlienCharacter : MonoBehaviour
             // Every glyph with the same alien word is refreshed, so one edited guess appears under
             // all its copies. This runs here rather than in EndEdit, as the field comment
             // explains.
-            foreach (var tt in FindObjectsOfType<AlienCharacter>())
+            foreach (var others in FindObjectsOfType<AlienCharacter>())
             {
-                if (tt.alien_txt == alien_txt)
+                if (others.alien_txt == alien_txt)
                 {
-                    tt.UpdateEarthText();
+                    others.UpdateEarthText();
                 }
             }
             end_edit_in_this_frame = false;

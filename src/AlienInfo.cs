@@ -21,22 +21,22 @@ public class AlienInfo
 
     public override string ToString(){
 
-        string tem = word+": ";
-        foreach (var i in meaning)
+        string text = word+": ";
+        foreach (var m in meaning)
         {
-            tem +=i+" ";
+            text +=m+" ";
         }
-        tem += "\n";
-        foreach (var i in category)
+        text += "\n";
+        foreach (var c in category)
         {
-            tem +=i+" ";
+            text +=c+" ";
         }
-        tem += "\n";
-        foreach (var i in category_depth.Keys)
+        text += "\n";
+        foreach (var key in category_depth.Keys)
         {
-            tem +=i+":"+category_depth[i].ToString()+" ";
+            text +=key+":"+category_depth[key].ToString()+" ";
         }
-        return tem;
+        return text;
     }
 
     public List<List<Vector2>> GetCharacter(){
@@ -46,7 +46,7 @@ public class AlienInfo
             {
                 return Global.StringToCharacter(word, true);
             }
-            else if(characterstruct == default(PosRelation) || characterstruct == PosRelation.Solid)
+            else if(characterstruct == PosRelation.Single || characterstruct == PosRelation.Solid)
             {
                 if(struct_modifier.Contains("!")){
                     character = Global.string_to_pos(component[0],false);

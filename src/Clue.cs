@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
-using UnityEngine.UIElements;
 
 public abstract class Clue{
     public int player;
@@ -115,11 +113,11 @@ public class Has1Liar : Clue
         return P(player)+" talk . "+P(p1)+" . "+P(p2)+" and "+P(p3)+" exact have 1 liar";
     }
     public override bool Check(bool[] honest){
-        int cdd = 0;
-        if(!honest[p1])cdd ++;
-        if(!honest[p2])cdd ++;
-        if(!honest[p3])cdd ++;
-        return cdd==1;
+        int liars = 0;
+        if(!honest[p1])liars ++;
+        if(!honest[p2])liars ++;
+        if(!honest[p3])liars ++;
+        return liars==1;
     }
 }
 
@@ -140,11 +138,11 @@ public class Has2Liar : Clue
         return P(player)+" talk . "+P(p1)+" . "+P(p2)+" and "+P(p3)+" exact have 2 liar";
     }
     public override bool Check(bool[] honest){
-        int cdd = 0;
-        if(!honest[p1])cdd ++;
-        if(!honest[p2])cdd ++;
-        if(!honest[p3])cdd ++;
-        return cdd==2;
+        int liars = 0;
+        if(!honest[p1])liars ++;
+        if(!honest[p2])liars ++;
+        if(!honest[p3])liars ++;
+        return liars==2;
     }
 }
 
@@ -232,7 +230,7 @@ public class Liar
                 if(r == 11)
                     clues[i] = new Most1(p, i);
             }
-            for(int j1 =0; j1 < p; j1++)honest[j1] = true;
+            for(int j =0; j < p; j++)honest[j] = true;
             solutionCount = 0;
             Check(-1, liarCount);
             if(solutionCount == 1){
@@ -249,7 +247,7 @@ public class Liar
     {
          for(int i = 0; i < clues.Length; i++ ){
             if(clues[i].useless) continue;
-            Clue tem = clues[i];
+            Clue removed = clues[i];
             clues[i] = new SelfIsHonest(playerCount, i);
             solutionCount = 0;
             Check(-1, liarCount);
@@ -258,7 +256,7 @@ public class Liar
                 break;
             }
             else
-                clues[i] = tem;
+                clues[i] = removed;
         }
     }
 

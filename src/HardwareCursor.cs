@@ -53,8 +53,8 @@ public static class HardwareCursor
 	{
 		var t = new Texture2D(canvas, canvas, TextureFormat.RGBA32, false);
 
-		float b = Mathf.Max(2f, Mathf.Round(size * 0.125f));
-		float half = b / 2f;
+		float stroke = Mathf.Max(2f, Mathf.Round(size * 0.125f));
+		float half = stroke / 2f;
 		float arm = size - half;
 		float edge = size - half * 1.2f;
 		var center = new Vector2(half, half);
@@ -65,10 +65,10 @@ public static class HardwareCursor
 			// Texture rows run bottom-up while the cursor hotspot is the canvas's
 			// top-left, so flip y.
 			var p = new Vector2(x + 0.5f, canvas - y - 0.5f);
-			float d = Mathf.Max(p.x, p.y) - b;
-			d = Mathf.Min(d, Segment(p, center, new Vector2(arm, half)) - half);
-			d = Mathf.Min(d, Segment(p, center, new Vector2(half, arm)) - half);
-			d = Mathf.Min(d, Segment(p, center, new Vector2(edge, edge)) - half);
+			float d = Mathf.Max(p.x, p.y) - stroke;
+			d = Mathf.Min(d, DistanceToSegment(p, center, new Vector2(arm, half)) - half);
+			d = Mathf.Min(d, DistanceToSegment(p, center, new Vector2(half, arm)) - half);
+			d = Mathf.Min(d, DistanceToSegment(p, center, new Vector2(edge, edge)) - half);
 			t.SetPixel(x, y, new Color(c.r, c.g, c.b, c.a * Mathf.Clamp01(0.5f - d)));
 		}
 		t.Apply();
@@ -76,7 +76,7 @@ public static class HardwareCursor
 	}
 
 	// Distance from p to the segment a-b.
-	static float Segment(Vector2 p, Vector2 a, Vector2 b)
+	static float DistanceToSegment(Vector2 p, Vector2 a, Vector2 b)
 	{
 		var ab = b - a;
 		float t = Mathf.Clamp01(Vector2.Dot(p - a, ab) / ab.sqrMagnitude);

@@ -16,14 +16,14 @@ public class HyperLink : MonoBehaviour
     public Vector2 backgroundPadding = new Vector2(10, 6); // 长宽增量
 
     private RectTransform _rect, _bgRect;
-    private TMP_Text _tmp;
+    private TMP_Text _text;
     private Canvas _canvas;
     private RectTransform _canvasRect;
 
     void Awake()
     {
         _rect = GetComponent<RectTransform>();
-        _tmp  = GetComponent<TMP_Text>();
+        _text  = GetComponent<TMP_Text>();
         _rect.pivot = new Vector2(0, 1); // 左上角为起点
         // 创建/更新子级背景
         if (backgroundImage != null)
@@ -42,7 +42,7 @@ public class HyperLink : MonoBehaviour
     /// </summary>
     public void SetText(string str)
     {
-        SetText(str, _tmp.color, backgroundImage != null ? backgroundImage.color : Color.white);
+        SetText(str, _text.color, backgroundImage != null ? backgroundImage.color : Color.white);
     }
 
     /// <summary>
@@ -61,11 +61,11 @@ public class HyperLink : MonoBehaviour
             Awake();
         }
         // ---------- 更新 TMP ----------
-        _tmp.text = str;
-        _tmp.color = textColor;
-        _tmp.fontSize = Camera.main.pixelHeight / Camera.main.orthographicSize / 2 *0.3f;
-        _tmp.ForceMeshUpdate();
-        Vector2 textSize = _tmp.GetPreferredValues();
+        _text.text = str;
+        _text.color = textColor;
+        _text.fontSize = Camera.main.pixelHeight / Camera.main.orthographicSize / 2 *0.3f;
+        _text.ForceMeshUpdate();
+        Vector2 textSize = _text.GetPreferredValues();
         _rect.sizeDelta = textSize;
 
         // ---------- 计算屏幕位置 ----------

@@ -65,7 +65,7 @@ public static class MV
     }
     public static void Init()
     {
-        TextAsset[] things = Resources.LoadAll<TextAsset>("14mv");
+        TextAsset[] board_assets = Resources.LoadAll<TextAsset>("14mv");
         foreach (string variant in variants.Keys)
         {
             // Every variant gets a list here, even one with no matching resource, so
@@ -74,38 +74,37 @@ public static class MV
         }
         prev = new List<int[]>();
 
-        foreach (var item in things)
+        foreach (var asset in board_assets)
         {
             foreach(string variant in variants.Keys)
             {
                 // Contains, not equality, so a resource whose name holds several tags is added to
                 // every matching variant.
-                if (item.name.Contains(variant))
+                if (asset.name.Contains(variant))
                 {
-                    string map = item.text;
-                    int[] now = new int[25];
+                    int[] cells = new int[25];
 
                     // Empty entries are dropped so that doubled separators do not shift cells.
-                    string[] split = map.Split(new char[] { '\n', '\t' },System.StringSplitOptions.RemoveEmptyEntries);
+                    string[] tokens = asset.text.Split(new char[] { '\n', '\t' },System.StringSplitOptions.RemoveEmptyEntries);
 
-                    int e = 0;
-                    foreach (string s in split)
+                    int cell_index = 0;
+                    foreach (string s in tokens)
                     {
                         // Tokens past the 25th are skipped. With fewer than 25, the remaining
                         // cells stay 0.
-                        if (e < 25)
+                        if (cell_index < 25)
                         {
                             if (s == "Q")
                             {
-                                now[e] = -1;
+                                cells[cell_index] = -1;
                             }
                             else if (s == "q")
                             {
-                                now[e] = -2;
+                                cells[cell_index] = -2;
                             }
                             else if (s == "f")
                             {
-                                now[e] = -3;
+                                cells[cell_index] = -3;
                             }
                             else
                             {
@@ -114,29 +113,29 @@ public static class MV
                                 Match match = Regex.Match(s, @"\d+$");
                                 if (match.Success)
                                 {
-                                    now[e] = int.Parse(match.Value);
+                                    cells[cell_index] = int.Parse(match.Value);
                                 }
                                 else
                                 {
-                                    Debug.Log("unknown symbol " + s + "\n" + item.name);
+                                    Debug.Log("unknown symbol " + s + "\n" + asset.name);
                                 }
                             }
 
                         }
-                        e++;
+                        cell_index++;
                     }
-                    board[variant].Add(now);
+                    board[variant].Add(cells);
                 }
             }
             
         }
     }
 
-    public static string NewBoard(string n = "")
+    public static string NewBoard(string variant = "")
     {
-        if (n != "")
+        if (variant != "")
         {
-            current_variant = n;
+            current_variant = variant;
         }
 
         // The integer Random.Range excludes its maximum, so this yields a valid index.

@@ -1,5 +1,3 @@
-using UnityEngine;
-using System;
 using System.Collections.Generic;
 public class RespondInfo
 {
@@ -13,25 +11,25 @@ public class RespondInfo
     /// </summary>
     public RespondInfo(string info)
     {
-        string[] listwords = info.Split(',');
+        string[] fields = info.Split(',');
         cond = new List<string>();
         int i = 0;
-        foreach (string word in listwords)
+        foreach (string field in fields)
         {
-            if (word.Trim() != "")
+            if (field.Trim() != "")
             {
                 i++;
                 if (i == 1)
                 {
-                    input = word.Trim();
+                    input = field.Trim();
                 }
                 if (i == 2)
                 {
-                    output = word.Trim();
+                    output = field.Trim();
                 }
                 if (i >= 3)
                 {
-                    cond.Add(word.Trim());
+                    cond.Add(field.Trim());
                 }
             }
         }

@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-using System.Net.Sockets;
 using UnityEngine;
 /// <summary>
 /// Start only constructs a Liar(7, 3). Update does nothing.
@@ -7,7 +5,7 @@ using UnityEngine;
 public class Test:MonoBehaviour{
     private void Start()
     {
-        Liar a = new Liar(7,3);
+        new Liar(7,3);
     }
     private void Update()
     {

@@ -8,46 +8,46 @@ public static class Understand
     /// Needs at least three elements and reads only the first three, except level 6, which reads
     /// all. Levels outside 1 to 7 accept every list.
     /// </summary>
-    public static bool UnderstandCheck(List<int> l, int lv)
+    public static bool UnderstandCheck(List<int> triple, int lv)
     {
         if (lv == 1)
         {
             // Middle value strictly between its neighbours in rising order: 2,5,6 passes, 2,5,5
             // fails.
-            return l[1] > l[0] && l[1] < l[2];
+            return triple[1] > triple[0] && triple[1] < triple[2];
         }
         else if (lv == 2)
         {
-            return (l[0] != l[1]) && (l[1] != l[2]) && (l[2] != l[0]);
+            return (triple[0] != triple[1]) && (triple[1] != triple[2]) && (triple[2] != triple[0]);
         }
         else if (lv == 3)
         {
-            return l[0] == l[1] + l[2] || l[1] == l[0] + l[2] || l[2] == l[0] + l[1];
+            return triple[0] == triple[1] + triple[2] || triple[1] == triple[0] + triple[2] || triple[2] == triple[0] + triple[1];
         }
         else if (lv == 4)
         {
             // Middle value strictly above both neighbours or strictly below both.
-            return l[1] < l[0] && l[1] < l[2] || l[1] > l[0] && l[1] > l[2];
+            return triple[1] < triple[0] && triple[1] < triple[2] || triple[1] > triple[0] && triple[1] > triple[2];
         }
         else if (lv == 5)
         {
-            return (l[0] % 2 == 1) && (l[1] % 2 == 1) && (l[2] % 2 == 1);
+            return (triple[0] % 2 == 1) && (triple[1] % 2 == 1) && (triple[2] % 2 == 1);
         }
         else if (lv == 6)
         {
-            int positiveCounts = 0, negativeCounts = 0;
-            foreach (int num in l)
+            int aboveFour = 0, belowFour = 0;
+            foreach (int num in triple)
             {
                 // A 4 counts on neither side, so any triple containing 4 fails.
-                if (num > 4) positiveCounts++;
-                else if (num < 4) negativeCounts++;
+                if (num > 4) aboveFour++;
+                else if (num < 4) belowFour++;
             }
-            return positiveCounts == 3 || negativeCounts == 3;
+            return aboveFour == 3 || belowFour == 3;
         }
         else if (lv == 7)
         {
             // For example, 3,4,5 passes.
-            return (l[0] + l[1] + l[2]) == 12;
+            return (triple[0] + triple[1] + triple[2]) == 12;
         }
         return true;
     }
@@ -88,25 +88,25 @@ public static class Understand
     /// </summary>
     public static List<List<int>> NewTest(int lv)
     {
-        List<List<int>> m = new List<List<int>>();
-        int c = 0;
+        List<List<int>> testCases = new List<List<int>>();
+        int passCount = 0;
         do
         {
-            m = new List<List<int>>();
-            c = 0;
+            testCases = new List<List<int>>();
+            passCount = 0;
             for (int i = 0; i < 7; i++)
             {
                 // The integer Random.Range excludes 8, so each value is 1 to 7.
                 List<int> l = new List<int> { Random.Range(1, 8), Random.Range(1, 8), Random.Range(1, 8) };
-                m.Add(l);
+                testCases.Add(l);
                 if (UnderstandCheck(l, lv))
                 {
-                    c++;
+                    passCount++;
                 }
             }
-        } while (c == 0 || c == 7);
+        } while (passCount == 0 || passCount == 7);
 
-        return m;
+        return testCases;
     }
     /// <summary>
     /// Returns a passing triple first, then a failing one, even though the failing one is generated
@@ -114,22 +114,22 @@ public static class Understand
     /// </summary>
     public static List<List<int>> Example(int lv)
     {
-        List<int> a = new List<int>();
-        List<int> b = new List<int>();
+        List<int> failing = new List<int>();
+        List<int> passing = new List<int>();
         do
         {
 
-            a = new List<int> { Random.Range(1, 8), Random.Range(1, 8), Random.Range(1, 8) };
+            failing = new List<int> { Random.Range(1, 8), Random.Range(1, 8), Random.Range(1, 8) };
 
-        } while (UnderstandCheck(a, lv));
+        } while (UnderstandCheck(failing, lv));
         do
         {
-            b = new List<int> { Random.Range(1, 8), Random.Range(1, 8), Random.Range(1, 8) };
-        } while (!UnderstandCheck(b, lv));
-        List<List<int>> m = new List<List<int>>();
-        m.Add(b);
-        m.Add(a);
-        return m;
+            passing = new List<int> { Random.Range(1, 8), Random.Range(1, 8), Random.Range(1, 8) };
+        } while (!UnderstandCheck(passing, lv));
+        List<List<int>> examples = new List<List<int>>();
+        examples.Add(passing);
+        examples.Add(failing);
+        return examples;
 
 
     }

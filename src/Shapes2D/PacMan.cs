@@ -17,10 +17,10 @@ namespace Shapes2D
 
         private void Update()
         {
-            var edit = Time.deltaTime * speed * (dir ? 1 : -1);
+            var angleStep = Time.deltaTime * speed * (dir ? 1 : -1);
             // Clamped to [0, degrees]. endAngle mirrors it, so the mouth opening stays symmetric
             // about 0°.
-            shape.settings.startAngle = Mathf.Clamp(shape.settings.startAngle + edit, 0, degrees);
+            shape.settings.startAngle = Mathf.Clamp(shape.settings.startAngle + angleStep, 0, degrees);
             shape.settings.endAngle = 360 - shape.settings.startAngle;
 
             // The clamp makes both bounds reachable exactly, so direction flips at each end.
