@@ -264,9 +264,9 @@ public partial class Draw : MonoBehaviour {
         Vector2[] pos = new Vector2[edge * 2];
         // U X U X U X U X
         float interior_angle = Mathf.PI * (edge - 2) / edge;     // The angle between 2 up position
-        // With inner_mod = 1 this works out to -r*cos(interior_angle)/sin(interior_angle/2). For 5 edges that is
-        // 0.382r, the usual pentagram. For 4 edges it is 0, and for 3 it is negative, which gets
-        // logged.
+        // With inner_mod = 1 this works out to -r*cos(interior_angle)/sin(interior_angle/2). For 5
+        // edges that is 0.382r, the usual pentagram. For 4 edges it is 0, and for 3 it is negative,
+        // which gets logged.
         float inner_radius = radius * Mathf.Sin(interior_angle / 2) - radius * Mathf.Cos(interior_angle / 2) * Mathf.Tan(Mathf.PI / 2 - interior_angle / 2) * inner_mod;
         if (inner_radius < 0) Debug.Log(edge);
         for (int i = 0; i < edge; i++) {
@@ -335,9 +335,9 @@ public partial class Draw : MonoBehaviour {
                             tokens.Add("0");
                         } else {
                             int power = 1, exponent = 0;
-                            // Base-7 split: power climbs to the largest power of 7 not above value, and exponent
-                            // counts that power. For 100 = 2*49 + 0*7 + 2 the tokens are "2e2" and
-                            // "2". Zero digits are skipped, so only value == 0 itself yields "0".
+                            // Base-7 split: power climbs to the largest power of 7 not above value,
+                            // and exponent counts that power. For 100 = 2*49 + 0*7 + 2 the tokens are
+                            // "2e2" and "2". Zero digits are skipped, so only value == 0 yields "0".
                             while (value / 7 >= power) {
                                 power *= 7;
                                 exponent++;

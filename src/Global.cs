@@ -1972,9 +1972,10 @@ bool all_won = true;
             return list;
     }
     /// <summary>
-    /// Writes numerator/denominator in base 7; denominator must be non-zero. Terminating fractions give "&lt;d&gt;e-k" words
-    /// (1/7 gives ["1e-1"]). Repeating ones give the non-repeating digits, a loop word, then the
-    /// cycle digits as bare words: 1/2 gives ["0","loop","3"] and 1/14 gives ["0","loop1","3"].
+    /// Writes numerator/denominator in base 7; denominator must be non-zero. Terminating fractions
+    /// give "&lt;d&gt;e-k" words (1/7 gives ["1e-1"]). Repeating ones give the non-repeating digits,
+    /// a loop word, then the cycle digits as bare words: 1/2 gives ["0","loop","3"] and 1/14 gives
+    /// ["0","loop1","3"].
     /// </summary>
     public static List<string> ToBase7(int numerator, int denominator){
         List<string> list = new List<string>();
